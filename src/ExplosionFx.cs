@@ -1,0 +1,19 @@
+using UnityEngine;
+
+//Attaché au prefab du sprite de mort des ennemis qu'il détruit à la fin de son animation
+public class ExplosionFx : MonoBehaviour {
+
+    /// <summary>
+    /// Scrolls with the world at the slow-motion factor so the effect stays fixed to the ground.
+    /// </summary>
+    void Update() {
+        transform.Translate(GamePlayVariables.Instance.WorldMoveDirection * GamePlayVariables.Instance.WorldSpeed * Time.deltaTime * GamePlayVariables.Instance.CurrentBulletTimeCoef);
+    }
+
+    /// <summary>
+    /// Called from an animation event; the object returns to the projectile pool, not the fx pool.
+    /// </summary>
+    public void OnAnimationDone() {
+        PoolManager.Instance.ProjectilePool.PoolObject(gameObject);
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class FxPool : AbstractObjectPool
+{
+	#region Protected Methods
+	protected override string GetPoolContainerObjectName()
+	{
+		return "FxPool";
+	}
+	#endregion Protected Methods
+}

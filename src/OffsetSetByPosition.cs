@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Publishes this transform's position each frame as the shared arrow launch point.
+/// </summary>
+public class OffsetSetByPosition : MonoBehaviour
+{
+    private void Update()
+    {
+        GamePlayVariables.Instance.arrowLaunchOffset = (Vector2)transform.position;
+    }
+}
