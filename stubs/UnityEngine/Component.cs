@@ -1,0 +1,51 @@
+// Stand-in for Unity's Component and Behaviour: what every script reaches through its object.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject m_gameObject;
+
+        public GameObject gameObject { get { return m_gameObject; } }
+        public Transform transform { get { return m_gameObject.transform; } }
+        public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
+        public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+        public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
+
+        public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
+        public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
+        public bool TryGetComponent<T>(out T component) { return m_gameObject.TryGetComponent(out component); }
+        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>() { return m_gameObject.GetComponentsInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_gameObject.GetComponentsInParent<T>(includeInactive); }
+
+        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_gameObject.BroadcastMessage(methodName, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool m_enabled = true;
+
+        public bool enabled
+        {
+            get { return m_enabled; }
+            set
+            {
+                if (m_enabled == value) return;
+                m_enabled = value;
+                Host.RefreshActivation(gameObject);
+            }
+        }
+        public bool isActiveAndEnabled { get { return m_enabled && gameObject != null && gameObject.activeInHierarchy; } }
+    }
+}
