@@ -227,9 +227,8 @@ public class ArcherBowScript : MonoBehaviour
 
     public void DeleteAllArrow()
     {
-        // The loop assumes PoolObject does not remove the child from arrowContainer. If it does,
-        // the child indexes shift and every other arrow is skipped.
-        for (int i = 0; i < this.arrowContainer.transform.childCount; i++)
+        // Walks backwards: PoolObject moves each child out of arrowContainer.
+        for (int i = this.arrowContainer.transform.childCount - 1; i >= 0; i--)
         {
             PoolManager.Instance.ProjectilePool.PoolObject(arrowContainer.transform.GetChild(i).gameObject);
         }

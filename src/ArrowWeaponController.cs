@@ -426,10 +426,8 @@ public class ArrowWeaponController : ProjectileWeaponController
 					}
 				}
 			}
-			// Counts above 4 report nothing rather than being clamped; 0 still reports.
-			if (nbEnemyFillBySingleArrow <= 4) {// Increment by max in achievement number required
-				AchievementManager.Instance.ReportAchievementProgress (AchievementManager.achievementID.kill_arrow_lvl1, nbEnemyFillBySingleArrow, 4, false);
-			}
+			// Counts above 4 are clamped to the achievement's maximum; 0 still reports.
+			AchievementManager.Instance.ReportAchievementProgress (AchievementManager.achievementID.kill_arrow_lvl1, Mathf.Min (nbEnemyFillBySingleArrow, 4), 4, false);
 		} else if (!enemyHitted) {
 			OnProjectileLostEvent.Invoke ();
 		}

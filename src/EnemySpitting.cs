@@ -98,9 +98,9 @@ public class EnemySpitting : MonoBehaviour
     // Destroys any remaining spitted projectiles
     public void RemoveSpitedProjectiles() {
         if (projectileContainer != null) {
-            // Reparenting a child to null while iterating its parent's transform can skip the next
-            // child, so some may go straight to Destroy below.
-            foreach (Transform t in projectileContainer.transform) {
+            // Walks backwards: each child is reparented out of the container while the loop runs.
+            for (int i = projectileContainer.transform.childCount - 1; i >= 0; i--) {
+                Transform t = projectileContainer.transform.GetChild(i);
                 if (t.GetComponent<EnemySpiterProjectileWeaponController>() != null) {
                     t.SetParent(null);
                     t.GetComponent<EnemySpiterProjectileWeaponController>().DestroyProjectile();

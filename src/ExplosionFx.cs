@@ -14,6 +14,6 @@ public class ExplosionFx : MonoBehaviour {
     /// Called from an animation event; the object returns to the projectile pool, not the fx pool.
     /// </summary>
     public void OnAnimationDone() {
-        PoolManager.Instance.ProjectilePool.PoolObject(gameObject);
+        PoolManager.Instance.FxPool.PoolObject(gameObject);
     }
 }

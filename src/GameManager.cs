@@ -856,8 +856,8 @@ public class GameManager : SingleMonoBehaviour<GameManager>
         endScreen.GetObjectiveInfos(objectiveManager.CurrentObjectives, objectiveManager.objectiveDoneCount, characterSelect.objectiveCountTarget);
 
         // A new listener is added each time the end screen is displayed. The chosen callback
-        // depends on ICloudSyncEnable at display time.
-        if(GamePlayVariables.Instance.ICloudSyncEnable == false){
+        // depends on ICloudSyncEnable at display time: the cloud save is taken when sync is on.
+        if(GamePlayVariables.Instance.ICloudSyncEnable == true){
             endScreen.OnNewBestScore.AddListener(iCloudTools.SaveScoreOnTheCloud);
         }else{
             endScreen.OnNewBestScore.AddListener(NewBestScore);

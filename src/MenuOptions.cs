@@ -212,6 +212,7 @@ public class MenuOptions : MonoBehaviour
 
     public void OnClickRestorePurchase() {
         // Shows the success text without waiting on any purchase result.
+        PurchaseManager.Instance.RestorePurchases();
         _infoPopUpText.text = LanguageManager.Instance.GetTextValue("RestoreSuccess");
         _infoPopUpAnimator.gameObject.SetActive(true);
     }

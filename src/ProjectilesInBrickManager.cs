@@ -38,10 +38,10 @@ public class ProjectilesInBrickManager : MonoBehaviour
 	public void RemoveProjectilesInBrick ()
 	{
 		if (projectilesContainer != null) {
-			// Pools every child; pooling may reparent them while the loop runs.
-			foreach (Transform child in projectilesContainer.transform) {
+			// Pools every child, walking backwards: pooling reparents them while the loop runs.
+			for (int i = projectilesContainer.transform.childCount - 1; i >= 0; i--) {
 				// Put the arrow back into the pool
-				PoolManager.Instance.ProjectilePool.PoolObject (child.gameObject);
+				PoolManager.Instance.ProjectilePool.PoolObject (projectilesContainer.transform.GetChild (i).gameObject);
 			}
 		}
 

@@ -71,9 +71,9 @@ public static class iCloudTools
     /// <param name="newBestScore"></param>
     public static void SaveScoreOnTheCloud(int newBestScore)
     {
-        int cloudScore = P31Prefs.getInt("bestScore");
+        int cloudScore = P31Prefs.getInt("BEST_SCORE");
         if (cloudScore < newBestScore)
-            P31Prefs.setInt("bestScore", newBestScore);
+            P31Prefs.setInt("BEST_SCORE", newBestScore);
     }
 
     /// <summary>
