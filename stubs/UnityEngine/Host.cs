@@ -111,6 +111,7 @@ namespace UnityEngine
             RunCoroutines(Coroutine.Wait.EndOfFrame);
 
             EndOfFrame();
+            EngineHooks.EndFrame();
         }
 
         /// <summary>Runs frames for the given time in seconds (unscaled).</summary>
@@ -304,6 +305,7 @@ namespace UnityEngine
             s_pendingScene = null;
             ActiveSceneName = "";
             Time.ResetAll();
+            EngineHooks.Reset();
         }
     }
 }
