@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Object = System.Object;
 
 public class ScoringModel : MonoBehaviour {
     
