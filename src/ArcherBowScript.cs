@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
+using SimpleInputManager;
 
 /// <summary>
 /// Reads drag input to raise draw and release events, and spawns pooled arrows, including multishot

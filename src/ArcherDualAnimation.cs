@@ -3,6 +3,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Assertions;
+using SimpleInputManager;
 
 /// <summary>
 /// Drives two separate Spine skeletons: the lower body runs or idles, and the upper body aims and

@@ -9,6 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Audio;
 using UnityEngine.Advertisements;
 using UnityEngine.Analytics;
+using SimpleInputManager;
 
 
 [RequireComponent(typeof(PerformanceLevel))]

@@ -78,7 +78,7 @@ public class ScoringViewManager : MonoBehaviour
         // spawns nothing.
         for (int i = 0; i < coinValue; i++)
         {
-            GameObject coin = PoolManager.Instance.SpawnableElementPool.GetObjectForType(PoolableObject.Types.Coin);
+            GameObject coin = PoolManager.Instance.SpawnableElementPool.GetObjectForType(PoolableObject.Types.Coin, false);
             coin.transform.position = pos;
             // Parenting under the container is what lets HideAllCoin find every coin still in
             // flight.
@@ -143,7 +143,7 @@ public class ScoringViewManager : MonoBehaviour
         }
 
         //On recupere depuis la pool le feedback de points a afficher (image et texte)
-        GameObject feedbackObject = PoolManager.Instance.ScoringFeedbackPool.GetObjectForType(PoolableObject.Types.UI_pointsFeedback);
+        GameObject feedbackObject = PoolManager.Instance.ScoringFeedbackPool.GetObjectForType(PoolableObject.Types.UI_pointsFeedback, false);
 
         //Le feedback envoie le score a afficher
         feedbackObject.GetComponent<ScoringPointFeedback>().SetScoreLabel(scoreUpdate, feedbackLevel, isInDarkZone);
@@ -187,7 +187,7 @@ public class ScoringViewManager : MonoBehaviour
     /// <param name="bonusLabel">Recupere la valeur du bonus</param>
     public void DisplayBonusPointsFeedback(string bonusLabel)
     {
-        GameObject feedbackObject = PoolManager.Instance.ScoringFeedbackPool.GetObjectForType(PoolableObject.Types.ScoringBonusPointsFeedback);
+        GameObject feedbackObject = PoolManager.Instance.ScoringFeedbackPool.GetObjectForType(PoolableObject.Types.ScoringBonusPointsFeedback, false);
         feedbackObject.transform.SetParent(this.transform, false);
 
         ScoringFeedbackDisplay feedback = feedbackObject.GetComponent<ScoringFeedbackDisplay>();
@@ -198,14 +198,14 @@ public class ScoringViewManager : MonoBehaviour
         feedback.transform.localScale = Vector3.one;
 
         //bonus Sfx
-        GameObject sfx = PoolManager.Instance.AudioPool.GetObjectForType(PoolableObject.Types.SFX_groupKill_Success);
+        GameObject sfx = PoolManager.Instance.AudioPool.GetObjectForType(PoolableObject.Types.SFX_groupKill_Success, false);
         sfx.GetComponent<SfxLauncher>().Play();
     }
 
     public void DisplayGroupKill(int bonus)
     {
         //groupkill feedback
-        GameObject feedbackObject = PoolManager.Instance.ScoringFeedbackPool.GetObjectForType(PoolableObject.Types.GroupKill_Feedback);
+        GameObject feedbackObject = PoolManager.Instance.ScoringFeedbackPool.GetObjectForType(PoolableObject.Types.GroupKill_Feedback, false);
         feedbackObject.transform.SetParent(this.transform, false);
         GroupKill groupKill = feedbackObject.GetComponent<GroupKill>();
         groupKill.SetGroupKillValue(bonus);
