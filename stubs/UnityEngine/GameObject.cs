@@ -133,7 +133,10 @@ namespace UnityEngine
         {
             bool received = false;
             foreach (MonoBehaviour mb in m_components.OfType<MonoBehaviour>().ToArray())
-                received |= mb.CallByName(methodName, value, true);
+            {
+                try { received |= mb.CallByName(methodName, value, true); }
+                catch (Exception e) { received = true; Debug.LogException(e); }
+            }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
         }

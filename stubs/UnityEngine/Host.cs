@@ -63,19 +63,19 @@ namespace UnityEngine
                 if (active && !mb.m_awoken)
                 {
                     mb.m_awoken = true;
-                    mb.CallByName("Awake", null, false);
+                    Call(mb, "Awake", false);
                     if (!go.activeInHierarchy || mb.m_destroyed) continue;
                 }
                 bool live = go.activeInHierarchy && mb.m_enabled;
                 if (live && !mb.m_isEnabled)
                 {
                     mb.m_isEnabled = true;
-                    mb.CallByName("OnEnable", null, false);
+                    Call(mb, "OnEnable", false);
                 }
                 else if (!live && mb.m_isEnabled)
                 {
                     mb.m_isEnabled = false;
-                    mb.CallByName("OnDisable", null, false);
+                    Call(mb, "OnDisable", false);
                 }
                 if (!go.activeInHierarchy) mb.StopAllCoroutines();
             }
@@ -96,18 +96,18 @@ namespace UnityEngine
             {
                 Time.BeginFixedStep();
                 RunStarts();
-                foreach (MonoBehaviour mb in Live()) mb.CallByName("FixedUpdate", null, false);
-                foreach (IEngineUpdate e in EngineComponents()) e.EngineFixedUpdate();
+                foreach (MonoBehaviour mb in Live()) Call(mb, "FixedUpdate", false);
+                foreach (IEngineUpdate e in EngineComponents()) Engine(e.EngineFixedUpdate);
                 RunCoroutines(Coroutine.Wait.FixedUpdate);
                 Time.EndFixedStep();
             }
 
             RunStarts();
-            foreach (MonoBehaviour mb in Live()) if (mb.m_started) mb.CallByName("Update", null, false);
+            foreach (MonoBehaviour mb in Live()) if (mb.m_started) Call(mb, "Update", false);
             RunInvokes();
             RunCoroutines(Coroutine.Wait.NextFrame);
-            foreach (IEngineUpdate e in EngineComponents()) e.EngineUpdate();
-            foreach (MonoBehaviour mb in Live()) if (mb.m_started) mb.CallByName("LateUpdate", null, false);
+            foreach (IEngineUpdate e in EngineComponents()) Engine(e.EngineUpdate);
+            foreach (MonoBehaviour mb in Live()) if (mb.m_started) Call(mb, "LateUpdate", false);
             RunCoroutines(Coroutine.Wait.EndOfFrame);
 
             EndOfFrame();
@@ -119,6 +119,19 @@ namespace UnityEngine
         {
             int frames = Mathf.CeilToInt(seconds * FrameRate - 0.001f);
             for (int i = 0; i < frames; i++) RunFrame();
+        }
+
+        /// <summary>A script message; an exception is logged and the loop goes on, as in Unity.</summary>
+        static void Call(MonoBehaviour mb, string message, bool startCoroutine)
+        {
+            try { mb.CallByName(message, null, startCoroutine); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+
+        static void Engine(Action update)
+        {
+            try { update(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         static IEnumerable<MonoBehaviour> Live()
@@ -147,7 +160,7 @@ namespace UnityEngine
             {
                 if (mb.m_started) continue;
                 mb.m_started = true;
-                mb.CallByName("Start", null, true);
+                Call(mb, "Start", true);
             }
         }
 
@@ -157,7 +170,11 @@ namespace UnityEngine
             {
                 if (mb.m_destroyed) continue;
                 foreach (Coroutine c in mb.m_coroutines.ToArray())
-                    if (c.IsReady(phase)) c.Step();
+                {
+                    if (!c.IsReady(phase)) continue;
+                    try { c.Step(); }
+                    catch (Exception e) { c.Stop(); Debug.LogException(e); }
+                }
             }
         }
 
@@ -183,7 +200,10 @@ namespace UnityEngine
                 if (next == null) return;
                 if (next.repeat > 0f) next.due += next.repeat; else s_invokes.Remove(next);
                 if (next.target.m_destroyed) { s_invokes.Remove(next); continue; }
-                if (!next.target.CallByName(next.method, null, true))
+                bool found;
+                try { found = next.target.CallByName(next.method, null, true); }
+                catch (Exception e) { Debug.LogException(e); continue; }
+                if (!found)
                     Debug.LogError("Trying to Invoke method: " + next.target.GetType().Name + "." + next.method + " couldn't be called.");
             }
         }
@@ -206,7 +226,7 @@ namespace UnityEngine
                         DisableForDestroy(mb);
                 foreach (GameObject g in all)
                     foreach (MonoBehaviour mb in g.m_components.OfType<MonoBehaviour>().ToArray())
-                        if (mb.m_awoken && !mb.m_destroyed) mb.CallByName("OnDestroy", null, false);
+                        if (mb.m_awoken && !mb.m_destroyed) Call(mb, "OnDestroy", false);
                 if (go.transform.m_parent != null) go.transform.m_parent.m_children.Remove(go.transform);
                 foreach (GameObject g in all)
                 {
@@ -224,7 +244,7 @@ namespace UnityEngine
                 if (mb != null)
                 {
                     DisableForDestroy(mb);
-                    if (mb.m_awoken) mb.CallByName("OnDestroy", null, false);
+                    if (mb.m_awoken) Call(mb, "OnDestroy", false);
                     s_behaviours.Remove(mb);
                 }
                 comp.gameObject.m_components.Remove(comp);
@@ -237,7 +257,7 @@ namespace UnityEngine
             if (mb.m_isEnabled && !mb.m_destroyed)
             {
                 mb.m_isEnabled = false;
-                mb.CallByName("OnDisable", null, false);
+                Call(mb, "OnDisable", false);
             }
             mb.StopAllCoroutines();
             CancelInvokes(mb, null);

@@ -60,6 +60,20 @@ namespace UnityEngine
         {
             s_contacts = new Dictionary<(int, int), Contact>();
             s_lastStep = -1f;
+            s_ignoredLayers.Clear();
+        }
+
+        static readonly HashSet<(int, int)> s_ignoredLayers = new HashSet<(int, int)>();
+
+        /// <summary>The layer collision matrix of the project's physics settings.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+            if (ignore) s_ignoredLayers.Add(key); else s_ignoredLayers.Remove(key);
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            return s_ignoredLayers.Contains(layer1 < layer2 ? (layer1, layer2) : (layer2, layer1));
         }
 
         static void Step()
@@ -84,6 +98,7 @@ namespace UnityEngine
                 {
                     if (body[i] == null && body[j] == null) continue;
                     if (ReferenceEquals(body[i], body[j])) continue;
+                    if (GetIgnoreLayerCollision(live[i].gameObject.layer, live[j].gameObject.layer)) continue;
                     if (!Collider2D.Overlap(live[i], box[i], live[j], box[j])) continue;
                     var key = Key(live[i], live[j]);
                     Contact c;
