@@ -1,0 +1,50 @@
+// The start of the game (the Unity player's part): loads the scene, runs its first frame, then
+// reads typed commands from standard input, one a line, until quit or the end of the input.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        foreach (string arg in args)
+        {
+            if (arg == "--debug")
+            {
+                GameScene.DebugMode = true;
+            }
+        }
+
+        GameScene.Load();
+        Console.WriteLine(GameHost.Execute("wait 0.02"));
+        Console.WriteLine("Ready. Commands: wait SECONDS, tap, drag DX DY, click PATH, key NAME, screen, quit");
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string output;
+            try
+            {
+                output = GameHost.Execute(line);
+            }
+            catch (Exception e)
+            {
+                // As the player's console does, an exception is reported and the game goes on.
+                output = "Exception: " + e;
+            }
+            if (output == null || Application.HasQuit)
+            {
+                break;
+            }
+            if (output.Length > 0)
+            {
+                Console.WriteLine(output);
+            }
+            if (Application.HasQuit)
+            {
+                break;
+            }
+        }
+        return 0;
+    }
+}
