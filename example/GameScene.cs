@@ -53,19 +53,19 @@ public static partial class GameScene
     {
         BuildPrefabs();
 
-        GameObject variables = BuildGamePlayVariables();
+        BuildGamePlayVariables();
         BuildServices();
         BuildPools();
         BuildCameras();
-        GameObject world = BuildWorld();
+        BuildWorld();
         BuildCanvases();
         BuildHeroes();
-        BuildGameManager(world);
+        BuildGameManager();
 
         Kit.ActivateRoots();
     }
 
-    // --- layers and tags ----------------------------------------------------------------------
+    // --- layers ----------------------------------------------------------------------
 
     static readonly string[] Layers =
     {
@@ -118,7 +118,7 @@ public static partial class GameScene
 
     // --- GamePlayVariables ----------------------------------------------------------------------
 
-    static GameObject BuildGamePlayVariables()
+    static void BuildGamePlayVariables()
     {
         GameObject root = Kit.Root("GamePlayVariables");
         GamePlayVariables v = Kit.Add<GamePlayVariables>(root);
@@ -213,7 +213,6 @@ public static partial class GameScene
         v.TntExplosionRadius = 6f;
         v.HammerExplosionRadius = 3f;
         v.RefScreenSize = new Vector2(ScreenWidth, ScreenHeight);
-        return root;
     }
 
     static AnimationCurve JumpCurve(float strength)

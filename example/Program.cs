@@ -16,7 +16,7 @@ public static class Program
         }
 
         GameScene.Load();
-        Console.WriteLine(GameHost.Execute("wait 0.02"));
+        Host.RunFrame();
         Console.WriteLine("Ready. Commands: wait SECONDS, tap, drag DX DY, click PATH, key NAME, screen, quit");
 
         string line;
@@ -32,7 +32,7 @@ public static class Program
                 // As the player's console does, an exception is reported and the game goes on.
                 output = "Exception: " + e;
             }
-            if (output == null || Application.HasQuit)
+            if (output == null)
             {
                 break;
             }
@@ -40,6 +40,7 @@ public static class Program
             {
                 Console.WriteLine(output);
             }
+            // The end screen's quit button ends the program too.
             if (Application.HasQuit)
             {
                 break;

@@ -1,7 +1,6 @@
 // The UI side of the scene: the canvases with the buttons, toggles and texts their scripts use, and
 // the animations (placeholder clips) whose events move the screens on.
 using System.Collections.Generic;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using MobileJoyPad;
@@ -137,14 +136,15 @@ public static partial class GameScene
             list.Add(new ObjectivesManager.ObjectiveStructure { type = row.type, target = row.target });
         }
         Kit.Set(objectives, "_objectiveList", list);
-        Kit.Set(objectives, "_currentObjectives", ObjectiveSlots(s_objectivesCanvas.transform));
+        Kit.Set(objectives, "_currentObjectives", ObjectiveSlots(s_objectivesCanvas.transform, "Appear", "Done"));
     }
 
     /// <summary>
     /// Three objective slots: in the run they appear, show a while and hide (ObjectiveHidden); a
-    /// done one is struck (ObjectiveStriked).
+    /// done one is struck (ObjectiveStriked). Their text shows while the states listed play (none:
+    /// always, as in the pause menu).
     /// </summary>
-    static List<Objective> ObjectiveSlots(Transform parent)
+    static List<Objective> ObjectiveSlots(Transform parent, params string[] shownStates)
     {
         List<Objective> slots = new List<Objective>();
         for (int i = 0; i < 3; i++)
@@ -157,7 +157,14 @@ public static partial class GameScene
             Kit.OnTrigger(animator, "Hide", 0.5f);
             Kit.OnTrigger(animator, "Reset", 0.1f);
             Kit.OnBool(animator, "inPause", true, 0.3f);
-            UI.Label(slot.transform, "Text", string.Empty, "ObjectiveUpdate");
+            Text text = UI.Label(slot.transform, "Text", string.Empty, "ObjectiveUpdate");
+            if (shownStates.Length > 0)
+            {
+                AnimatorStateShows shows = Kit.Add<AnimatorStateShows>(slot);
+                shows.animator = animator;
+                shows.states.AddRange(shownStates);
+                shows.target = text.gameObject;
+            }
             slots.Add(Kit.Add<Objective>(slot));
         }
         return slots;
@@ -303,7 +310,7 @@ public static partial class GameScene
         }
 
         GameObject objectives = UI.Panel("Objectives", root.transform);
-        Kit.Set(end, "_objectives", ObjectiveSlots(objectives.transform));
+        Kit.Set(end, "_objectives", ObjectiveSlots(objectives.transform, "Result", "Done"));
         Kit.Set(end, "_levelText", UI.Label(root.transform, "Level", string.Empty));
         Kit.Set(end, "_nextHeroText", UI.Label(root.transform, "NextHero", string.Empty));
     }

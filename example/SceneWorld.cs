@@ -124,7 +124,7 @@ public static partial class GameScene
 
     // --- the world ------------------------------------------------------------------------------
 
-    static GameObject BuildWorld()
+    static void BuildWorld()
     {
         GameObject root = Kit.Root("World");
         s_world = Kit.Add<WorldStateController>(root);
@@ -170,7 +170,6 @@ public static partial class GameScene
         // Where flying arrows and the aim preview dots live, outside the moving hero.
         s_arrowContainer = Kit.Root("ArrowContainer");
         s_trajectoryContainer = Kit.Root("TrajectoryContainer").transform;
-        return root;
     }
 
     /// <summary>
@@ -371,7 +370,7 @@ public static partial class GameScene
 
     // --- GameManager ------------------------------------------------------------------------------
 
-    static void BuildGameManager(GameObject world)
+    static void BuildGameManager()
     {
         // The models come first on the object: they start before the GameManager, which may start
         // a run at once (after a restart) and so needs them ready.
@@ -465,18 +464,19 @@ public class AnimatedSwitch : MonoBehaviour
 }
 
 /// <summary>
-/// Stands in for an animator state that keeps an object shown: the object is shown while the
-/// animator's bool parameter is true.
+/// Stands in for animator states that keep an object shown: the object is shown while the
+/// animator's bool parameter is true, or while one of the listed states plays.
 /// </summary>
 public class AnimatorStateShows : MonoBehaviour
 {
     public Animator animator;
     public string parameter;
+    public List<string> states = new List<string>();
     public GameObject target;
 
     void LateUpdate()
     {
-        bool shown = animator.GetBool(parameter);
+        bool shown = string.IsNullOrEmpty(parameter) ? states.Contains(animator.currentStateName) : animator.GetBool(parameter);
         if (target.activeSelf != shown)
         {
             target.SetActive(shown);
