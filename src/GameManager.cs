@@ -540,6 +540,8 @@ public class GameManager : SingleMonoBehaviour<GameManager>
     void OnClickBackFromPause()
     {
         Restart();
+        // Back leads to the main menu: the reloaded scene must not start a run at once.
+        GamePlayVariables.Instance.QuickStartOnLoad = false;
     }
 
     void PauseGame()

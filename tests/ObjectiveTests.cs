@@ -1,0 +1,59 @@
+using UnityEngine;
+using Xunit;
+
+public class ObjectiveTests
+{
+    // In the seeded run, shooting straight ahead from 7.6 s on kills the first three guards by
+    // the 30th meter; the hero then falls into a gap about 14 s later.
+    static void ShootTheFirstGuards()
+    {
+        for (int i = 0; i < 12; i++)
+        {
+            GameHost.Drag(-200, 0);
+            GameHost.Wait(0.3f);
+        }
+    }
+
+    [Fact]
+    public void ObjectivesDoneInARunAreAnnouncedSavedAndRaiseTheLevel()
+    {
+        TestGame.FreshInstall();
+        TestGame.StartRun();
+        GameHost.Wait(2.5f);
+        string run = GameHost.Screen();
+        Assert.Contains("HUD/Level: Lvl 1", run);
+        Assert.Contains("ObjectivesCanvas/Objective0/Text: 3 Kills", run);
+        Assert.Contains("ObjectivesCanvas/Objective1/Text: 30 Meters", run);
+        Assert.Contains("ObjectivesCanvas/Objective2/Text: 1 Headshots", run);
+
+        GameHost.Wait(5.1f);
+        ShootTheFirstGuards();
+        string done = GameHost.Screen();
+        Assert.Contains(": 3 Kills Done", done);
+        Assert.Contains(": 30 Meters Done", done);
+        Assert.DoesNotContain("Headshots Done", done);
+        Assert.Equal(1, PlayerPrefs.GetInt("Objective0"));
+        Assert.Equal(1, PlayerPrefs.GetInt("Objective1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Objective2"));
+
+        // After the fall, the end screen counts the two into the level and hides them.
+        GameHost.Wait(16f);
+        Assert.Equal(string.Empty, GameHost.Click("ReviveCanvas/NoThanksButton"));
+        GameHost.Wait(6f);
+        string end = GameHost.Screen();
+        Assert.Contains("EndScreen/Level: Lvl 3", end);
+        Assert.Contains("EndScreen/NextHero: 3/3", end);
+        Assert.Contains("EndScreen/Objectives/Objective2/Text: 1 Headshots", end);
+        Assert.DoesNotContain("EndScreen/Objectives/Objective0/Text", end);
+        Assert.DoesNotContain("EndScreen/Objectives/Objective1/Text", end);
+
+        // The next run shows the new level and the next three objectives.
+        GameHost.Click("EndScreen/RestartButton");
+        GameHost.Wait(3.5f);
+        string next = GameHost.Screen();
+        Assert.Contains("HUD/Level: Lvl 3", next);
+        Assert.Contains("ObjectivesCanvas/Objective0/Text: 1 Headshots", next);
+        Assert.Contains("ObjectivesCanvas/Objective1/Text: 1 JumpShots", next);
+        Assert.Contains("ObjectivesCanvas/Objective2/Text: 3 Combos", next);
+    }
+}
