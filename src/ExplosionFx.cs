@@ -11,7 +11,7 @@ public class ExplosionFx : MonoBehaviour {
     }
 
     /// <summary>
-    /// Called from an animation event; the object returns to the projectile pool, not the fx pool.
+    /// Called from an animation event; the object returns to the fx pool it came from.
     /// </summary>
     public void OnAnimationDone() {
         PoolManager.Instance.FxPool.PoolObject(gameObject);

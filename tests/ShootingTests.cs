@@ -1,0 +1,178 @@
+using MobileJoyPad;
+using SimpleInputManager;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class ShootingTests
+{
+    static ArcherCharacterStateController Hero { get { return (ArcherCharacterStateController)Kit.Field(TestGame.Game, "m_viking"); } }
+
+    static ArcherBowScript Bow { get { return Hero.GetComponent<ArcherBowScript>(); } }
+
+    /// <summary>The arrows in flight.</summary>
+    static Transform Arrows { get { return ((GameObject)Kit.Field(Bow, "arrowContainer")).transform; } }
+
+    /// <summary>GameHost.Drag without its release: the finger goes down on the shot area and stays (dx, dy) pixels away.</summary>
+    internal static Vector2 Hold(float dx, float dy)
+    {
+        Vector2 start = new Vector2(0.35f * Screen.width, 0.5f * Screen.height);
+        EventSystem.SendPointerDown(Object.FindObjectOfType<ShotArea>().gameObject, start);
+        for (int i = 0; i <= GameHost.DragMoveFrames + GameHost.DragHoldFrames; i++)
+        {
+            EventSystem.SendDrag(start + new Vector2(dx, dy) * Mathf.Min(1f, (float)i / GameHost.DragMoveFrames));
+            Host.RunFrame();
+        }
+        return start + new Vector2(dx, dy);
+    }
+
+    internal static void Release(Vector2 at)
+    {
+        EventSystem.SendPointerUp(at);
+        Host.RunFrame();
+    }
+
+    /// <summary>The dots of a path of the aim preview that show.</summary>
+    internal static int Dots(GameObject path)
+    {
+        int shown = 0;
+        foreach (Transform dot in path.transform)
+        {
+            SpriteRenderer sprite = dot.GetComponent<SpriteRenderer>();
+            shown += sprite.enabled && sprite.color.a > 0f ? 1 : 0;
+        }
+        return shown;
+    }
+
+    static int PreviewDots()
+    {
+        return Dots((GameObject)Kit.Field(Hero.GetComponent<ArcherTrajectoryPrediction>(), "mainTrajectoryPointContainer"));
+    }
+
+    [Fact]
+    public void ADragDrawsTheBowWithAPreviewAndItsReleaseFiresAnArrowTheWayOfThePull()
+    {
+        TestGame.FreshInstall();
+        TestGame.StartRun();
+
+        // Pulled back left and down: the preview rises to the right.
+        Vector2 finger = Hold(-200f, -100f);
+        Assert.Equal(GamePlayVariables.Instance.predictionPointsNumber, PreviewDots());
+        Assert.Equal(0, Arrows.childCount);
+
+        Release(finger);
+        Assert.Equal(0, PreviewDots());
+        Assert.Equal(1, Arrows.childCount);
+        Transform arrow = Arrows.GetChild(0);
+        ArcherArrowCustomPhysic flight = arrow.GetComponent<ArcherArrowCustomPhysic>();
+        Assert.Equal(2f, flight.AppliedHorizontalSpeed / flight.AppliedVerticalForce, 1);
+        Vector3 launched = arrow.position;
+        GameHost.Wait(0.1f);
+        Assert.True(arrow.position.x > launched.x + 3f && arrow.position.y > launched.y + 1f, "the arrow flies up to the right: " + arrow.position);
+    }
+
+    [Fact]
+    public void TheShotAreaDragAndTheTapAreaReachTheInputManager()
+    {
+        TestGame.FreshInstall();
+        TestGame.StartRun();
+        int taps = 0;
+        InputManager.OnActionKeyPressed.AddListener(() => taps++);
+
+        // 100 pixels are one world unit (a 5.4 orthographic size on a 1080 pixel high screen), from
+        // the camera's centre; the press is at 35% of the width, mid-height.
+        Vector2 finger = Hold(-200f, -100f);
+        Assert.True(InputManager.IsMoving);
+        Assert.True(Vector2.Distance(InputManager.StartPos, new Vector2(-2.88f, 0f)) < 0.01f, "press point " + InputManager.StartPos);
+        Vector2 lerped = InputManager.LerpedPos;
+        Assert.True(Vector2.Distance(lerped, new Vector2(-4.88f, -1f)) < 0.1f, "smoothed drag end " + lerped);
+        Release(finger);
+        Assert.False(InputManager.IsMoving);
+        Assert.Equal(1, Arrows.childCount);
+
+        GameHost.Tap();
+        Assert.Equal(1, taps);
+    }
+
+    [Fact]
+    public void ADragShorterThanTheDeadZoneFiresNothing()
+    {
+        TestGame.FreshInstall();
+        TestGame.StartRun();
+        int shots = 0;
+        Bow.OnArrowFiredEvent.AddListener(() => shots++);
+
+        Vector2 finger = Hold(-60f, -40f);
+        Assert.Equal(0, PreviewDots());
+        Release(finger);
+        GameHost.Wait(0.5f);
+        Assert.Equal(0, shots);
+
+        GameHost.Drag(-120f, -40f);
+        Assert.Equal(1, shots);
+    }
+
+    [Fact]
+    public void TheInvertShootOptionMirrorsTheShot()
+    {
+        TestGame.FreshInstall();
+        GameHost.Click("MenuUI/MainMenu/OptionsButton");
+        GameHost.Wait(0.5f);
+        GameHost.Click("OptionsMenu/List/InvertShootToggle");
+        GameHost.Click("OptionsMenu/BackButton");
+        GameHost.Wait(0.5f);
+        TestGame.StartRun();
+
+        GameHost.Drag(-200f, -100f);
+        ArcherArrowCustomPhysic flight = Arrows.GetChild(0).GetComponent<ArcherArrowCustomPhysic>();
+        Assert.True(flight.AppliedHorizontalSpeed < 0f && flight.AppliedVerticalForce < 0f, "the arrow goes the way of the swipe");
+        Assert.Equal(2f, flight.AppliedHorizontalSpeed / flight.AppliedVerticalForce, 1);
+    }
+
+    [Fact]
+    public void ShotsAreSpacedByTheHerosMinimumDelay()
+    {
+        TestGame.FreshInstall();
+        TestGame.StartRun();
+        int shots = 0;
+        Bow.OnArrowFiredEvent.AddListener(() => shots++);
+
+        GameHost.Drag(-200f, -100f);
+        float fired = Time.time;
+        // The finger draws again at once and is held: the bow waits out the hero's delay.
+        Vector2 finger = Hold(-200f, -100f);
+        Assert.Equal(0, PreviewDots());
+        while (PreviewDots() == 0 && Time.time < fired + 2f)
+        {
+            Host.RunFrame();
+        }
+        Assert.InRange(Time.time - fired, GamePlayVariables.Instance.nottMinDelayBetweenShots, GamePlayVariables.Instance.nottMinDelayBetweenShots + 0.1f);
+        Release(finger);
+        Assert.Equal(2, shots);
+    }
+
+    [Fact]
+    public void AHitOnTheHeroPoolsEveryArrowInFlight()
+    {
+        TestGame.FreshInstall();
+        // Every brick after the start holds one small guard, which walks into the hero.
+        GamePlayVariables.Instance.debugMode = true;
+        GamePlayVariables.Instance.onlyBrickInstantiated = GameScene.Prefab(PoolableObject.Types.Brick_1_Default);
+        TestGame.StartRun();
+        GameHost.Wait(5.5f);
+
+        // Two high shots over the guard's head, still in the air when it comes.
+        Release(Hold(-60f, -90f));
+        GameHost.Wait(0.1f);
+        Release(Hold(-60f, -90f));
+        int inFlight = Arrows.childCount;
+        while (Hero.currentState != GenericCharacterStateController.CharacterStates.damaged && Time.time < 15f)
+        {
+            inFlight = Arrows.childCount;
+            Host.RunFrame();
+        }
+        Assert.Equal(GenericCharacterStateController.CharacterStates.damaged, Hero.currentState);
+        Assert.Equal(2, inFlight);
+        Assert.Equal(0, Arrows.childCount);
+    }
+}
