@@ -46,8 +46,8 @@ public class PerformanceLevel : MonoBehaviour {
 
     public void ForcedChangeCurrentLevel(int levelToReach)
     {
-        // Points are set just past the step threshold without multiplying by scoreOnTimeTic, and
-        // no event is raised.
-        currentPoints = GamePlayVariables.Instance.performanceTimeSteps[levelToReach] + 1;
+        // Points are set just past the step threshold (steps count points times scoreOnTimeTic),
+        // and no event is raised.
+        currentPoints = Mathf.CeilToInt(GamePlayVariables.Instance.performanceTimeSteps[levelToReach] / GamePlayVariables.Instance.scoreOnTimeTic) + 1;
     }
 }

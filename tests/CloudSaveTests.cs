@@ -1,0 +1,91 @@
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+public class CloudSaveTests
+{
+    const string Debug = "PauseCanvas/DebugMenu/";
+
+    static void OpenDebugMenu()
+    {
+        GameHost.Click("PauseCanvas/PauseButton");
+        GameHost.Click("PauseCanvas/PauseMenu/DebugButton");
+    }
+
+    /// <summary>The game on another device signed in to the same iCloud: nothing saved locally.</summary>
+    static void NewDevice()
+    {
+        Host.Reset();
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("TUTORIAL_ALREADY_SEEN_PREF", 1);
+        GameScene.Load();
+        GameHost.Wait(3f);
+    }
+
+    [Fact]
+    public void ABestScoreSavedToTheCloudComesBackThroughTheSync()
+    {
+        GameScene.DebugMode = true;
+        try
+        {
+            TestGame.FreshInstall();
+            // The options' iCloud toggle is hidden in this build; the saved choice turns sync on.
+            GamePlayVariables.Instance.ICloudSyncEnable = true;
+            TestGame.StartRun();
+            GameHost.Wait(19f);
+            string screen = GameHost.Screen();
+            Assert.Contains("EndScreen/NewBestScore/Text", screen);
+            int best = PlayerPrefs.GetInt("BEST_SCORE");
+            Assert.True(best > 0);
+            Assert.Contains("EndScreen/BestScore: " + best, screen);
+
+            NewDevice();
+            TestGame.StartRun();
+            OpenDebugMenu();
+            Assert.Equal(0, PlayerPrefs.GetInt("BEST_SCORE"));
+            GameHost.Click(Debug + "LoadDataButton");
+            Assert.Equal(best, PlayerPrefs.GetInt("BEST_SCORE"));
+        }
+        finally
+        {
+            GameScene.DebugMode = false;
+        }
+    }
+
+    [Fact]
+    public void PauseAndSyncKeepTheLargerValueAndResetClearsOnlyTheLocalOnes()
+    {
+        GameScene.DebugMode = true;
+        try
+        {
+            TestGame.FreshInstall();
+            PlayerPrefs.SetInt("TOTAL_KILL", 7);
+            PlayerPrefs.SetInt("BEST_COMBO", 3);
+            P31Prefs.setInt("TOTAL_KILL", 2);
+            P31Prefs.setInt("BEST_COMBO", 9);
+            TestGame.StartRun();
+
+            // The pause saves to the cloud what is larger locally, and lowers nothing there.
+            OpenDebugMenu();
+            Assert.Equal(7, P31Prefs.getInt("TOTAL_KILL"));
+            Assert.Equal(9, P31Prefs.getInt("BEST_COMBO"));
+            Assert.Equal(3, PlayerPrefs.GetInt("BEST_COMBO"));
+
+            // The sync brings down what is larger in the cloud.
+            GameHost.Click(Debug + "LoadDataButton");
+            Assert.Equal(9, PlayerPrefs.GetInt("BEST_COMBO"));
+            Assert.Equal(7, PlayerPrefs.GetInt("TOTAL_KILL"));
+
+            // The reset clears the local values; the cloud keeps its own.
+            GameHost.Click(Debug + "ResetPrefsButton");
+            Assert.Equal(0, PlayerPrefs.GetInt("TOTAL_KILL"));
+            Assert.Equal(0, PlayerPrefs.GetInt("BEST_COMBO"));
+            Assert.Equal(7, P31Prefs.getInt("TOTAL_KILL"));
+            Assert.Equal(9, P31Prefs.getInt("BEST_COMBO"));
+        }
+        finally
+        {
+            GameScene.DebugMode = false;
+        }
+    }
+}
