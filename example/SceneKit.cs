@@ -395,14 +395,15 @@ public static class Kit
         call.method = method;
         call.argument = argument == null ? null : argument.ToString();
         calls.calls.Add(call);
+        calls.Join(call);
     }
 }
 
 /// <summary>
 /// Stands in for the persistent calls a scene or prefab file stores on a Button's onClick or a
 /// Toggle's onValueChanged (target object and method name, chosen in the inspector). They are kept
-/// as serialized data, so Instantiate copies them with the prefab, and are joined to the event when
-/// the object wakes.
+/// as serialized data, so Instantiate copies them with the prefab, and are live from the load, as a
+/// scene file's are.
 /// </summary>
 public class SceneCalls : MonoBehaviour
 {
@@ -416,21 +417,36 @@ public class SceneCalls : MonoBehaviour
 
     public List<Call> calls = new List<Call>();
 
+    /// <summary>
+    /// The calls of a scene object are joined as the scene is laid out, so they answer before any
+    /// script wakes (a parent's Awake setting a toggle); a prefab's clone joins its own on waking.
+    /// </summary>
+    [NonSerialized]
+    bool _joined;
+
     void Awake()
     {
+        if (!_joined)
+        {
+            foreach (Call call in calls)
+            {
+                Join(call);
+            }
+        }
+    }
+
+    public void Join(Call call)
+    {
+        _joined = true;
         Button button = GetComponent<Button>();
         Toggle toggle = GetComponent<Toggle>();
-        foreach (Call call in calls)
+        if (button != null)
         {
-            Call c = call;
-            if (button != null)
-            {
-                button.onClick.AddListener(() => Run(c, null));
-            }
-            if (toggle != null)
-            {
-                toggle.onValueChanged.AddListener(value => Run(c, value));
-            }
+            button.onClick.AddListener(() => Run(call, null));
+        }
+        if (toggle != null)
+        {
+            toggle.onValueChanged.AddListener(value => Run(call, value));
         }
     }
 

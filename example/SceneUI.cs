@@ -613,6 +613,8 @@ public static class UI
         GameObject go = Panel(name, parent);
         go.AddComponent<Image>().sprite = Kit.Blank(name);
         Toggle toggle = go.AddComponent<Toggle>();
+        // On, as Unity makes a new toggle.
+        toggle.isOn = true;
         if (labelKey != null)
         {
             Label(go.transform, "Label", string.Empty, labelKey);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System.Collections.Generic;
 
 /// <summary>
@@ -78,7 +79,8 @@ public class CharacterSelect : MonoBehaviour
     /// <summary>
     /// Must run after UnlockCharacters: each entry's Init reads its locked flag, and the entry of
     /// the last played hero selects itself. With a single unlocked hero there is no choice, so its
-    /// cursor is hidden.
+    /// cursor is hidden. A locked hero's stone still takes clicks (to show what it needs) but not
+    /// the selection, which would make it the hero of the run.
     /// </summary>
     public void InitCharacterSelect()
     {
@@ -88,6 +90,9 @@ public class CharacterSelect : MonoBehaviour
         foreach (CharacterSelectable character in _characters)
         {
             character.Init();
+            Navigation navigation = character.vikingButton.navigation;
+            navigation.mode = character.locked ? Navigation.Mode.None : Navigation.Mode.Automatic;
+            character.vikingButton.navigation = navigation;
             if (!character.locked)
             {
                 unlockedCount++;
