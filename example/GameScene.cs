@@ -41,6 +41,8 @@ public static partial class GameScene
         // The game's own generator is made unseeded on its first use; it is seeded here instead.
         typeof(RandomNumberGenerator).GetField("_rnd", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
             .SetValue(null, new System.Random(Seed));
+        // A program start has fresh assets; a scene reload keeps them.
+        s_mixer = null;
         Host.RegisterScene(SceneName, Build);
         Host.LoadSceneNow(SceneName);
     }
@@ -87,6 +89,10 @@ public static partial class GameScene
 
     static void SetLayers()
     {
+        // The project's 2D physics settings: switching a collider off ends its contacts without an
+        // exit message (an enemy's agro area goes off while it charges or spits, and must not lose
+        // its target by that).
+        Physics2D.callbacksOnDisable = false;
         LayerMask.SetLayerName(0, "Default");
         LayerMask.SetLayerName(5, "UI");
         List<int> all = new List<int> { 0, 5 };

@@ -74,7 +74,8 @@ public static partial class GameScene
 
     /// <summary>
     /// One row per enemy: kind, hit points, body size, height above its spawn point, points for
-    /// body and head.
+    /// body and head. The crow charges by moving its own root, so it is the root that sits up in the
+    /// air (its spawn point is high), not its body.
     /// </summary>
     static readonly (Types type, EnemyKind kind, int hp, float w, float h, float y, int body, int head)[] EnemyTable =
     {
@@ -84,7 +85,7 @@ public static partial class GameScene
         (Types.Enemy_ShieldMedium,       EnemyKind.Shield,  2, 1.0f, 2.0f, 0f,   15, 30),
         (Types.Enemy_Flying_Bird,        EnemyKind.Flying,  1, 1.0f, 0.8f, 2.6f, 15, 30),
         (Types.Enemy_Spiter,             EnemyKind.Spitter, 1, 1.0f, 1.2f, 3.2f, 15, 30),
-        (Types.Enemy_Slow_Charging_Crow, EnemyKind.Crow,    1, 1.0f, 0.8f, 3.5f, 10, 20),
+        (Types.Enemy_Slow_Charging_Crow, EnemyKind.Crow,    1, 1.0f, 0.8f, 0f,   10, 20),
     };
 
     static void BuildEnemyPrefabs()
@@ -331,7 +332,7 @@ public static partial class GameScene
         new BrickSpec { type = Types.Brick_2_Enemy_Spiter, difficulty = 2, length = 24f,
             spots = new[] { At(16f, Types.Enemy_Spiter), At(8f, Types.Hazard_GroundSpikes_Small) } },
         new BrickSpec { type = Types.Brick_3_Fall_ChargingCrow, difficulty = 2, length = 24f, gaps = new[] { (14f, 3.5f) },
-            spots = new[] { At(20f, Types.Enemy_Slow_Charging_Crow) } },
+            spots = new[] { Up(20f, 3.5f, Types.Enemy_Slow_Charging_Crow) } },
         new BrickSpec { type = Types.Brick_3_BigGuard_Guide, difficulty = 3, length = 24f,
             spots = new[] { At(16f, Types.Enemy_BigGuard), At(5f, Types.PowerUp_Guide) } },
         new BrickSpec { type = Types.Brick_3_Hazard_GroundSpikes_SpikeBall, difficulty = 3, length = 26f,

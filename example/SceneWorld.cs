@@ -133,9 +133,11 @@ public static partial class GameScene
         Spawner<WorldBrickSpawner>(root, "WorldBrickSpawner");
         s_tutorialSpawner = Spawner<TutorialBrickSpawner>(root, "TutorialBrickSpawner");
 
-        // Falling below the screen kills.
+        // Falling below the screen kills. Its (kinematic) body lets it meet the enemies' bodies,
+        // which have none.
         GameObject bottom = Kit.Obj("BottomDeathTrigger", root, HeroX, -7f);
         Kit.Box(bottom, 200f, 2f);
+        Kit.Body(bottom);
         Kit.Add<BottomDeathTrigger>(bottom);
 
         // The floor over the pits for a while after a revive: its animation switches its collider.

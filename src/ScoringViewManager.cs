@@ -108,8 +108,10 @@ public class ScoringViewManager : MonoBehaviour
 
     public void HideAllCoin()
     {
-        foreach (Transform coine in _coinContainer.transform)
+        // Walks backwards: each coin's arrival handler pools it, out of the container.
+        for (int i = _coinContainer.transform.childCount - 1; i >= 0; i--)
         {
+            Transform coine = _coinContainer.transform.GetChild(i);
             // Calling the arrival handler is the way every flying coin is ended at once.
             coine.GetComponent<CoinItem>().OnArrivedOnHudAnimationEvent();
         }

@@ -3,9 +3,9 @@
 // applied, then every pair of live colliders that overlap, where at least one side has a
 // Rigidbody2D (on its object or a parent, not the same body), is a contact. A contact involving a
 // trigger sends OnTriggerEnter2D when it begins and OnTriggerExit2D when it ends (also when a
-// collider is disabled, its object deactivated or destroyed), with the other Collider2D, to the
-// collider's object and to its body's object. Shapes overlap by their boxes in x and y (circles
-// exactly); all layers meet each other.
+// collider is disabled, its object deactivated or destroyed, unless callbacksOnDisable is off), with
+// the other Collider2D, to the collider's object and to its body's object. Shapes overlap by their
+// boxes in x and y (circles exactly); all layers meet each other.
 using System;
 using System.Collections.Generic;
 
@@ -47,6 +47,17 @@ namespace UnityEngine
 
         internal static bool InContact(Collider2D a, Collider2D b) { return s_contacts.ContainsKey(Key(a, b)); }
 
+        static bool s_callbacksOnDisable = true;
+
+        /// <summary>Whether a contact that ends because a collider is disabled (or its object
+        /// deactivated or destroyed) sends OnTriggerExit2D; when off, it ends silently. A project
+        /// physics setting, true by default as in Unity.</summary>
+        public static bool callbacksOnDisable
+        {
+            get { return s_callbacksOnDisable; }
+            set { s_callbacksOnDisable = value; }
+        }
+
         /// <summary>Runs the physics pass once per fixed step, whichever engine component asks first.</summary>
         internal static void StepIfDue()
         {
@@ -61,6 +72,7 @@ namespace UnityEngine
             s_contacts = new Dictionary<(int, int), Contact>();
             s_lastStep = -1f;
             s_ignoredLayers.Clear();
+            s_callbacksOnDisable = true;
         }
 
         static readonly HashSet<(int, int)> s_ignoredLayers = new HashSet<(int, int)>();
@@ -119,6 +131,7 @@ namespace UnityEngine
             foreach (Contact c in ended)
             {
                 if (!c.trigger) continue;
+                if (!s_callbacksOnDisable && !(c.a.IsLive && c.b.IsLive)) continue;
                 Send(c.a, c.b, "OnTriggerExit2D");
                 Send(c.b, c.a, "OnTriggerExit2D");
             }
