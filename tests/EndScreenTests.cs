@@ -33,14 +33,7 @@ public class EndScreenTests
         TestGame.FreshInstall();
         PlayerPrefs.SetInt("TOTAL_COINS", 100);
         TestGame.StartRun();
-        // Shooting the first guards down for coins, the hero runs on until it falls into a gap.
-        GameHost.Wait(7.6f);
-        for (int i = 0; i < 12; i++)
-        {
-            GameHost.Drag(-200, 0);
-            GameHost.Wait(0.3f);
-        }
-        GameHost.Wait(16f);
+        TestGame.ShootTheGuardsUntilTheFall();
         Assert.Equal(string.Empty, GameHost.Click(NoThanksButton));
         GameHost.Wait(5f);
 

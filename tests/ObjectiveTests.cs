@@ -3,17 +3,6 @@ using Xunit;
 
 public class ObjectiveTests
 {
-    // In the seeded run, shooting straight ahead from 7.6 s on kills the first three guards by
-    // the 30th meter; the hero then falls into a gap about 14 s later.
-    static void ShootTheFirstGuards()
-    {
-        for (int i = 0; i < 12; i++)
-        {
-            GameHost.Drag(-200, 0);
-            GameHost.Wait(0.3f);
-        }
-    }
-
     [Fact]
     public void ObjectivesDoneInARunAreAnnouncedSavedAndRaiseTheLevel()
     {
@@ -27,7 +16,7 @@ public class ObjectiveTests
         Assert.Contains("ObjectivesCanvas/Objective2/Text: 1 Headshots", run);
 
         GameHost.Wait(5.1f);
-        ShootTheFirstGuards();
+        TestGame.ShootTheFirstGuards();
         string done = GameHost.Screen();
         Assert.Contains(": 3 Kills Done", done);
         Assert.Contains(": 30 Meters Done", done);

@@ -24,15 +24,6 @@ public class OptionsTests
         return value;
     }
 
-    static List<string> Logged(System.Action action)
-    {
-        List<string> lines = new List<string>();
-        Application.LogCallback keep = (text, stack, type) => lines.Add(text);
-        Application.logMessageReceived += keep;
-        try { action(); } finally { Application.logMessageReceived -= keep; }
-        return lines;
-    }
-
     [Fact]
     public void TheOptionsSetTheMixerAndTheControlsAreKeptForTheNextLaunch()
     {
@@ -104,14 +95,14 @@ public class OptionsTests
         try
         {
             Application.platform = RuntimePlatform.Android;
-            List<string> android = Logged(() => { GameHost.Click(List + "RestoreButton"); GameHost.Wait(0.2f); });
+            List<string> android = TestGame.Logged(() => { GameHost.Click(List + "RestoreButton"); GameHost.Wait(0.2f); });
             Assert.DoesNotContain("UnityPurchasing: restoring transactions", android);
             Assert.Contains("OptionsMenu/InfoPopup/Text: Your purchases have been restored.", GameHost.Screen());
             GameHost.Click("OptionsMenu/InfoPopup/OkButton");
             GameHost.Wait(0.5f);
 
             Application.platform = RuntimePlatform.IPhonePlayer;
-            List<string> iphone = Logged(() => { GameHost.Click(List + "RestoreButton"); GameHost.Wait(0.2f); });
+            List<string> iphone = TestGame.Logged(() => { GameHost.Click(List + "RestoreButton"); GameHost.Wait(0.2f); });
             Assert.Contains("UnityPurchasing: restoring transactions", iphone);
             Assert.Contains("UnityPurchasing: restore finished, nothing to restore", iphone);
         }

@@ -11,10 +11,7 @@ public class PromptTests
     [Fact]
     public void AfterADeathTheRatePromptAsksAndTheRunIsLogged()
     {
-        List<string> log = new List<string>();
-        Application.LogCallback record = (message, stack, type) => log.Add(message);
-        Application.logMessageReceived += record;
-        try
+        List<string> log = TestGame.Logged(() =>
         {
             // Alert.Open may still hold an alert an earlier test left unanswered.
             Alert earlier = Alert.Open;
@@ -26,11 +23,7 @@ public class PromptTests
             int shown = RateBox.ShownCount;
             Alert.Open.Press(Alert.ButtonType.Positive);
             Assert.Equal(shown + 1, RateBox.ShownCount);
-        }
-        finally
-        {
-            Application.logMessageReceived -= record;
-        }
+        });
 
         Assert.Contains("GameAnalytics design event: Game:start", log);
         Assert.Contains("GameAnalytics design event: GameOver:DeathType:HitByEnemy", log);

@@ -47,14 +47,7 @@ public class ReviveTests
         TestGame.FreshInstall();
         PlayerPrefs.SetInt("HOOK_COUNT", 1);
         TestGame.StartRun();
-        // Shooting the guards down, the hero runs on until it falls into a gap.
-        GameHost.Wait(7.6f);
-        for (int i = 0; i < 12; i++)
-        {
-            GameHost.Drag(-200, 0);
-            GameHost.Wait(0.3f);
-        }
-        GameHost.Wait(16f);
+        TestGame.ShootTheGuardsUntilTheFall();
         string menu = GameHost.Screen();
         Assert.Contains("ReviveCanvas/Description: Use a hook to climb back up", menu);
         Assert.Contains("ReviveCanvas/Count: x1", menu);

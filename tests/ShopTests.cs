@@ -23,15 +23,6 @@ public class ShopTests
         GameHost.Wait(0.5f);
     }
 
-    static List<string> Logged(System.Action action)
-    {
-        List<string> lines = new List<string>();
-        Application.LogCallback keep = (text, stack, type) => lines.Add(text);
-        Application.logMessageReceived += keep;
-        try { action(); } finally { Application.logMessageReceived -= keep; }
-        return lines;
-    }
-
     [Fact]
     public void BuyingAnUpgradeAndAHookSpendsCoinsAndTheMenuShowsTheNewTotal()
     {
@@ -96,7 +87,7 @@ public class ShopTests
     public void AStoreItemGoesToTheBillingStandInAndIsRefused()
     {
         OpenShopWith(0);
-        List<string> log = Logged(() => { GameHost.Click(BronzePack); GameHost.Wait(0.2f); });
+        List<string> log = TestGame.Logged(() => { GameHost.Click(BronzePack); GameHost.Wait(0.2f); });
         Assert.Contains("UnityPurchasing: purchase of " + PurchaseManager.BronzePack + " started", log);
         Assert.Contains("GameAnalytics design event: Shop:PurchaseFailed:" + PurchaseManager.BronzePack, log);
         Assert.DoesNotContain("ShopMenu/InfoPopup", GameHost.Screen());

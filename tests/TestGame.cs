@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Prime31;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -31,6 +32,35 @@ static class TestGame
     {
         GameHost.Click(PlayButton);
         GameHost.Wait(1f);
+    }
+
+    /// <summary>In the seeded run, shooting straight ahead from 7.6 s on kills the first three
+    /// guards by the 30th meter.</summary>
+    public static void ShootTheFirstGuards()
+    {
+        for (int i = 0; i < 12; i++)
+        {
+            GameHost.Drag(-200, 0);
+            GameHost.Wait(0.3f);
+        }
+    }
+
+    /// <summary>Once the first guards are shot down, the hero runs on until it falls into a gap.</summary>
+    public static void ShootTheGuardsUntilTheFall()
+    {
+        GameHost.Wait(7.6f);
+        ShootTheFirstGuards();
+        GameHost.Wait(16f);
+    }
+
+    /// <summary>The lines logged while the action runs.</summary>
+    public static List<string> Logged(System.Action action)
+    {
+        List<string> lines = new List<string>();
+        Application.LogCallback keep = (text, stack, type) => lines.Add(text);
+        Application.logMessageReceived += keep;
+        try { action(); } finally { Application.logMessageReceived -= keep; }
+        return lines;
     }
 
     public static GameManager Game { get { return Object.FindObjectOfType<GameManager>(); } }
