@@ -7,8 +7,6 @@ public class EndScreenTests
 {
     const string NoThanksButton = "ReviveCanvas/NoThanksButton";
 
-    static ScoringModel Scoring { get { return TestGame.Game.GetComponent<ScoringModel>(); } }
-
     // In the seeded run the hero walks into the first guard about 10 s after the start (score 22,
     // no coin); declining the revive, the end screen shows a second later.
     static void DieAtTheFirstGuardAndDeclineTheRevive()
@@ -37,7 +35,7 @@ public class EndScreenTests
         Assert.Equal(string.Empty, GameHost.Click(NoThanksButton));
         GameHost.Wait(5f);
 
-        ScoringModel scoring = Scoring;
+        ScoringModel scoring = TestGame.Scoring;
         int score = scoring.currentScore;
         Assert.True(score > 22);
         Assert.Equal(3, scoring.currentCoin);
@@ -75,7 +73,7 @@ public class EndScreenTests
         int raised = -1;
         EndScreen.Instance.OnNewBestScore.AddListener(s => raised = s);
         DieAtTheFirstGuardAndDeclineTheRevive();
-        Assert.Equal(22, Scoring.currentScore);
+        Assert.Equal(22, TestGame.Scoring.currentScore);
         Assert.Equal(22, raised);
         Assert.Contains("EndScreen/BestScore: 22", GameHost.Screen());
         Assert.Contains("EndScreen/NewBestScore", GameHost.Screen());

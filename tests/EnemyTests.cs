@@ -10,22 +10,6 @@ using Types = PoolableObject.Types;
 /// </summary>
 public class EnemyTests
 {
-    static ScoringModel Scoring { get { return TestGame.Game.GetComponent<ScoringModel>(); } }
-
-    /// <summary>
-    /// The points won by actions: the score less the point a time tick adds.
-    /// </summary>
-    static int ActionPoints { get { return Scoring.currentScore - Scoring.distanceRunCounter; } }
-
-    /// <summary>
-    /// The designer's debug choice: every brick after the start is this one.
-    /// </summary>
-    static void OnlyBrick(Types brick)
-    {
-        GamePlayVariables.Instance.debugMode = true;
-        GamePlayVariables.Instance.onlyBrickInstantiated = GameScene.Prefab(brick);
-    }
-
     static EnemyStateController.EnemyStates State(EnemyStateController enemy)
     {
         return (EnemyStateController.EnemyStates)Kit.Field(enemy, "currentState");
@@ -50,15 +34,15 @@ public class EnemyTests
         Assert.Contains("SmallGuard dead", screen);
         Assert.Contains("PointsFeedback(Clone)/Scale/Label: +10", screen);
         Assert.Contains("coins: 1 (total 0)", screen);
-        Assert.Equal(10, ActionPoints);
-        Assert.Equal(1, Scoring.killRunCounter);
+        Assert.Equal(10, TestGame.ActionPoints);
+        Assert.Equal(1, TestGame.Scoring.killRunCounter);
     }
 
     [Fact]
     public void ABigGuardStandsTwoArrowsAndAHeadshotKillsItForItsHeadPoints()
     {
         TestGame.FreshInstall();
-        OnlyBrick(Types.Brick_3_BigGuard_Guide);
+        TestGame.OnlyBrick(Types.Brick_3_BigGuard_Guide);
         TestGame.StartRun();
         GameHost.Wait(4f);
         EnemyStateController guard = Nearest<EnemyStateController>();
@@ -70,16 +54,16 @@ public class EnemyTests
             GameHost.Wait(0.5f);
             Assert.NotEqual(EnemyStateController.EnemyStates.dead, State(guard));
             Assert.Equal(3 - hit, hitPoints.RemainingHitPoints);
-            Assert.Equal(0, ActionPoints);
+            Assert.Equal(0, TestGame.ActionPoints);
         }
 
         GameHost.Drag(-150f, -65f);
         GameHost.Wait(0.5f);
         Assert.Equal(EnemyStateController.EnemyStates.dead, State(guard));
         // 30 head points, a quick shot (x1.5) and the combo's 5%.
-        Assert.Equal(47, ActionPoints);
-        Assert.Equal(1, Scoring.headRunCounter);
-        Assert.Equal(1, Scoring.currentCoin);
+        Assert.Equal(47, TestGame.ActionPoints);
+        Assert.Equal(1, TestGame.Scoring.headRunCounter);
+        Assert.Equal(1, TestGame.Scoring.currentCoin);
         Assert.Contains("ShotDetail(Clone)[1]/Label: Quick Head  Shot", GameHost.Screen());
     }
 
@@ -87,7 +71,7 @@ public class EnemyTests
     public void ASpitterSpitsAtTheHeroInReachAndItsSpitsBurstWhenItDies()
     {
         TestGame.FreshInstall();
-        OnlyBrick(Types.Brick_2_Enemy_Spiter);
+        TestGame.OnlyBrick(Types.Brick_2_Enemy_Spiter);
         // The debug cheat keeps the hero alive through the spikes and spits before the spitter.
         GamePlayVariables.Instance.invincible = true;
         TestGame.StartRun();
@@ -112,7 +96,7 @@ public class EnemyTests
     public void ACrowInReachDivesAtTheHero()
     {
         TestGame.FreshInstall();
-        OnlyBrick(Types.Brick_3_Fall_ChargingCrow);
+        TestGame.OnlyBrick(Types.Brick_3_Fall_ChargingCrow);
         TestGame.StartRun();
         GameHost.Wait(5.8f);
         StaticFlyingCrowStateController crow = Nearest<StaticFlyingCrowStateController>();

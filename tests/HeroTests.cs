@@ -91,8 +91,7 @@ public class HeroTests
     {
         TestGame.FreshInstall();
         // The designer's debug choice: every brick after the start is this one (spikes, or a gap).
-        GamePlayVariables.Instance.debugMode = true;
-        GamePlayVariables.Instance.onlyBrickInstantiated = GameScene.Prefab(brick);
+        TestGame.OnlyBrick(brick);
         TestGame.StartRun();
         List<ReviveMenu.DeathType> deaths = new List<ReviveMenu.DeathType>();
         Hero.OnCharacterIsDying.AddListener(() => deaths.Add(Hero.deathType));

@@ -18,8 +18,7 @@ public class PowerUpTests
     /// </summary>
     static void StartRunOn(Types brick)
     {
-        GamePlayVariables.Instance.debugMode = true;
-        GamePlayVariables.Instance.onlyBrickInstantiated = GameScene.Prefab(brick);
+        TestGame.OnlyBrick(brick);
         TestGame.StartRun();
         GamePlayVariables.Instance.onlyBrickInstantiated = GameScene.Prefab(Types.Brick_1_Empty);
     }

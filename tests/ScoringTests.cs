@@ -9,25 +9,9 @@ using Types = PoolableObject.Types;
 /// </summary>
 public class ScoringTests
 {
-    static ScoringModel Scoring { get { return TestGame.Game.GetComponent<ScoringModel>(); } }
-
-    /// <summary>
-    /// The points won by actions: the score less the point a time tick adds.
-    /// </summary>
-    static int ActionPoints { get { return Scoring.currentScore - Scoring.distanceRunCounter; } }
-
     static string History(int line)
     {
         return "HUD/History/Lines/ShotDetail(Clone)[" + line + "]/Label: ";
-    }
-
-    /// <summary>
-    /// The designer's debug choice: every brick after the start is this one.
-    /// </summary>
-    static void OnlyBrick(Types brick)
-    {
-        GamePlayVariables.Instance.debugMode = true;
-        GamePlayVariables.Instance.onlyBrickInstantiated = GameScene.Prefab(brick);
     }
 
     [Fact]
@@ -42,7 +26,7 @@ public class ScoringTests
         GameHost.Wait(0.5f);
 
         string screen = GameHost.Screen();
-        Assert.Contains("HUD/Score: " + Scoring.currentScore, screen);
+        Assert.Contains("HUD/Score: " + TestGame.Scoring.currentScore, screen);
         Assert.Contains("PointsFeedback(Clone)[0]/Scale/Label: +10", screen);
         // 25 head points, quick (x1.5) and long (x2), and 10% for a combo of two.
         Assert.Contains("PointsFeedback(Clone)[1]/Scale/Label: +82", screen);
@@ -67,13 +51,13 @@ public class ScoringTests
         // Into the ground at the hero's feet.
         GameHost.Drag(-100f, 100f);
         GameHost.Wait(0.1f);
-        Assert.Equal(0, Scoring.CurrentConsecutiveShots);
+        Assert.Equal(0, TestGame.Scoring.CurrentConsecutiveShots);
         GameHost.Drag(-150f, -50f);
         GameHost.Wait(0.5f);
 
         string screen = GameHost.Screen();
         Assert.Contains("MediumGuard dead", screen);
-        Assert.Equal(1, Scoring.CurrentConsecutiveShots);
+        Assert.Equal(1, TestGame.Scoring.CurrentConsecutiveShots);
         Assert.DoesNotContain("HUD/Combo/count: x2", screen);
         // 25 head points, quick (x1.5), and 5% for a chain of one.
         Assert.Contains("PointsFeedback(Clone)[1]/Scale/Label: +38", screen);
@@ -89,7 +73,7 @@ public class ScoringTests
         GameHost.Drag(-150f, 20f);
         GameHost.Wait(0.5f);
         Assert.Contains(History(0) + "Jump  Shot", GameHost.Screen());
-        Assert.Equal(15, ActionPoints);
+        Assert.Equal(15, TestGame.ActionPoints);
 
         // The second guard, let close (under 4 units).
         GameHost.Wait(2.6f);
@@ -97,16 +81,16 @@ public class ScoringTests
         GameHost.Wait(0.5f);
         Assert.Contains(History(0) + "Close Shot", GameHost.Screen());
         // 10 points, close (x1.5), and 10% for a combo of two.
-        Assert.Equal(15 + 16, ActionPoints);
-        Assert.Equal(1, Scoring.jumpRunCounter);
-        Assert.Equal(1, Scoring.closeRunCounter);
+        Assert.Equal(15 + 16, TestGame.ActionPoints);
+        Assert.Equal(1, TestGame.Scoring.jumpRunCounter);
+        Assert.Equal(1, TestGame.Scoring.closeRunCounter);
     }
 
     [Fact]
     public void ClearingADarkZoneOfItsEnemiesWinsTheGroupKillBonus()
     {
         TestGame.FreshInstall();
-        OnlyBrick(Types.Brick_2_FlyingBird_GroupKill);
+        TestGame.OnlyBrick(Types.Brick_2_FlyingBird_GroupKill);
         TestGame.StartRun();
         GameHost.Wait(5.55f);
         GameHost.Drag(-150f, -60f);
@@ -115,23 +99,23 @@ public class ScoringTests
         GameHost.Drag(100f, -100f);
         GameHost.Wait(0.3f);
         Assert.Contains(History(1) + "Quick Reverse CloseHead  Shot", GameHost.Screen());
-        int points = ActionPoints;
+        int points = TestGame.ActionPoints;
         GameHost.Drag(-150f, -10f);
         GameHost.Wait(0.5f);
 
         string screen = GameHost.Screen();
         Assert.Contains("HUD/GroupKillFeedback(Clone)/Title: GROUP KILL SUCCESS", screen);
         Assert.Contains("HUD/GroupKillFeedback(Clone)/Score: +50", screen);
-        Assert.Equal(1, Scoring.groupKillRunCounter);
+        Assert.Equal(1, TestGame.Scoring.groupKillRunCounter);
         // The guard's quick shot (10 x 1.5, 15% combo), then the bonus.
-        Assert.Equal(points + 17 + 50, ActionPoints);
+        Assert.Equal(points + 17 + 50, TestGame.ActionPoints);
     }
 
     [Fact]
     public void LeavingADarkZoneWithEnemiesLeftFailsTheGroupKill()
     {
         TestGame.FreshInstall();
-        OnlyBrick(Types.Brick_2_FlyingBird_GroupKill);
+        TestGame.OnlyBrick(Types.Brick_2_FlyingBird_GroupKill);
         TestGame.StartRun();
         GameHost.Wait(5.95f);
         // Only the guard, the birds fly over.
@@ -143,8 +127,8 @@ public class ScoringTests
         string screen = GameHost.Screen();
         Assert.Contains("HUD/GroupKillFeedback(Clone)/Title: GROUP KILL FAILED", screen);
         Assert.DoesNotContain("GroupKillFeedback(Clone)/Score", screen);
-        Assert.Equal(0, Scoring.groupKillRunCounter);
-        Assert.Equal(10, ActionPoints);
+        Assert.Equal(0, TestGame.Scoring.groupKillRunCounter);
+        Assert.Equal(10, TestGame.ActionPoints);
     }
 
     [Fact]
@@ -165,7 +149,7 @@ public class ScoringTests
             Host.RunFrame();
         }
         Assert.Equal(GenericCharacterStateController.CharacterStates.dying, hero.currentState);
-        Assert.Equal(2, Scoring.currentCoin);
+        Assert.Equal(2, TestGame.Scoring.currentCoin);
         Assert.Equal(0, coinsInFlight.Cast<Transform>().Count(coin => coin.gameObject.activeSelf));
         Assert.Contains("HUD/CoinCounter/CoinText: 2", GameHost.Screen());
     }

@@ -156,8 +156,7 @@ public class ShootingTests
     {
         TestGame.FreshInstall();
         // Every brick after the start holds one small guard, which walks into the hero.
-        GamePlayVariables.Instance.debugMode = true;
-        GamePlayVariables.Instance.onlyBrickInstantiated = GameScene.Prefab(PoolableObject.Types.Brick_1_Default);
+        TestGame.OnlyBrick(PoolableObject.Types.Brick_1_Default);
         TestGame.StartRun();
         GameHost.Wait(5.5f);
 

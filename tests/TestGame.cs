@@ -63,5 +63,17 @@ static class TestGame
         return lines;
     }
 
+    /// <summary>The designer's debug choice: every brick after the start is this one.</summary>
+    public static void OnlyBrick(PoolableObject.Types brick)
+    {
+        GamePlayVariables.Instance.debugMode = true;
+        GamePlayVariables.Instance.onlyBrickInstantiated = GameScene.Prefab(brick);
+    }
+
+    public static ScoringModel Scoring { get { return Game.GetComponent<ScoringModel>(); } }
+
+    /// <summary>The points won by actions: the score less the point a time tick adds.</summary>
+    public static int ActionPoints { get { return Scoring.currentScore - Scoring.distanceRunCounter; } }
+
     public static GameManager Game { get { return Object.FindObjectOfType<GameManager>(); } }
 }
