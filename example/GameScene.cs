@@ -25,22 +25,26 @@ public static partial class GameScene
 
     /// <summary>
     /// The seed of the random draws (brick choice, taunts, coin bursts...), so a session replays
-    /// the same way.
+    /// the same way; when none is asked for, the game's randomness is left as the game makes it.
     /// </summary>
-    public static int Seed = 0;
+    public static int? Seed = null;
 
     /// <summary>
-    /// Sets the player's platform values, layers and random seed, registers the scene and loads it.
+    /// Sets the player's platform values, layers and random seed (when one is asked for),
+    /// registers the scene and loads it.
     /// </summary>
     public static void Load()
     {
         Screen.width = ScreenWidth;
         Screen.height = ScreenHeight;
         SetLayers();
-        Random.InitState(Seed);
-        // The game's own generator is made unseeded on its first use; it is seeded here instead.
-        typeof(RandomNumberGenerator).GetField("_rnd", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(null, new System.Random(Seed));
+        if (Seed.HasValue)
+        {
+            Random.InitState(Seed.Value);
+            // The game's own generator is made unseeded on its first use; it is seeded here instead.
+            typeof(RandomNumberGenerator).GetField("_rnd", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(null, new System.Random(Seed.Value));
+        }
         // A program start has fresh assets; a scene reload keeps them.
         s_mixer = null;
         Host.RegisterScene(SceneName, Build);

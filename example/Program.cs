@@ -7,17 +7,26 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        foreach (string arg in args)
+        for (int i = 0; i < args.Length; i++)
         {
-            if (arg == "--debug")
+            if (args[i] == "--debug")
             {
                 GameScene.DebugMode = true;
+            }
+            else if (args[i] == "--seed" && i + 1 < args.Length)
+            {
+                GameScene.Seed = int.Parse(args[++i]);
+            }
+            else if (args[i] == "--language" && i + 1 < args.Length)
+            {
+                // The phone's language, which the game reads at start.
+                Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true);
             }
         }
 
         GameScene.Load();
         Host.RunFrame();
-        Console.WriteLine("Ready. Commands: wait SECONDS, tap, drag DX DY, click PATH, key NAME, screen, quit");
+        Console.WriteLine("Ready. Commands: " + GameHost.Commands);
 
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -18,7 +18,7 @@ static class TestGame
         StandInGameService.Clear();
         Advertisement.ResetShownCounts();
         Application.HasQuit = false;
-        Random.InitState(1);
+        GameScene.Seed = 0;
         if (tutorialSeen)
         {
             PlayerPrefs.SetInt("TUTORIAL_ALREADY_SEEN_PREF", 1);

@@ -1,9 +1,9 @@
-// Stand-in for Unity's Random, seedable with InitState.
+// Stand-in for Unity's Random, seeded differently at each start as Unity's is, or with InitState.
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random s_random = new System.Random(0);
+        static System.Random s_random = new System.Random();
 
         public static void InitState(int seed) { s_random = new System.Random(seed); }
         public static float value { get { return (float)s_random.NextDouble(); } }
