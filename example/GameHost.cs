@@ -10,8 +10,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Runs the commands of a session on the loaded scene: wait SECONDS, tap, drag DX DY, click PATH,
-/// key NAME, screen, quit.
+/// Runs the commands of a session on the loaded scene: wait SECONDS, tap, drag DX DY, draw DX DY,
+/// release, click PATH, set PATH VALUE, answer yes|no, key NAME, background, foreground, screen,
+/// quit.
 /// </summary>
 public static class GameHost
 {
@@ -20,6 +21,14 @@ public static class GameHost
     /// </summary>
     public const int DragMoveFrames = 10;
     public const int DragHoldFrames = 10;
+
+    public const string Commands = "wait SECONDS, tap, drag DX DY, draw DX DY, release, click PATH, set PATH VALUE, answer yes|no, key NAME, background, foreground, screen, quit";
+
+    /// <summary>
+    /// Where a drawn bow's drag started and where it is held, while it is held.
+    /// </summary>
+    static Vector2 s_drawStart;
+    static Vector2? s_drawHeld;
 
     /// <summary>
     /// Runs one command line; returns what it prints (empty for most), or null for quit.
@@ -46,12 +55,40 @@ public static class GameHost
                 }
                 Drag(Number(words[1]), Number(words[2]));
                 return string.Empty;
+            case "draw":
+                if (words.Length < 3)
+                {
+                    return "usage: draw DX DY";
+                }
+                Draw(Number(words[1]), Number(words[2]));
+                return string.Empty;
+            case "release":
+                Release();
+                return string.Empty;
             case "click":
                 if (words.Length < 2)
                 {
                     return "usage: click PATH";
                 }
                 return Click(line.Trim().Substring(words[0].Length).Trim());
+            case "set":
+                if (words.Length < 3)
+                {
+                    return "usage: set PATH VALUE";
+                }
+                return Set(words[1], words[2]);
+            case "answer":
+                if (words.Length < 2)
+                {
+                    return "usage: answer yes|no";
+                }
+                return Answer(words[1]);
+            case "background":
+            case "foreground":
+                // The phone sends the application to the background and back.
+                Host.SendApplicationPause(words[0].ToLowerInvariant() == "background");
+                Frames(1);
+                return string.Empty;
             case "key":
                 if (words.Length < 2)
                 {
@@ -64,7 +101,7 @@ public static class GameHost
             case "exit":
                 return null;
             default:
-                return "unknown command: " + words[0] + " (wait SECONDS, tap, drag DX DY, click PATH, key NAME, screen, quit)";
+                return "unknown command: " + words[0] + " (" + Commands + ")";
         }
     }
 
@@ -113,26 +150,54 @@ public static class GameHost
     /// </summary>
     public static void Drag(float dx, float dy)
     {
+        if (!Draw(dx, dy))
+        {
+            return;
+        }
+        for (int i = 0; i < DragHoldFrames; i++)
+        {
+            EventSystem.SendDrag(s_drawHeld.Value);
+            Frames(1);
+        }
+        Release();
+    }
+
+    /// <summary>
+    /// A press on the shot area and a move by (dx, dy) screen pixels over a few frames; the finger
+    /// then stays down (the bow drawn) until Release.
+    /// </summary>
+    public static bool Draw(float dx, float dy)
+    {
         ShotArea area = UnityEngine.Object.FindObjectOfType<ShotArea>();
         if (area == null)
         {
             Console.WriteLine("(no shot area on screen)");
-            return;
+            return false;
         }
-        Vector2 start = Centre(area.rectTransform, 0.35f);
-        EventSystem.SendPointerDown(area.gameObject, start);
+        s_drawStart = Centre(area.rectTransform, 0.35f);
+        EventSystem.SendPointerDown(area.gameObject, s_drawStart);
         Frames(1);
         for (int i = 1; i <= DragMoveFrames; i++)
         {
-            EventSystem.SendDrag(start + new Vector2(dx, dy) * i / DragMoveFrames);
+            EventSystem.SendDrag(s_drawStart + new Vector2(dx, dy) * i / DragMoveFrames);
             Frames(1);
         }
-        for (int i = 0; i < DragHoldFrames; i++)
+        s_drawHeld = s_drawStart + new Vector2(dx, dy);
+        return true;
+    }
+
+    /// <summary>
+    /// Lifts the finger that holds the bow drawn (fires), one frame then runs.
+    /// </summary>
+    public static void Release()
+    {
+        if (s_drawHeld == null)
         {
-            EventSystem.SendDrag(start + new Vector2(dx, dy));
-            Frames(1);
+            Console.WriteLine("(no drag held)");
+            return;
         }
-        EventSystem.SendPointerUp(start + new Vector2(dx, dy));
+        EventSystem.SendPointerUp(s_drawHeld.Value);
+        s_drawHeld = null;
         Frames(1);
     }
 
@@ -170,6 +235,56 @@ public static class GameHost
             return path + " is not interactable";
         }
         EventSystem.SendClick(go);
+        Frames(1);
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// Sets a Slider's value or an InputField's text by hierarchy path, as the player's finger or
+    /// keyboard does, when it is active and interactable; one frame then runs.
+    /// </summary>
+    public static string Set(string path, string value)
+    {
+        GameObject go = FindByPath(path);
+        Slider slider = go != null ? go.GetComponent<Slider>() : null;
+        InputField field = go != null ? go.GetComponent<InputField>() : null;
+        if (slider == null && field == null)
+        {
+            return go == null ? "no active object at " + path : path + " is not a slider or input field";
+        }
+        Selectable selectable = slider != null ? (Selectable)slider : field;
+        if (!selectable.isActiveAndEnabled || !selectable.interactable)
+        {
+            return path + " is not interactable";
+        }
+        if (slider != null)
+        {
+            slider.value = Number(value);
+        }
+        else
+        {
+            field.text = value;
+        }
+        Frames(1);
+        return string.Empty;
+    }
+
+    /// <summary>
+    /// Presses the Yes (positive) or No (negative) button of the alert on screen; one frame then
+    /// runs.
+    /// </summary>
+    public static string Answer(string button)
+    {
+        if (PaperPlaneTools.Alert.Open == null)
+        {
+            return "no alert on screen";
+        }
+        bool yes = button.ToLowerInvariant() == "yes";
+        if (!yes && button.ToLowerInvariant() != "no")
+        {
+            return "usage: answer yes|no";
+        }
+        PaperPlaneTools.Alert.Open.Press(yes ? PaperPlaneTools.Alert.ButtonType.Positive : PaperPlaneTools.Alert.ButtonType.Negative);
         Frames(1);
         return string.Empty;
     }
@@ -280,9 +395,89 @@ public static class GameHost
                 sb.AppendLine(PathOf(toggle.transform) + ": " + (toggle.isOn ? "[on]" : "[off]"));
             }
         }
+        // What click and set take that no text above names: sliders, input fields, icon buttons.
+        foreach (Selectable selectable in UnityEngine.Object.FindObjectsOfType<Selectable>())
+        {
+            string shown = null;
+            if (selectable is Slider)
+            {
+                shown = string.Format(CultureInfo.InvariantCulture, "[slider {0}]", ((Slider)selectable).value);
+            }
+            else if (selectable is InputField)
+            {
+                shown = "[field " + ((InputField)selectable).text + "]";
+            }
+            else if (selectable is Button && !Array.Exists(selectable.GetComponentsInChildren<Text>(), Visible))
+            {
+                shown = "[button]";
+            }
+            if (shown != null && OnScreen(selectable))
+            {
+                sb.AppendLine(PathOf(selectable.transform) + ": " + shown);
+            }
+        }
+        if (PaperPlaneTools.Alert.Open != null)
+        {
+            sb.AppendLine("alert: " + PaperPlaneTools.Alert.Open.Title + " (answer yes|no)");
+        }
         sb.AppendLine(State());
+        sb.Append(Bow());
         sb.Append(Ahead());
         return sb.ToString().TrimEnd('\n', '\r');
+    }
+
+    /// <summary>
+    /// What the bow shows, by distance from the hero: the arrows in flight and, while it is drawn,
+    /// the trajectory preview's shown dots (first and last of each line) and the shoot helper.
+    /// </summary>
+    public static string Bow()
+    {
+        GameManager manager = GameManager.singleton;
+        if (manager == null || !GamePlayVariables.Instance.IsGameStarted)
+        {
+            return string.Empty;
+        }
+        Vector3 origin = ((ArcherCharacterStateController)Kit.Field(manager, "m_viking")).transform.position;
+        StringBuilder sb = new StringBuilder();
+        List<string> arrows = new List<string>();
+        foreach (ArcherArrowCustomPhysic arrow in UnityEngine.Object.FindObjectsOfType<ArcherArrowCustomPhysic>())
+        {
+            if (arrow.isActiveAndEnabled)
+            {
+                arrows.Add(Offset(origin, arrow.transform.position));
+            }
+        }
+        if (arrows.Count > 0)
+        {
+            sb.AppendLine("arrows in flight: " + string.Join(", ", arrows));
+        }
+        foreach (Transform line in FindByPath("TrajectoryContainer").transform)
+        {
+            List<Transform> dots = new List<Transform>();
+            foreach (Transform dot in line)
+            {
+                SpriteRenderer sprite = dot.GetComponent<SpriteRenderer>();
+                if (dot.gameObject.activeInHierarchy && sprite.enabled && sprite.color.a > 0f)
+                {
+                    dots.Add(dot);
+                }
+            }
+            if (dots.Count > 0)
+            {
+                sb.AppendLine("preview " + line.name + ": " + dots.Count + " dots from " + Offset(origin, dots[0].position) + " to " + Offset(origin, dots[dots.Count - 1].position));
+            }
+        }
+        TouchFeedback helper = UnityEngine.Object.FindObjectOfType<TouchFeedback>();
+        if (helper != null && ((Canvas)Kit.Field(helper, "_canvas")).enabled && ((Animator)Kit.Field(helper, "_animator")).GetBool("show"))
+        {
+            sb.AppendLine("shoot helper: shown");
+        }
+        return sb.ToString();
+    }
+
+    static string Offset(Vector3 origin, Vector3 position)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0})", position.x - origin.x, position.y - origin.y);
     }
 
     /// <summary>
@@ -352,9 +547,7 @@ public static class GameHost
         {
             return;
         }
-        float dx = position.x - origin.x;
-        float dy = position.y - origin.y;
-        seen.Add(new KeyValuePair<float, string>(dx, string.Format(CultureInfo.InvariantCulture, "{0} ({1:0.0}, {2:0.0})", name, dx, dy)));
+        seen.Add(new KeyValuePair<float, string>(position.x - origin.x, name + " " + Offset(origin, position)));
     }
 
     static string ShortName(GameObject go)
@@ -372,7 +565,7 @@ public static class GameHost
 
     static bool Visible(Text text)
     {
-        if (!text.isActiveAndEnabled || string.IsNullOrEmpty(text.text) || text.color.a <= 0f)
+        if (string.IsNullOrEmpty(text.text) || text.color.a <= 0f)
         {
             return false;
         }
@@ -381,7 +574,19 @@ public static class GameHost
         {
             return false;
         }
-        foreach (Canvas canvas in text.GetComponentsInParent<Canvas>())
+        return OnScreen(text);
+    }
+
+    /// <summary>
+    /// Active, enabled, and on a canvas that is drawn.
+    /// </summary>
+    static bool OnScreen(Behaviour ui)
+    {
+        if (!ui.isActiveAndEnabled)
+        {
+            return false;
+        }
+        foreach (Canvas canvas in ui.GetComponentsInParent<Canvas>())
         {
             if (!canvas.enabled)
             {

@@ -141,8 +141,8 @@ public static partial class GameScene
 
     /// <summary>
     /// Three objective slots: in the run they appear, show a while and hide (ObjectiveHidden); a
-    /// done one is struck (ObjectiveStriked). Their text shows while the states listed play (none:
-    /// always, as in the pause menu).
+    /// done one is struck (ObjectiveStriked) and shows its strike line. Their text shows while the
+    /// states listed play (none: always, as in the pause menu).
     /// </summary>
     static List<Objective> ObjectiveSlots(Transform parent, params string[] shownStates)
     {
@@ -158,6 +158,11 @@ public static partial class GameScene
             Kit.OnTrigger(animator, "Reset", 0.1f);
             Kit.OnBool(animator, "inPause", true, 0.3f);
             Text text = UI.Label(slot.transform, "Text", string.Empty, "ObjectiveUpdate");
+            // The line drawn through a done objective, in the Done state.
+            AnimatorStateShows struck = Kit.Add<AnimatorStateShows>(slot);
+            struck.animator = animator;
+            struck.states.Add("Done");
+            struck.target = Kit.Hidden(UI.Label(slot.transform, "Strike", "(struck)").gameObject);
             if (shownStates.Length > 0)
             {
                 AnimatorStateShows shows = Kit.Add<AnimatorStateShows>(slot);
@@ -205,7 +210,19 @@ public static partial class GameScene
         s_pauseMenu = Kit.Add<PauseMenu>(menu);
         UI.Label(menu.transform, "Title", string.Empty, "PauseTitle");
         UI.Label(menu.transform, "ObjectivesTitle", string.Empty, "Objectives");
-        Kit.Set(s_pauseMenu, "_objectives", ObjectiveSlots(menu.transform));
+        List<Objective> slots = ObjectiveSlots(menu.transform);
+        Kit.Set(s_pauseMenu, "_objectives", slots);
+        // Its opening clip, played each time it shows, strikes the objectives done so far one by
+        // one; it plays while time is stopped, in unscaled time, as its slots do.
+        Animator animator = Kit.Anim(menu);
+        animator.AddClip("Open", 0.5f);
+        for (int i = 0; i < slots.Count; i++)
+        {
+            animator.AddClipEvent("Open", 0.2f + 0.1f * i, "CheckIfOneObjectiveDone", i);
+            slots[i].GetComponent<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
+        }
+        animator.SetDefaultClip("Open");
+        animator.updateMode = AnimatorUpdateMode.UnscaledTime;
         Kit.Set(s_pauseMenu, "_ResumeButton", UI.Button(menu.transform, "ResumeButton", "Resume", s_pauseMenu, "OnClickResume"));
         Kit.Set(s_pauseMenu, "_BackButton", UI.Button(menu.transform, "BackButton", "BackToMenu", s_pauseMenu, "OnClickBack"));
         Kit.Set(s_pauseMenu, "debugtton", UI.Button(menu.transform, "DebugButton", null));
@@ -215,7 +232,7 @@ public static partial class GameScene
         GameObject pauseButton = UI.Panel("PauseButton", s_pauseCanvas.transform);
         UI.Image(pauseButton.transform, "Icon");
         Kit.Add<Button>(pauseButton);
-        Animator animator = Kit.Anim(pauseButton);
+        animator = Kit.Anim(pauseButton);
         Kit.OnTrigger(animator, "Click", 0.2f);
         Kit.OnBool(animator, "interactable", true, 0.2f);
         Kit.OnBool(animator, "interactable", false, 0.2f);
@@ -495,8 +512,9 @@ public static partial class GameScene
     static void BuildTouchFeedback()
     {
         GameObject root = UI.RootCanvas("TouchFeedback", 60);
-        root.GetComponent<Canvas>().enabled = false;
         s_touchFeedback = Kit.Add<TouchFeedback>(root);
+        // On in the scene; a run then switches it as the shoot helper option says.
+        Kit.Set(s_touchFeedback, "_active", true);
         Animator animator = Kit.Anim(root);
         Kit.OnBool(animator, "show", true, 0.2f);
         Kit.OnBool(animator, "show", false, 0.2f);

@@ -349,7 +349,7 @@ public static partial class GameScene
 
         CharacterSelectable selectable = Kit.Add<CharacterSelectable>(hero);
         Kit.Set(selectable, "renderGameObjects", Kit.List(charset));
-        Kit.Set(selectable, "scriptsGameObjects", Kit.List(body));
+        Kit.Set(selectable, "scriptsGameObjects", Kit.List(body, bowPoint));
         Kit.Set(selectable, "characterControllerScript", controller);
         Kit.Set(selectable, "_canvasAnimator", canvasAnimator);
         Kit.Set(selectable, "_textObjCount", count);

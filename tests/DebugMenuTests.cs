@@ -29,16 +29,16 @@ public class DebugMenuTests
             OpenDebugMenu();
             Assert.Contains(Debug + "Stats: Stats :", GameHost.Screen());
             GameHost.Click(Debug + "InvincibleToggle");
-            MenuDebug menu = Object.FindObjectOfType<MenuDebug>();
-            menu.difficulty.value = 4f;
-            menu.comboChange.text = "12";
+            Assert.Equal(string.Empty, GameHost.Execute("set " + Debug + "DifficultySlider 4"));
+            Assert.Equal(string.Empty, GameHost.Execute("set " + Debug + "ComboField 12"));
             Resume();
 
             GameHost.Wait(1f);
             OpenDebugMenu();
-            Assert.Equal(4f, menu.difficulty.value);
-            Assert.Equal("12", menu.comboChange.text);
-            Assert.Contains("Run combo           : 12", GameHost.Screen());
+            string menu = GameHost.Screen();
+            Assert.Contains(Debug + "DifficultySlider: [slider 4]", menu);
+            Assert.Contains(Debug + "ComboField: [field 12]", menu);
+            Assert.Contains("Run combo           : 12", menu);
             Resume();
 
             // Without the cheat an enemy kills the hero about 11 s into this run.

@@ -67,7 +67,9 @@ public class OptionsTests
         TestGame.StartRun();
         Assert.Equal(0.3f, Object.FindObjectOfType<TapArea>().rectTransform.anchorMax.x, 3);
         Assert.True(InputManager.InvertShootDirection);
-        Assert.NotNull(GameObject.Find("TouchFeedback"));
+        GameHost.Draw(-200f, -100f);
+        Assert.Contains("shoot helper: shown", GameHost.Screen());
+        GameHost.Release();
     }
 
     [Fact]

@@ -54,6 +54,24 @@ public class PauseTests
     }
 
     [Fact]
+    public void TheAppSentToTheBackgroundPausesTheRunWhoseMenuStrikesTheObjectivesDone()
+    {
+        TestGame.FreshInstall();
+        TestGame.StartRun();
+        GameHost.Wait(7.6f);
+        TestGame.ShootTheFirstGuards();
+
+        GameHost.Execute("background");
+        GameHost.Execute("foreground");
+        GameHost.Wait(1f);
+        string paused = GameHost.Screen();
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("PauseCanvas/PauseMenu/Objective0/Strike", paused);
+        Assert.Contains("PauseCanvas/PauseMenu/Objective1/Strike", paused);
+        Assert.DoesNotContain("PauseCanvas/PauseMenu/Objective2/Strike", paused);
+    }
+
+    [Fact]
     public void EscapePausesOnlyDuringARun()
     {
         TestGame.FreshInstall();

@@ -19,9 +19,9 @@ public class PromptTests
             TestGame.StartRun();
             GameHost.Wait(22f);
             Assert.NotSame(earlier, Alert.Open);
-            Assert.Equal(RateQuestion, Alert.Open.Title);
+            Assert.Contains("alert: " + RateQuestion + " (answer yes|no)", GameHost.Screen());
             int shown = RateBox.ShownCount;
-            Alert.Open.Press(Alert.ButtonType.Positive);
+            Assert.Equal(string.Empty, GameHost.Execute("answer yes"));
             Assert.Equal(shown + 1, RateBox.ShownCount);
         });
 
@@ -42,7 +42,7 @@ public class PromptTests
         GameHost.Wait(22f);
         Assert.NotSame(earlier, Alert.Open);
         Assert.Equal(RateQuestion, Alert.Open.Title);
-        Alert.Open.Press(Alert.ButtonType.Negative);
+        Assert.Equal(string.Empty, GameHost.Execute("answer no"));
         Assert.Equal(pushPrompts, OneSignal.PromptCount);
 
         GameHost.Click("EndScreen/RestartButton");

@@ -174,4 +174,21 @@ public class ShootingTests
         Assert.Equal(2, inFlight);
         Assert.Equal(0, Arrows.childCount);
     }
+
+    [Fact]
+    public void PastAGapThePreviewStillStartsAtThePlayingHerosBow()
+    {
+        TestGame.FreshInstall();
+        TestGame.StartRun();
+        GameHost.Wait(7.6f);
+        TestGame.ShootTheFirstGuards();
+        // The jump over the first gap, where the heroes not chosen fall.
+        GameHost.Wait(12.2f);
+        GameHost.Tap();
+        GameHost.Wait(4f);
+
+        GameHost.Draw(-300f, 0f);
+        Assert.Contains("preview MainTrajectoryPointsContainer: 10 dots from (2.0, 1.3)", GameHost.Screen());
+        GameHost.Release();
+    }
 }

@@ -121,6 +121,17 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) RunFrame();
         }
 
+        /// <summary>OnApplicationPause(paused) to every live script, as the player sends it when the
+        /// application goes to the background (true) and comes back (false).</summary>
+        public static void SendApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour mb in Live())
+            {
+                try { mb.CallByName("OnApplicationPause", paused, false); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+
         /// <summary>A script message; an exception is logged and the loop goes on, as in Unity.</summary>
         static void Call(MonoBehaviour mb, string message, bool startCoroutine)
         {
