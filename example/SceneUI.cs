@@ -313,6 +313,28 @@ public static partial class GameScene
         Kit.Set(end, "_objectives", ObjectiveSlots(objectives.transform, "Result", "Done"));
         Kit.Set(end, "_levelText", UI.Label(root.transform, "Level", string.Empty));
         Kit.Set(end, "_nextHeroText", UI.Label(root.transform, "NextHero", string.Empty));
+
+        // The hero the count unlocks: the Show clip's event shows the one at CharacterToUnlockIndex
+        // (one object a hero, in CharacterSelect order, its name standing for its art) with smoke;
+        // the heroes stay shown from Show until Hide.
+        GameObject unlocked = UI.Panel("UnlockedHero", root.transform);
+        Animator unlockedAnimator = Kit.Anim(unlocked);
+        Kit.OnTrigger(unlockedAnimator, "Show", 1f, (0.5f, "EnableRightViking"));
+        Kit.OnTrigger(unlockedAnimator, "Hide", 0.5f);
+        GameObject heroes = UI.Panel("Heroes", unlocked.transform);
+        AnimatorStateShows shows = Kit.Add<AnimatorStateShows>(unlocked);
+        shows.animator = unlockedAnimator;
+        shows.states.Add("Show");
+        shows.target = heroes;
+        List<GameObject> vikings = new List<GameObject>();
+        foreach (var hero in HeroTable)
+        {
+            vikings.Add(Kit.Hidden(UI.Label(heroes.transform, hero.name, hero.name).gameObject));
+        }
+        VikingUnlockedAnimation unlockedHero = Kit.Add<VikingUnlockedAnimation>(unlocked);
+        Kit.Set(unlockedHero, "_vikings", vikings);
+        Kit.Set(unlockedHero, "_smoke", Kit.Particles(Kit.Obj("Smoke", heroes), 0.5f));
+        Kit.Set(end, "_vikingUnlockedAnimation", unlockedHero);
     }
 
     // --- options ----------------------------------------------------------------------------------

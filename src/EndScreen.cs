@@ -82,6 +82,8 @@ public class EndScreen : MonoBehaviour
     private Text _levelText;
     [SerializeField]
     private Text _nextHeroText;
+    [SerializeField]
+    private VikingUnlockedAnimation _vikingUnlockedAnimation;
 
     // The objectives show _countUpDelay seconds after the screen, then one every _countUpInterval.
     [SerializeField]
@@ -230,13 +232,15 @@ public class EndScreen : MonoBehaviour
         _animator.SetTrigger("Reset");
         _newBestScoreObject.SetActive(false);
 
-        // Restart may come from the pause menu, before this screen ever set its slots up.
+        // Restart may come from the pause menu, before this screen ever set its slots up or woke
+        // its unlocked hero.
         if (_objectivesInitialized)
         {
             for (int i = 0; i < _objectives.Count; i++)
             {
                 _objectives[i].Reset();
             }
+            _vikingUnlockedAnimation.HideViking();
         }
     }
 
@@ -258,7 +262,7 @@ public class EndScreen : MonoBehaviour
 
     /// <summary>
     /// Shows the objectives one after another, strikes the done ones and counts each into the level,
-    /// then hides the struck ones.
+    /// showing the next hero once the count reaches its target, then hides the struck ones.
     /// </summary>
     IEnumerator ObjectiveCountUpCoroutine()
     {
@@ -278,6 +282,10 @@ public class EndScreen : MonoBehaviour
                 _objectiveDoneCount++;
                 UpdateObjectiveCountTexts();
                 OnObjectiveCountUpEvent.Invoke(_objectiveDoneCount);
+                if (_objectiveDoneCount == _objectiveCountTarget)
+                {
+                    _vikingUnlockedAnimation.ShowUnlockViking();
+                }
                 yield return new WaitForSeconds(_countUpInterval);
             }
         }
@@ -295,7 +303,7 @@ public class EndScreen : MonoBehaviour
     {
         _levelText.text = "Lvl " + _objectiveDoneCount;
         if (_objectiveCountTarget > 0)
-            _nextHeroText.text = _objectiveDoneCount + "/" + _objectiveCountTarget;
+            _nextHeroText.text = Mathf.Min(_objectiveDoneCount, _objectiveCountTarget) + "/" + _objectiveCountTarget;
         else
             _nextHeroText.text = string.Empty + _objectiveDoneCount;
     }
