@@ -26,14 +26,26 @@ public class EndScreenTests
     }
 
     [Fact]
-    public void TheEndScreenShowsTheRunSavesTheBestAndRestartStartsARunAtOnce()
+    public void TheEndScreenShowsTheRunAndTheUnlockedHeroSavesTheBestAndRestartStartsARunAtOnce()
     {
         TestGame.FreshInstall();
         PlayerPrefs.SetInt("TOTAL_COINS", 100);
         TestGame.StartRun();
-        TestGame.ShootTheGuardsUntilTheFall();
+        // Two guards first, the second by the head, so the run does all three objectives and the
+        // count goes from Lvl 1 past the Crossbow's 3.
+        GameHost.Wait(7f);
+        GameHost.Drag(-150f, -25f);
+        GameHost.Wait(0.5f);
+        GameHost.Drag(-150f, -50f);
+        GameHost.Wait(0.1f);
+        TestGame.ShootTheFirstGuards();
+        GameHost.Wait(11f);
         Assert.Equal(string.Empty, GameHost.Click(NoThanksButton));
-        GameHost.Wait(5f);
+        GameHost.Wait(3.9f);
+        string counting = GameHost.Screen();
+        Assert.Contains("EndScreen/Level: Lvl 2", counting);
+        Assert.DoesNotContain("EndScreen/UnlockedHero", counting);
+        GameHost.Wait(1.1f);
 
         ScoringModel scoring = TestGame.Scoring;
         int score = scoring.currentScore;
@@ -49,6 +61,9 @@ public class EndScreenTests
         Assert.Contains("EndScreen/Stats/KillBest: " + scoring.killRunCounter, end);
         Assert.Contains("EndScreen/Stats/Distance: " + scoring.distanceRunCounter + "m", end);
         Assert.True(scoring.killRunCounter >= 3 && scoring.distanceRunCounter > 30);
+        Assert.Contains("EndScreen/Level: Lvl 4", end);
+        Assert.Contains("EndScreen/NextHero: 3/3", end);
+        Assert.Contains("EndScreen/UnlockedHero/Heroes/Crossbow: Crossbow", end);
         Assert.Equal(score, PlayerPrefs.GetInt("BEST_SCORE"));
         Assert.Equal(103, PlayerPrefs.GetInt("TOTAL_COINS"));
 
