@@ -1,8 +1,8 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a store that answers unpaid. Initialize succeeds
-// on the next frame with the products the builder lists, each priced (0.99 USD unless the host sets
-// a price through StandInStore.SetPrice); every purchase the game starts fails on the next frame
-// with PaymentDeclined; restoring finds nothing. Only StandInStore.CompletePurchaseForTest (not a
-// Unity API, never called by the game) hands a purchase to the listener's ProcessPurchase.
+// on the next frame with the products the builder lists, each priced 0.99 USD; every purchase the
+// game starts fails on the next frame with PaymentDeclined; restoring finds nothing. Only
+// StandInStore.CompletePurchaseForTest (not a Unity API, never called by the game) hands a purchase
+// to the listener's ProcessPurchase.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -142,16 +142,9 @@ namespace UnityEngine.Purchasing
     /// <summary>Not a Unity API: the stand-in billing service behind UnityPurchasing.</summary>
     public static class StandInStore
     {
-        static readonly Dictionary<string, ProductMetadata> s_prices = new Dictionary<string, ProductMetadata>();
         static IStoreListener s_listener;
         static Controller s_controller;
         static int s_transactions;
-
-        /// <summary>Sets the price the store gives a product (from the next initialization on).</summary>
-        public static void SetPrice(string productId, decimal price, string isoCurrencyCode)
-        {
-            s_prices[productId] = new ProductMetadata(price, isoCurrencyCode);
-        }
 
         /// <summary>For tests only (the game never calls it): completes a purchase of the product as
         /// a paid store would, handing it to the listener's ProcessPurchase at once, and returns
@@ -181,11 +174,7 @@ namespace UnityEngine.Purchasing
                 }
                 List<Product> products = new List<Product>();
                 foreach (ProductDefinition d in definitions)
-                {
-                    ProductMetadata price;
-                    if (!s_prices.TryGetValue(d.id, out price)) price = new ProductMetadata(0.99m, "USD");
-                    products.Add(new Product(d, price));
-                }
+                    products.Add(new Product(d, new ProductMetadata(0.99m, "USD")));
                 s_listener = listener;
                 s_controller = new Controller(new ProductCollection(products.ToArray()));
                 Debug.Log("UnityPurchasing: initialized with " + products.Count + " products");

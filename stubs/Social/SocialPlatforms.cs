@@ -51,8 +51,6 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IAchievement
     {
-        string id { get; }
-        double percentCompleted { get; }
     }
 
     public interface ISocialPlatform
@@ -131,9 +129,6 @@ namespace UnityEngine.SocialPlatforms
 
         sealed class Achievement : IAchievement
         {
-            internal Achievement(string id, double percentCompleted) { this.id = id; this.percentCompleted = percentCompleted; }
-            public string id { get; private set; }
-            public double percentCompleted { get; private set; }
         }
 
         internal static void ReportScore(string platform, ILocalUser user, long score, string board, Action<bool> callback)
@@ -177,7 +172,7 @@ namespace UnityEngine.SocialPlatforms
         internal static void LoadAchievements(Action<IAchievement[]> callback)
         {
             List<IAchievement> list = new List<IAchievement>();
-            foreach (KeyValuePair<string, double> p in AchievementProgress) list.Add(new Achievement(p.Key, p.Value));
+            foreach (KeyValuePair<string, double> p in AchievementProgress) list.Add(new Achievement());
             if (callback != null) callback(list.ToArray());
         }
     }

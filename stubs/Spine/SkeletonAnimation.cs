@@ -32,13 +32,13 @@ namespace Spine.Unity
     public class SkeletonAnimation : SkeletonRenderer
     {
         public float timeScale = 1f;
-        /// <summary>Whether the starting animation (AnimationName) loops.</summary>
+        /// <summary>Whether the starting animation (_animationName) loops.</summary>
         public bool loop;
         [SerializeField] string _animationName;
 
         [NonSerialized] AnimationState m_state;
 
-        /// <summary>Made when first needed (at the latest in Awake), starting AnimationName on track 0.</summary>
+        /// <summary>Made when first needed (at the latest in Awake), starting _animationName on track 0.</summary>
         public AnimationState state
         {
             get
@@ -49,23 +49,6 @@ namespace Spine.Unity
                     if (!string.IsNullOrEmpty(_animationName)) m_state.SetAnimation(0, _animationName, loop);
                 }
                 return m_state;
-            }
-        }
-
-        /// <summary>The animation on track 0; setting it plays it there with loop, as the scene's
-        /// starting animation.</summary>
-        public string AnimationName
-        {
-            get
-            {
-                TrackEntry entry = m_state == null ? null : m_state.GetCurrent(0);
-                return entry == null ? _animationName : entry.Animation.Name;
-            }
-            set
-            {
-                _animationName = value;
-                if (m_state == null) { AnimationState made = state; return; }
-                if (!string.IsNullOrEmpty(value)) m_state.SetAnimation(0, value, loop);
             }
         }
 

@@ -15,22 +15,15 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        /// <summary>Not a Unity API: whether Debug messages are also printed.</summary>
-        public static bool LogToConsole = true;
 
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static bool isEditor { get; set; }
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static string identifier { get; set; } = "com.example.archer";
-        public static string version { get; set; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying { get { return true; } }
         /// <summary>Not a Unity API: set once Quit was called.</summary>
         public static bool HasQuit { get; set; }
 
         public static void Quit() { HasQuit = true; Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 
         internal static void RaiseLog(string text, LogType type)
         {

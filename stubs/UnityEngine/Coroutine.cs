@@ -1,7 +1,6 @@
 // Stand-in for Unity's coroutines and yield instructions. A coroutine's first step runs inside
 // StartCoroutine; later steps are run by Host: `null` after the next Update, WaitForSeconds in
 // scaled time, WaitForEndOfFrame at the end of the frame, a nested routine when it has finished.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -15,37 +14,8 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_until;
-        public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting { get { return m_predicate(); } }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -53,7 +23,6 @@ namespace UnityEngine
 
         readonly MonoBehaviour m_owner;
         internal readonly List<IEnumerator> m_stack = new List<IEnumerator>();
-        internal string m_methodName;
         internal bool m_done;
         internal Wait m_wait;
         internal float m_resumeTime;
@@ -63,7 +32,6 @@ namespace UnityEngine
         {
             m_owner = owner;
             m_stack.Add(routine);
-            m_methodName = routine.GetType().Name.Split('>')[0].TrimStart('<');
         }
 
         internal void Stop()

@@ -27,7 +27,7 @@ namespace UnityEngine
         static int s_suspend;
         static string s_pendingScene;
 
-        class PendingInvoke { public MonoBehaviour target; public string method; public float due, repeat; }
+        class PendingInvoke { public MonoBehaviour target; public string method; public float due; }
         static readonly List<PendingInvoke> s_invokes = new List<PendingInvoke>();
 
         internal static string ActiveSceneName = "";
@@ -180,17 +180,13 @@ namespace UnityEngine
 
         // --- Invoke --------------------------------------------------------------------------
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
-            s_invokes.Add(new PendingInvoke { target = target, method = method, due = Time.time + Math.Max(0f, delay), repeat = repeat });
+            s_invokes.Add(new PendingInvoke { target = target, method = method, due = Time.time + Math.Max(0f, delay) });
         }
         internal static void CancelInvokes(MonoBehaviour target, string method)
         {
             s_invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_invokes.Any(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
         }
         static void RunInvokes()
         {
@@ -198,7 +194,7 @@ namespace UnityEngine
             {
                 PendingInvoke next = s_invokes.Where(i => i.due <= Time.time).OrderBy(i => i.due).FirstOrDefault();
                 if (next == null) return;
-                if (next.repeat > 0f) next.due += next.repeat; else s_invokes.Remove(next);
+                s_invokes.Remove(next);
                 if (next.target.m_destroyed) { s_invokes.Remove(next); continue; }
                 bool found;
                 try { found = next.target.CallByName(next.method, null, true); }
@@ -305,7 +301,6 @@ namespace UnityEngine
                 if (go.transform.m_parent == null && !go.m_dontDestroyOnLoad && !go.m_destroyed) DestroyNow(go);
             s_destroyQueue.Clear();
             ActiveSceneName = name;
-            Time.SceneLoaded();
             s_sceneBuilders[name]();
         }
 

@@ -11,16 +11,11 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-        public static float fixedUnscaledDeltaTime { get { return timeScale == 0f ? fixedDeltaTime : fixedDeltaTime / timeScale; } }
         public static float time { get; private set; }
         public static float fixedTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - s_levelLoadTime; } }
         public static int frameCount { get; private set; }
-        static float s_levelLoadTime;
 
         internal static void BeginFrame(float dt)
         {
@@ -32,11 +27,10 @@ namespace UnityEngine
         }
         internal static void BeginFixedStep() { fixedTime += fixedDeltaTime; s_inFixedStep = true; }
         internal static void EndFixedStep() { s_inFixedStep = false; }
-        internal static void SceneLoaded() { s_levelLoadTime = time; }
         internal static void ResetAll()
         {
             timeScale = 1f; fixedDeltaTime = 0.02f; s_deltaTime = 0f; s_unscaledDeltaTime = 0f;
-            time = 0f; fixedTime = 0f; unscaledTime = 0f; frameCount = 0; s_levelLoadTime = 0f; s_inFixedStep = false;
+            time = 0f; fixedTime = 0f; unscaledTime = 0f; frameCount = 0; s_inFixedStep = false;
         }
     }
 }

@@ -27,8 +27,6 @@ namespace UnityEngine
         {
             public string name;
             public float length;
-            public bool loop;
-            public string next;
             public List<ClipEvent> events = new List<ClipEvent>();
         }
 
@@ -45,7 +43,6 @@ namespace UnityEngine
         List<Transition> m_transitions = new List<Transition>();
         string m_defaultClip;
         float m_speed = 1f;
-        AnimatorUpdateMode m_updateMode = AnimatorUpdateMode.Normal;
 
         // --- run-time state (reset when the animator is disabled, as Unity does) ----------------
 
@@ -61,7 +58,6 @@ namespace UnityEngine
         [NonSerialized] int m_lastFrame = -1;
 
         public float speed { get { return m_speed; } set { m_speed = value; } }
-        public AnimatorUpdateMode updateMode { get { return m_updateMode; } set { m_updateMode = value; } }
 
         // --- parameters --------------------------------------------------------------------------
 
@@ -151,23 +147,6 @@ namespace UnityEngine
             clip.events.Insert(i, e);
         }
 
-        /// <summary>Not Unity API. A looping clip starts again at its end (events again too).</summary>
-        public void SetClipLoop(string clipName, bool loop)
-        {
-            Clip clip = FindClip(clipName);
-            if (clip == null) throw new ArgumentException("No clip named " + clipName + " on " + name);
-            clip.loop = loop;
-        }
-
-        /// <summary>Not Unity API. The clip started when this one has run to its end (an exit-time
-        /// transition).</summary>
-        public void SetClipNext(string clipName, string nextClipName)
-        {
-            Clip clip = FindClip(clipName);
-            if (clip == null) throw new ArgumentException("No clip named " + clipName + " on " + name);
-            clip.next = nextClipName;
-        }
-
         /// <summary>Not Unity API. The entry state: the clip started when the animator first runs and
         /// each time it runs again after its object or itself was disabled.</summary>
         public void SetDefaultClip(string clipName) { m_defaultClip = clipName; }
@@ -195,16 +174,9 @@ namespace UnityEngine
         /// <summary>Not Unity API. The name of the state playing (the last started), or null.</summary>
         public string currentStateName { get { CheckContinuity(); return m_stateName; } }
 
-        /// <summary>Not Unity API. True while a clip plays (a clip that ran to its end has stopped).</summary>
-        public bool isPlayingClip { get { CheckContinuity(); return m_current != null; } }
-
         // --- the frame loop ----------------------------------------------------------------------
 
-        public void EngineFixedUpdate()
-        {
-            if (m_updateMode != AnimatorUpdateMode.AnimatePhysics) return;
-            Step(Time.fixedDeltaTime);
-        }
+        public void EngineFixedUpdate() { }
 
         public void EngineUpdate()
         {
@@ -216,8 +188,7 @@ namespace UnityEngine
                 if (m_stateName == null && m_defaultClip != null) StartClip(m_defaultClip);
             }
             ConsumeTriggers();
-            if (m_updateMode == AnimatorUpdateMode.AnimatePhysics) Step(0f);
-            else Step(m_updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+            Step(Time.deltaTime);
         }
 
         void ConsumeTriggers()
@@ -235,7 +206,7 @@ namespace UnityEngine
         }
 
         /// <summary>Advances the playing clip and sends the events it passes; at its end the clip
-        /// loops, moves on to its next clip, or stops.</summary>
+        /// stops.</summary>
         void Step(float dt)
         {
             if (m_current == null) return;
@@ -254,21 +225,7 @@ namespace UnityEngine
                     if (m_destroyed || m_starts != starts) return;
                 }
                 if (m_time < clip.length) return;
-                if (clip.loop && clip.length > 0f)
-                {
-                    m_time -= clip.length;
-                    m_nextEvent = 0;
-                }
-                else if (clip.next != null)
-                {
-                    float over = m_time - clip.length;
-                    StartClip(clip.next);
-                    m_time = over;
-                }
-                else
-                {
-                    m_current = null;
-                }
+                m_current = null;
             }
         }
 

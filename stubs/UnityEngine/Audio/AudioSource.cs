@@ -1,6 +1,6 @@
 // Stand-ins for Unity's AudioSource and AudioClip. Nothing is heard: a source plays its clip for
 // the clip's length divided by the pitch, in real (unscaled) time as Unity's audio does, and keeps
-// volume, pitch, loop and mute. With playOnAwake a source starts when it becomes active and
+// volume, pitch and loop. With playOnAwake a source starts when it becomes active and
 // enabled (noticed at the next call, frame update or end of frame); an inactive or disabled source
 // is silent.
 using System;
@@ -32,10 +32,9 @@ namespace UnityEngine
         [SerializeField] float m_Volume = 1f;
         [SerializeField] float m_Pitch = 1f;
         [SerializeField] bool m_Loop;
-        [SerializeField] bool m_Mute;
         [SerializeField] bool m_PlayOnAwake = true;
 
-        [NonSerialized] bool m_playing, m_paused;
+        [NonSerialized] bool m_playing;
         [NonSerialized] float m_time;
         [NonSerialized] bool m_wasLive;
 
@@ -45,30 +44,17 @@ namespace UnityEngine
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public float pitch { get { return m_Pitch; } set { m_Pitch = Mathf.Clamp(value, -3f, 3f); } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 
-        /// <summary>True while the clip plays (not paused, not past its end unless looping).</summary>
-        public bool isPlaying { get { return Sync() && m_playing && !m_paused; } }
+        /// <summary>True while the clip plays (not past its end unless looping).</summary>
+        public bool isPlaying { get { return Sync() && m_playing; } }
 
         /// <summary>Starts the clip from its beginning (needs an active, enabled source and a clip).</summary>
         public void Play()
         {
             if (!Sync()) { Debug.LogWarning("Can not play a disabled audio source"); return; }
-            m_paused = false;
             m_time = 0f;
             m_playing = m_Clip != null;
-        }
-        public void Stop()
-        {
-            Sync();
-            m_playing = false;
-            m_paused = false;
-            m_time = 0f;
-        }
-        public void Pause()
-        {
-            if (Sync() && m_playing) m_paused = true;
         }
 
         // --- engine side ---------------------------------------------------------------------
@@ -83,7 +69,6 @@ namespace UnityEngine
             if (reenabled)
             {
                 m_playing = false;
-                m_paused = false;
                 m_time = 0f;
                 if (m_PlayOnAwake) Play();
             }
@@ -100,7 +85,7 @@ namespace UnityEngine
         void IEngineUpdate.EngineFixedUpdate() { }
         void IEngineUpdate.EngineUpdate()
         {
-            if (!Sync() || !m_playing || m_paused) return;
+            if (!Sync() || !m_playing) return;
             m_time += Time.unscaledDeltaTime * Math.Abs(m_Pitch);
             float length = m_Clip == null ? 0f : m_Clip.length;
             if (m_time < length) return;

@@ -13,7 +13,6 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public int pointerId { get; set; }
         /// <summary>Screen position of the pointer, in pixels.</summary>
         public Vector2 position { get; set; }
         /// <summary>Movement since the last event of this pointer.</summary>

@@ -9,10 +9,8 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<EventSystem> s_systems = new List<EventSystem>();
 
-        [SerializeField] GameObject m_FirstSelected;
         [System.NonSerialized] GameObject m_CurrentSelected;
         [System.NonSerialized] bool m_SelectionGuard;
-        [System.NonSerialized] bool m_Activated;
 
         /// <summary>The active event system (the first enabled one), or null.</summary>
         public static EventSystem current
@@ -24,21 +22,11 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
         public bool alreadySelecting { get { return m_SelectionGuard; } }
 
         void OnEnable() { if (!s_systems.Contains(this)) s_systems.Add(this); }
         void OnDisable() { s_systems.Remove(this); }
-
-        void Update()
-        {
-            // As the input module does when it becomes active: the first selected object is
-            // selected unless something already is.
-            if (m_Activated || current != this) return;
-            m_Activated = true;
-            SetSelectedGameObject(m_CurrentSelected != null ? m_CurrentSelected : m_FirstSelected);
-        }
 
         public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
 

@@ -10,10 +10,5 @@ namespace UnityEngine
         public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
         /// <summary>The upper bound is excluded, as in Unity.</summary>
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
-        public static Vector2 insideUnitCircle
-        {
-            get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); }
-        }
-        public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
     }
 }

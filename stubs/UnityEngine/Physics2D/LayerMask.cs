@@ -14,7 +14,6 @@ namespace UnityEngine
         public int value { get { return m_Mask; } set { m_Mask = value; } }
 
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-        public static implicit operator LayerMask(int intVal) { LayerMask mask; mask.m_Mask = intVal; return mask; }
 
         /// <summary>The layer index of the named layer, or -1 when no layer has that name.</summary>
         public static int NameToLayer(string layerName)
@@ -23,12 +22,6 @@ namespace UnityEngine
             for (int i = 0; i < s_names.Length; i++)
                 if (s_names[i] == layerName) return i;
             return -1;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= s_names.Length) return "";
-            return s_names[layer] ?? "";
         }
 
         /// <summary>The mask of the named layers; unknown names add nothing.</summary>

@@ -32,8 +32,6 @@ namespace UnityEngine
         public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         /// <summary>Half the view's height in world units (orthographic).</summary>
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        /// <summary>Vertical view angle in degrees (perspective).</summary>
-        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }

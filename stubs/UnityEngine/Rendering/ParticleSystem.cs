@@ -1,6 +1,6 @@
 // Stand-in for Unity's ParticleSystem. No particle is simulated: the system keeps Unity's timing
 // (it emits for `duration`, again and again when it loops, and each particle lives
-// `startLifetime`), so isPlaying and IsAlive change as in Unity. Time is the scaled game time,
+// `startLifetime`), so IsAlive changes as in Unity. Time is the scaled game time,
 // advanced by the frame loop. With playOnAwake the system starts when its object becomes active
 // (noticed at the next call, frame update or end of frame). duration, loop, startLifetime and
 // playOnAwake are settable here as in Unity's older API (Unity now sets them through `main`).
@@ -32,28 +32,14 @@ namespace UnityEngine
         public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = Math.Max(0f, value); } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 
-        public bool isPlaying { get { Sync(); return m_state == State.Playing; } }
-        public bool isStopped { get { Sync(); return m_state == State.Stopped; } }
-
         public void Play() { Play(true); }
         public void Play(bool withChildren) { foreach (ParticleSystem ps in Systems(withChildren)) ps.PlaySelf(); }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { foreach (ParticleSystem ps in Systems(withChildren)) ps.StopSelf(); }
-        public void Pause() { Pause(true); }
-        public void Pause(bool withChildren) { foreach (ParticleSystem ps in Systems(withChildren)) ps.PauseSelf(); }
-        /// <summary>Removes the live particles (emission goes on if playing).</summary>
-        public void Clear() { Clear(true); }
-        public void Clear(bool withChildren) { foreach (ParticleSystem ps in Systems(withChildren)) { ps.Sync(); ps.m_aliveUntil = ps.m_clock; } }
-        /// <summary>Emits particles at once; they live startLifetime.</summary>
-        public void Emit(int count)
-        {
-            Sync();
-            if (count > 0) m_aliveUntil = Math.Max(m_aliveUntil, m_clock + m_StartLifetime);
-        }
 
         /// <summary>True while the system emits or any of its particles lives (children too).</summary>
-        public new bool IsAlive() { return IsAlive(true); }
-        public new bool IsAlive(bool withChildren)
+        public bool IsAlive() { return IsAlive(true); }
+        public bool IsAlive(bool withChildren)
         {
             foreach (ParticleSystem ps in Systems(withChildren)) if (ps.AliveSelf()) return true;
             return false;
@@ -69,7 +55,6 @@ namespace UnityEngine
         void PlaySelf()
         {
             Sync();
-            if (m_state == State.Paused) { m_state = State.Playing; return; }
             if (m_state == State.Playing) return;
             m_state = State.Playing;
             m_emitting = true;
@@ -84,16 +69,9 @@ namespace UnityEngine
             m_state = State.Stopped;
         }
 
-        void PauseSelf()
-        {
-            Sync();
-            if (m_state == State.Playing) m_state = State.Paused;
-        }
-
         bool AliveSelf()
         {
             Sync();
-            if (m_state == State.Paused) return true;
             return (m_state == State.Playing && m_emitting) || m_clock < m_aliveUntil;
         }
 
@@ -120,7 +98,7 @@ namespace UnityEngine
 
         void Advance(float dt)
         {
-            if (m_state == State.Paused || dt <= 0f) return;
+            if (dt <= 0f) return;
             m_clock += dt;
             if (m_state != State.Playing) return;
             if (m_emitting)

@@ -60,10 +60,6 @@ namespace UnityEngine
     {
         [SerializeField] Bounds m_LocalBounds;
 
-        /// <summary>The mesh's box in the object's space (Unity reads it from the mesh; here the
-        /// host sets it, e.g. for a Spine skeleton's mesh).</summary>
-        public Bounds localBounds { get { return m_LocalBounds; } set { m_LocalBounds = value; } }
-
         public override Bounds bounds { get { return WorldBox(m_LocalBounds.center, m_LocalBounds.size); } }
     }
 

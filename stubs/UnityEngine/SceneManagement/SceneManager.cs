@@ -5,7 +5,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() { return !string.IsNullOrEmpty(name); }
     }
 
     public enum LoadSceneMode { Single = 0, Additive = 1 }
@@ -14,6 +13,5 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() { return new Scene { name = Host.ActiveSceneName }; }
         public static void LoadScene(string sceneName) { Host.RequestSceneLoad(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Host.RequestSceneLoad(sceneName); }
     }
 }
