@@ -392,8 +392,8 @@ public static partial class GameScene
         Kit.Set(tutorial, "_tutorialElements", s_tutorialElements);
         List<TutorialManager.TutorialPhase> phases = new List<TutorialManager.TutorialPhase>
         {
-            new TutorialManager.TutorialPhase { canJump = true, canShoot = false, waitedAction = TutorialManager.TutorialAction.Jump, waitedCount = 1, buttonHighlight = s_tutorialJumpHighlight },
-            new TutorialManager.TutorialPhase { canJump = false, canShoot = true, waitedAction = TutorialManager.TutorialAction.Shoot, waitedCount = 1, buttonHighlight = s_tutorialShootHighlight },
+            new TutorialManager.TutorialPhase { canJump = true, canShoot = false, waitedAction = TutorialManager.TutorialAction.Jump, buttonHighlight = s_tutorialJumpHighlight },
+            new TutorialManager.TutorialPhase { canJump = false, canShoot = true, waitedAction = TutorialManager.TutorialAction.Shoot, buttonHighlight = s_tutorialShootHighlight },
         };
         Kit.Set(tutorial, "_phases", phases);
 

@@ -45,11 +45,6 @@ public class GenericCharacterStateController : MonoBehaviour
     public ParticleSystem _dashSnowParticles;
 
     /// <summary>
-    /// The previous state.
-    /// </summary>
-    protected CharacterStates previousState;
-
-    /// <summary>
     /// The current state; public because the bow controller reads it.
     /// </summary>
     [HideInInspector]
@@ -225,7 +220,6 @@ public class GenericCharacterStateController : MonoBehaviour
         // Side effects run before the state fields change, so overrides still see the old state in
         // currentState.
         ProcessNewStateChange(newState);
-        previousState = currentState;
         currentState = newState;
 
         // Listeners may ask for another state change, so they hear of the new state only once it
@@ -605,7 +599,6 @@ public class GenericCharacterStateController : MonoBehaviour
     {
         // Cleared without side effects; a waiting or jumping request that follows is never dropped
         // as a repeat.
-        previousState = CharacterStates.stopped;
         currentState = CharacterStates.stopped;
     }
 

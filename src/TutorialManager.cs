@@ -24,10 +24,8 @@ public class TutorialManager : MonoBehaviour
     {
         public bool canJump;
         public bool canShoot;
-        // The action that ends the phase and how many times it is needed; a phase waiting for None
-        // moves on after the delay between phases.
+        // The action that ends the phase.
         public TutorialAction waitedAction;
-        public int waitedCount;
         // What to press, shown while the phase waits; may be left empty.
         public GameObject buttonHighlight;
     }
@@ -68,11 +66,7 @@ public class TutorialManager : MonoBehaviour
     [SerializeField]
     List<TutorialElementMoveAndQuickRespawn> _tutorialElements = new List<TutorialElementMoveAndQuickRespawn>();
     [SerializeField]
-    List<TutorialPhase> _phases = new List<TutorialPhase>()
-    {
-        new TutorialPhase() { canJump = true, canShoot = false, waitedAction = TutorialAction.Jump, waitedCount = 1 },
-        new TutorialPhase() { canJump = false, canShoot = true, waitedAction = TutorialAction.Shoot, waitedCount = 1 },
-    };
+    List<TutorialPhase> _phases = new List<TutorialPhase>();
     [SerializeField]
     float _delayBetweenPhases = 1f;
     [SerializeField]
@@ -90,7 +84,6 @@ public class TutorialManager : MonoBehaviour
     int _requestedPhase = -1;
     int _currentPhase = -1;
     TutorialAction _waitedAction = TutorialAction.None;
-    int _actionCount;
 
     /// <summary>
     /// True from EnableCanvasTuto until the closing animation's TutorialFinished event.
@@ -161,7 +154,6 @@ public class TutorialManager : MonoBehaviour
         _tutorialBrickSpawner.SetPhase(newPhase);
 
         _waitedAction = _phases[newPhase].waitedAction;
-        _actionCount = 0;
 
         // While the hero recovers, OnRecoverFinished gives the phase's input.
         if (!_isRecovering)
@@ -169,11 +161,6 @@ public class TutorialManager : MonoBehaviour
             ApplyPhaseInput();
         }
         SetButtonHighlight();
-
-        if (_waitedAction == TutorialAction.None)
-        {
-            Invoke("UpdateTutorialPhase", _delayBetweenPhases);
-        }
     }
 
     void ApplyPhaseInput()
@@ -237,13 +224,9 @@ public class TutorialManager : MonoBehaviour
 
     void OnWaitedActionDone()
     {
-        _actionCount++;
-        if (_actionCount >= _phases[_currentPhase].waitedCount)
-        {
-            _waitedAction = TutorialAction.None;
-            HideButtonHighlight();
-            Invoke("UpdateTutorialPhase", _delayBetweenPhases);
-        }
+        _waitedAction = TutorialAction.None;
+        HideButtonHighlight();
+        Invoke("UpdateTutorialPhase", _delayBetweenPhases);
     }
 
     /// <summary>
