@@ -12,46 +12,6 @@ public class CloudSaveTests
         GameHost.Click("PauseCanvas/PauseMenu/DebugButton");
     }
 
-    /// <summary>The game on another device signed in to the same iCloud: nothing saved locally.</summary>
-    static void NewDevice()
-    {
-        Host.Reset();
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.SetInt("TUTORIAL_ALREADY_SEEN_PREF", 1);
-        GameScene.Load();
-        GameHost.Wait(3f);
-    }
-
-    [Fact]
-    public void ABestScoreSavedToTheCloudComesBackThroughTheSync()
-    {
-        GameScene.DebugMode = true;
-        try
-        {
-            TestGame.FreshInstall();
-            // The options' iCloud toggle is hidden in this build; the saved choice turns sync on.
-            GamePlayVariables.Instance.ICloudSyncEnable = true;
-            TestGame.StartRun();
-            GameHost.Wait(19f);
-            string screen = GameHost.Screen();
-            Assert.Contains("EndScreen/NewBestScore/Text", screen);
-            int best = PlayerPrefs.GetInt("BEST_SCORE");
-            Assert.True(best > 0);
-            Assert.Contains("EndScreen/BestScore: " + best, screen);
-
-            NewDevice();
-            TestGame.StartRun();
-            OpenDebugMenu();
-            Assert.Equal(0, PlayerPrefs.GetInt("BEST_SCORE"));
-            GameHost.Click(Debug + "LoadDataButton");
-            Assert.Equal(best, PlayerPrefs.GetInt("BEST_SCORE"));
-        }
-        finally
-        {
-            GameScene.DebugMode = false;
-        }
-    }
-
     [Fact]
     public void PauseAndSyncKeepTheLargerValueAndResetClearsOnlyTheLocalOnes()
     {

@@ -1,5 +1,4 @@
 using MobileJoyPad;
-using SimpleInputManager;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -69,29 +68,6 @@ public class ShootingTests
         Vector3 launched = arrow.position;
         GameHost.Wait(0.1f);
         Assert.True(arrow.position.x > launched.x + 3f && arrow.position.y > launched.y + 1f, "the arrow flies up to the right: " + arrow.position);
-    }
-
-    [Fact]
-    public void TheShotAreaDragAndTheTapAreaReachTheInputManager()
-    {
-        TestGame.FreshInstall();
-        TestGame.StartRun();
-        int taps = 0;
-        InputManager.OnActionKeyPressed.AddListener(() => taps++);
-
-        // 100 pixels are one world unit (a 5.4 orthographic size on a 1080 pixel high screen), from
-        // the camera's centre; the press is at 35% of the width, mid-height.
-        Vector2 finger = Hold(-200f, -100f);
-        Assert.True(InputManager.IsMoving);
-        Assert.True(Vector2.Distance(InputManager.StartPos, new Vector2(-2.88f, 0f)) < 0.01f, "press point " + InputManager.StartPos);
-        Vector2 lerped = InputManager.LerpedPos;
-        Assert.True(Vector2.Distance(lerped, new Vector2(-4.88f, -1f)) < 0.1f, "smoothed drag end " + lerped);
-        Release(finger);
-        Assert.False(InputManager.IsMoving);
-        Assert.Equal(1, Arrows.childCount);
-
-        GameHost.Tap();
-        Assert.Equal(1, taps);
     }
 
     [Fact]

@@ -3,6 +3,9 @@ using Prime31;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SocialPlatforms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Starts the game's scene as the host builds it, on a fresh install.</summary>
 static class TestGame

@@ -37,7 +37,10 @@ public class WorldTests
     public void ThePlayButtonLaysBricksEndToEndAheadOfTheCameraAndPoolsThoseLeftBehind()
     {
         TestGame.FreshInstall();
+        Assert.Contains("Play", GameHost.Screen());
+        Assert.False(Camera.main.name == "MainCamera");
         TestGame.StartRun();
+        Assert.Equal("MainCamera", Camera.main.name);
         List<GameObject> bricks = Spawner.currentWorldBricks;
         GameObject start = bricks[0];
         Assert.Equal("Brick_Start", start.name);
