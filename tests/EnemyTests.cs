@@ -5,7 +5,7 @@ using Xunit;
 using Types = PoolableObject.Types;
 
 /// <summary>
-/// Job 5: an arrow damages an enemy by its head or body, kills it at zero hit points for points and
+/// An arrow damages an enemy by its head or body, kills it at zero hit points for points and
 /// coins; enemies spit at, or charge at, the hero.
 /// </summary>
 public class EnemyTests

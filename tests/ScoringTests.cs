@@ -4,7 +4,7 @@ using Xunit;
 using Types = PoolableObject.Types;
 
 /// <summary>
-/// Job 8: the scoring HUD. Score, combo, coins flying to the HUD counter, the shot history, and the
+/// The scoring HUD. Score, combo, coins flying to the HUD counter, the shot history, and the
 /// group kill bonus of dark zones.
 /// </summary>
 public class ScoringTests

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The world of a run (job 1, and the wiring of what its bricks bring): bricks laid end to end
+/// The world of a run (and the wiring of what its bricks bring): bricks laid end to end
 /// ahead of the camera and pooled behind it, what falls out of the world, what is left in a brick.
 /// </summary>
 public class WorldTests

@@ -5,7 +5,8 @@
 // trigger sends OnTriggerEnter2D when it begins and OnTriggerExit2D when it ends (also when a
 // collider is disabled, its object deactivated or destroyed, unless callbacksOnDisable is off), with
 // the other Collider2D, to the collider's object and to its body's object. Shapes overlap by their
-// boxes in x and y (circles exactly); all layers meet each other.
+// boxes in x and y (circles exactly). Layers meet unless the host's layer collision matrix
+// (IgnoreLayerCollision) keeps a pair apart; the circle query goes by its layer mask alone.
 using System;
 using System.Collections.Generic;
 
