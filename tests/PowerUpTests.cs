@@ -109,16 +109,15 @@ public class PowerUpTests
     {
         TestGame.FreshInstall();
         StartRunOn(Types.Brick_4_Platforms);
-        ArcherTrajectoryPrediction preview = Hero.GetComponent<ArcherTrajectoryPrediction>();
 
         Assert.Equal("MultipleShot 6.0s", WalkIntoPowerUp());
-        Vector2 finger = ShootingTests.Hold(-200f, -100f);
-        Assert.Equal(GamePlayVariables.Instance.predictionPointsNumber, ShootingTests.Dots((GameObject)Kit.Field(preview, "mainTrajectoryPointContainer")));
-        foreach (GameObject path in (List<GameObject>)Kit.Field(preview, "secondaryTrajectoryPointContainers"))
+        GameHost.Draw(-200f, -100f);
+        string drawn = GameHost.Bow();
+        foreach (string path in new[] { "MainTrajectoryPointsContainer", "SecondaryTrajectoryPointsContainer1", "SecondaryTrajectoryPointsContainer2" })
         {
-            Assert.Equal(GamePlayVariables.Instance.predictionPointsNumber, ShootingTests.Dots(path));
+            Assert.Contains("preview " + path + ": " + GamePlayVariables.Instance.predictionPointsNumber + " dots", drawn);
         }
-        ShootingTests.Release(finger);
+        GameHost.Release();
 
         Assert.Equal(3, Arrows.childCount);
         List<float> angles = new List<float>();
@@ -142,18 +141,18 @@ public class PowerUpTests
         GameObject path = (GameObject)Kit.Field(Hero.GetComponent<ArcherTrajectoryPrediction>(), "mainTrajectoryPointContainer");
 
         // Without it the dots fade out along the path.
-        Vector2 finger = ShootingTests.Hold(-200f, -100f);
-        Assert.Equal(GamePlayVariables.Instance.predictionPointsNumber, ShootingTests.Dots(path));
-        ShootingTests.Release(finger);
+        GameHost.Draw(-200f, -100f);
+        Assert.Contains("preview MainTrajectoryPointsContainer: " + GamePlayVariables.Instance.predictionPointsNumber + " dots", GameHost.Bow());
+        GameHost.Release();
 
         Assert.Equal("Guide 6.0s", WalkIntoPowerUp());
-        finger = ShootingTests.Hold(-200f, -100f);
-        Assert.Equal(GamePlayVariables.Instance.GuidedShotPowerUpNbPredicitonPoints, ShootingTests.Dots(path));
+        GameHost.Draw(-200f, -100f);
+        Assert.Contains("preview MainTrajectoryPointsContainer: " + GamePlayVariables.Instance.GuidedShotPowerUpNbPredicitonPoints + " dots", GameHost.Bow());
         foreach (Transform dot in path.transform)
         {
             Assert.Equal(GamePlayVariables.Instance.baseTrajectoryPointAlpha, dot.GetComponent<SpriteRenderer>().color.a);
         }
-        ShootingTests.Release(finger);
+        GameHost.Release();
     }
 
     [Fact]

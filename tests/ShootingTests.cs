@@ -1,6 +1,4 @@
-using MobileJoyPad;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class ShootingTests
@@ -12,41 +10,7 @@ public class ShootingTests
     /// <summary>The arrows in flight.</summary>
     static Transform Arrows { get { return ((GameObject)Kit.Field(Bow, "arrowContainer")).transform; } }
 
-    /// <summary>GameHost.Drag without its release: the finger goes down on the shot area and stays (dx, dy) pixels away.</summary>
-    internal static Vector2 Hold(float dx, float dy)
-    {
-        Vector2 start = new Vector2(0.35f * Screen.width, 0.5f * Screen.height);
-        EventSystem.SendPointerDown(Object.FindObjectOfType<ShotArea>().gameObject, start);
-        for (int i = 0; i <= GameHost.DragMoveFrames + GameHost.DragHoldFrames; i++)
-        {
-            EventSystem.SendDrag(start + new Vector2(dx, dy) * Mathf.Min(1f, (float)i / GameHost.DragMoveFrames));
-            Host.RunFrame();
-        }
-        return start + new Vector2(dx, dy);
-    }
-
-    internal static void Release(Vector2 at)
-    {
-        EventSystem.SendPointerUp(at);
-        Host.RunFrame();
-    }
-
-    /// <summary>The dots of a path of the aim preview that show.</summary>
-    internal static int Dots(GameObject path)
-    {
-        int shown = 0;
-        foreach (Transform dot in path.transform)
-        {
-            SpriteRenderer sprite = dot.GetComponent<SpriteRenderer>();
-            shown += sprite.enabled && sprite.color.a > 0f ? 1 : 0;
-        }
-        return shown;
-    }
-
-    static int PreviewDots()
-    {
-        return Dots((GameObject)Kit.Field(Hero.GetComponent<ArcherTrajectoryPrediction>(), "mainTrajectoryPointContainer"));
-    }
+    const string Preview = "preview MainTrajectoryPointsContainer: ";
 
     [Fact]
     public void ADragDrawsTheBowWithAPreviewAndItsReleaseFiresAnArrowTheWayOfThePull()
@@ -55,12 +19,15 @@ public class ShootingTests
         TestGame.StartRun();
 
         // Pulled back left and down: the preview rises to the right.
-        Vector2 finger = Hold(-200f, -100f);
-        Assert.Equal(GamePlayVariables.Instance.predictionPointsNumber, PreviewDots());
+        GameHost.Draw(-200f, -100f);
+        string drawn = GameHost.Screen();
+        Assert.Contains(Preview + GamePlayVariables.Instance.predictionPointsNumber + " dots", drawn);
+        // The shoot helper is an option, off on a fresh install.
+        Assert.DoesNotContain("shoot helper", drawn);
         Assert.Equal(0, Arrows.childCount);
 
-        Release(finger);
-        Assert.Equal(0, PreviewDots());
+        GameHost.Release();
+        Assert.DoesNotContain(Preview, GameHost.Screen());
         Assert.Equal(1, Arrows.childCount);
         Transform arrow = Arrows.GetChild(0);
         ArcherArrowCustomPhysic flight = arrow.GetComponent<ArcherArrowCustomPhysic>();
@@ -78,9 +45,9 @@ public class ShootingTests
         int shots = 0;
         Bow.OnArrowFiredEvent.AddListener(() => shots++);
 
-        Vector2 finger = Hold(-60f, -40f);
-        Assert.Equal(0, PreviewDots());
-        Release(finger);
+        GameHost.Draw(-60f, -40f);
+        Assert.DoesNotContain(Preview, GameHost.Screen());
+        GameHost.Release();
         GameHost.Wait(0.5f);
         Assert.Equal(0, shots);
 
@@ -116,14 +83,14 @@ public class ShootingTests
         GameHost.Drag(-200f, -100f);
         float fired = Time.time;
         // The finger draws again at once and is held: the bow waits out the hero's delay.
-        Vector2 finger = Hold(-200f, -100f);
-        Assert.Equal(0, PreviewDots());
-        while (PreviewDots() == 0 && Time.time < fired + 2f)
+        GameHost.Draw(-200f, -100f);
+        Assert.DoesNotContain(Preview, GameHost.Bow());
+        while (!GameHost.Bow().Contains(Preview) && Time.time < fired + 2f)
         {
             Host.RunFrame();
         }
         Assert.InRange(Time.time - fired, GamePlayVariables.Instance.nottMinDelayBetweenShots, GamePlayVariables.Instance.nottMinDelayBetweenShots + 0.1f);
-        Release(finger);
+        GameHost.Release();
         Assert.Equal(2, shots);
     }
 
@@ -137,9 +104,9 @@ public class ShootingTests
         GameHost.Wait(5.5f);
 
         // Two high shots over the guard's head, still in the air when it comes.
-        Release(Hold(-60f, -90f));
+        GameHost.Drag(-60f, -90f);
         GameHost.Wait(0.1f);
-        Release(Hold(-60f, -90f));
+        GameHost.Drag(-60f, -90f);
         int inFlight = Arrows.childCount;
         while (Hero.currentState != GenericCharacterStateController.CharacterStates.damaged && Time.time < 15f)
         {
@@ -164,7 +131,7 @@ public class ShootingTests
         GameHost.Wait(4f);
 
         GameHost.Draw(-300f, 0f);
-        Assert.Contains("preview MainTrajectoryPointsContainer: 10 dots from (2.0, 1.3)", GameHost.Screen());
+        Assert.Contains(Preview + "10 dots from (2.0, 1.3)", GameHost.Screen());
         GameHost.Release();
     }
 }
