@@ -25,9 +25,8 @@ public static class GameHost
     public const string Commands = "wait SECONDS, tap, drag DX DY, draw DX DY, release, click PATH, set PATH VALUE, answer yes|no, key NAME, background, foreground, screen, quit";
 
     /// <summary>
-    /// Where a drawn bow's drag started and where it is held, while it is held.
+    /// Where the finger holds a drawn bow, while it does.
     /// </summary>
-    static Vector2 s_drawStart;
     static Vector2? s_drawHeld;
 
     /// <summary>
@@ -174,15 +173,15 @@ public static class GameHost
             Console.WriteLine("(no shot area on screen)");
             return false;
         }
-        s_drawStart = Centre(area.rectTransform, 0.35f);
-        EventSystem.SendPointerDown(area.gameObject, s_drawStart);
+        Vector2 start = Centre(area.rectTransform, 0.35f);
+        EventSystem.SendPointerDown(area.gameObject, start);
         Frames(1);
         for (int i = 1; i <= DragMoveFrames; i++)
         {
-            EventSystem.SendDrag(s_drawStart + new Vector2(dx, dy) * i / DragMoveFrames);
+            EventSystem.SendDrag(start + new Vector2(dx, dy) * i / DragMoveFrames);
             Frames(1);
         }
-        s_drawHeld = s_drawStart + new Vector2(dx, dy);
+        s_drawHeld = start + new Vector2(dx, dy);
         return true;
     }
 
