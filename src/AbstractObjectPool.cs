@@ -46,9 +46,10 @@ public class AbstractObjectPool : MonoBehaviour
             for(int n = 0 ; n < bufferAmount ; n++)
             {
                 GameObject newObj = Instantiate(goPrefab.gameObject) as GameObject;                
-                // The PrefabType is copied onto each clone, so PoolObject can route it back to the
-                // right slot.
+                // The PrefabType and the slot are copied onto each clone, so PoolObject can route it
+                // back to the right slot.
                 newObj.GetComponent<PoolableObject>().PrefabType = goPrefab.PrefabType;
+                newObj.GetComponent<PoolableObject>().PoolSlotIndex = i;
 
                 PoolObject(newObj);
             }
@@ -99,12 +100,14 @@ public class AbstractObjectPool : MonoBehaviour
     protected GameObject newObject(int selectedIndex)
     {
         GameObject newObj= GameObject.Instantiate(objectPrefabs[selectedIndex].gameObject) as GameObject;
+        newObj.GetComponent<PoolableObject>().PoolSlotIndex = selectedIndex;
         return newObj;
     }
 
     /// <summary>
-    /// Returns an object to the first slot whose prefab type matches. An object already in that
-    /// slot is ignored, and one without PoolableObject is destroyed.
+    /// Returns an object to the slot it was made for, or, for one made elsewhere, to the first slot
+    /// whose prefab type matches. An object already in that slot is ignored, and one without
+    /// PoolableObject is destroyed.
     /// </summary>
     public virtual void PoolObject(GameObject obj)
     {
@@ -112,9 +115,11 @@ public class AbstractObjectPool : MonoBehaviour
 
         if(poolableObject != null)
         {
+            int ownSlot = poolableObject.PoolSlotIndex;
+            bool hasOwnSlot = ownSlot >= 0 && ownSlot < objectPrefabs.Length && objectPrefabs[ownSlot].PrefabType == poolableObject.PrefabType;
             for (int i = 0; i < objectPrefabs.Length; i++)
             {
-                if (objectPrefabs[i].PrefabType == poolableObject.PrefabType)
+                if (objectPrefabs[i].PrefabType == poolableObject.PrefabType && (!hasOwnSlot || i == ownSlot))
                 {
                     // Guards against pooling twice, which would let two callers get the same
                     // instance.

@@ -143,7 +143,7 @@ public class ArcherBowScript : MonoBehaviour
                 // Only the length is capped. The direction keeps the spread angle.
                 newArrowVector = newArrowVector.normalized * bowForce;
 
-                FireArrow(newLaunchAngle, newArrowVector, projectileGravityMultiplier, arrowLaunchXOffset, arrowLaunchYOffset, isJumpshot, isTnt, isMultipleShotActive, isQuickShot, projectileGroup);
+                FireArrow(Vector3.Angle(Vector3.right, newArrowVector), newArrowVector, projectileGravityMultiplier, arrowLaunchXOffset, arrowLaunchYOffset, isJumpshot, isTnt, isMultipleShotActive, isQuickShot, projectileGroup);
             }
         }
         else
@@ -191,9 +191,8 @@ public class ArcherBowScript : MonoBehaviour
 
 
 
-        // The backward flag needs an angle strictly between 100 and 260. The first arrow's angle
-        // is at most 180; a multishot arrow's angle is launchAngle plus the spread offset and can
-        // fall outside that range.
+        // The backward flag needs an angle strictly between 100 and 260. Every arrow's angle is the
+        // unsigned angle of its flight vector, from 0 to 180.
         arrowWeaponController.SetCurrentActionScoringData(newArrowHeightPosition, isJumpshot, firingAngle > 100f && firingAngle < 260f, isQuickShot);
 
         // arrow physics parameters

@@ -88,9 +88,9 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
         set
         {
             isGuidedShotActive = value;
-            // Guided shot changes the alpha falloff, so the alphas are recomputed; calling this
-            // with true also makes the dots visible.
-            UpdateTrajectoryPointsVisibility(isGuidedShotActive);
+            // Guided shot changes the alpha falloff, so the alphas are recomputed; the dots stay
+            // shown only while the preview is deployed.
+            UpdateTrajectoryPointsVisibility(predictionDeployed);
         }
     }
 

@@ -52,7 +52,7 @@ public class BerserkerCharacterStateController : GenericCharacterStateController
                     break;
 
                 case CharacterStates.dying:
-                    if (newState == CharacterStates.berserker_attacking)
+                    if (currentState == CharacterStates.berserker_attacking)
                     {
                         q = false;
                     }

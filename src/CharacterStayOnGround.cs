@@ -52,10 +52,13 @@ public class CharacterStayOnGround : MonoBehaviour {
 		bool wasCharacterGroundedLastStep = isCharacterCurrentlyGrounded;
 		isCharacterCurrentlyGrounded = false;
 		foreach (Transform groundCheck in groundCheckList) {
-			collidersDetected = Physics2D.OverlapCircleAll(groundCheck.position, groundCheckRadius, groundLayer);
-			// Grounded if any check point touches ground; collidersDetected keeps only the last
-			// check point's hits.
-			isCharacterCurrentlyGrounded |= collidersDetected.Length > 0;
+			Collider2D[] hits = Physics2D.OverlapCircleAll(groundCheck.position, groundCheckRadius, groundLayer);
+			// Grounded if any check point touches ground; collidersDetected keeps the hits of the
+			// last check point that touches it.
+			if (hits.Length > 0) {
+				collidersDetected = hits;
+				isCharacterCurrentlyGrounded = true;
+			}
 		}
 
 		//Transition from falling to ground detected

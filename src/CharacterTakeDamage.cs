@@ -20,18 +20,17 @@ public class CharacterTakeDamage : ColliderManagementBehaviour {
 	/// Raise event which invincibility condition concern.
 	/// </summary>
 	public void OnEnemyDamageCharacter(GameObject enemy) {
-		// Invincibility is honoured only in debug mode; otherwise every hit is reported.
-		if (GamePlayVariables.Instance.debugMode) {
-			//Gestion de l'invincibilité potentielle
-			if (GamePlayVariables.Instance.invincible
-					|| characterStateScript.IsInvincible) {
-				// Only hazards, enemy attacks and projectiles are ignored while invincible; other
-				// damage sources still go through.
-				if (enemy.GetComponent<HazardController>() != null
-						|| enemy.GetComponent<EnemyAttack>() != null
-						|| enemy.GetComponent<ProjectileWeaponController>() != null) {
-					return;
-				}
+		// The invincible cheat is honoured only in debug mode; the character's own invincibility
+		// always.
+		//Gestion de l'invincibilité potentielle
+		if ((GamePlayVariables.Instance.debugMode && GamePlayVariables.Instance.invincible)
+				|| characterStateScript.IsInvincible) {
+			// Only hazards, enemy attacks and projectiles are ignored while invincible; other
+			// damage sources still go through.
+			if (enemy.GetComponent<HazardController>() != null
+					|| enemy.GetComponent<EnemyAttack>() != null
+					|| enemy.GetComponent<ProjectileWeaponController>() != null) {
+				return;
 			}
 		}
 		//Sinon, invincible est false, on raise l'event

@@ -36,6 +36,7 @@ public class CoinPool : AbstractObjectPool
                 // The pooled type is copied from the prefab so the clone goes back to its matching
                 // list.
                 newObj.GetComponent<PoolableObject>().PrefabType = objectPrefab.PrefabType;
+                newObj.GetComponent<PoolableObject>().PoolSlotIndex = i;
                 PoolObject(newObj);
             }
             i++;

@@ -10,9 +10,9 @@ public class DecoHouseRandomizer : MonoBehaviour {
     }
 
     void OnEnable() {
-        // The upper bound is exclusive, so this yields only -1 or 0; -1 mirrors the house, 0 keeps
-        // the previous scale.
-        int tmpScale = Random.Range(-1, 1);
+        // The upper bound is exclusive, so this yields -1, 0 or 1; -1 mirrors the house, 1 turns it
+        // back, 0 keeps the previous scale.
+        int tmpScale = Random.Range(-1, 2);
         if (tmpScale != 0) {
             scale = new Vector3(tmpScale, 1, 1);
             house.localScale = scale;

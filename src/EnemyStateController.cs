@@ -150,7 +150,11 @@ public class EnemyStateController : MonoBehaviour
         // Side effects run before the state fields change, so overrides still see the old state in
         // currentState.
         ProcessNewStateChange(newState);
-        previousState = currentState;
+        // A repeated damaged keeps the state from before the first hit, to return to it.
+        if (newState != currentState)
+        {
+            previousState = currentState;
+        }
         currentState = newState;
     }
 
@@ -463,8 +467,8 @@ public class EnemyStateController : MonoBehaviour
     {
         if (currentState == EnemyStates.damaged)
         {
-            // BigGuard always returns to stopped; others return to the state before damage, which
-            // is still damaged after repeated hits and so stays put.
+            // BigGuard always returns to stopped; others return to the state before damage, also
+            // after repeated hits.
             if (poolableObjectScript.PrefabType == PoolableObject.Types.Enemy_BigGuard)
             {
                 TryStateChange(EnemyStates.stopped);

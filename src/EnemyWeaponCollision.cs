@@ -28,8 +28,12 @@ public class EnemyWeaponCollision : ColliderManagementBehaviour
 
     void OnTriggerEnter2D(Collider2D Other)
     {
-        // Only the last entering collider is kept; exits never clear it.
-        _detectedCollider = Other;
+        // Only the player's hit box is kept, so another collider entering while the player stays
+        // does not replace it; exits never clear it.
+        if (Other.GetComponent<CharacterTakeDamage>() != null)
+        {
+            _detectedCollider = Other;
+        }
         OnWeaponColliderTriggered.Invoke(Other.gameObject);
     }
 
@@ -37,7 +41,7 @@ public class EnemyWeaponCollision : ColliderManagementBehaviour
     public void CheckIfPlayerInAttackRange()
     {
         // Re-checks contact on the hit frame so a player who left the box takes no damage.
-        if (_collider.IsTouching(_detectedCollider))
+        if (_detectedCollider != null && _collider.IsTouching(_detectedCollider))
         {
             EnemyDamagePlayerEvent.Invoke(_detectedCollider.gameObject);
         }

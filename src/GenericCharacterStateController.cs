@@ -149,11 +149,12 @@ public class GenericCharacterStateController : MonoBehaviour
     public virtual bool ControllerPlayerCanJump { get; set; } = true;
 
     /// <summary>
-    /// Invincible while recovering, and always in the tutorial, where a hit never kills.
+    /// Invincible while recovering: hits are ignored. In the tutorial a hit still lands, and never
+    /// kills.
     /// </summary>
     public bool IsInvincible
     {
-        get { return currentState == CharacterStates.recovering || isInTutorial; }
+        get { return currentState == CharacterStates.recovering; }
     }
 
     private bool characterIsMovingForward;

@@ -11,7 +11,7 @@ public class NoFallGround : MonoBehaviour {
     bool _active;
 
     Transform[] groundCheckList;
-    Collider2D[] collidersDetected;
+    List<Collider2D> collidersDetected = new List<Collider2D>();
 
     bool isCharacterCurrentlyGrounded;
 
@@ -65,17 +65,18 @@ public class NoFallGround : MonoBehaviour {
 
         while(!snowDetected)
         {
+            collidersDetected.Clear();
             foreach (Transform groundCheck in groundCheckList)
             {
-                collidersDetected = Physics2D.OverlapCircleAll(groundCheck.position, 0.1f, groundLayer);
+                collidersDetected.AddRange(Physics2D.OverlapCircleAll(groundCheck.position, 0.1f, groundLayer));
                 // The grounded flag is never reset here, so once true it stays true for later
                 // frames.
-                isCharacterCurrentlyGrounded |= collidersDetected.Length > 0;
+                isCharacterCurrentlyGrounded |= collidersDetected.Count > 0;
             }
 
             
-            // Only the colliders found by the last ground check are inspected for tags.
-            if (isCharacterCurrentlyGrounded && collidersDetected.Length > 0)
+            // The colliders found by every ground check are inspected for tags.
+            if (isCharacterCurrentlyGrounded && collidersDetected.Count > 0)
             {
                 bool allSnow = true;
                 foreach (Collider2D detected in collidersDetected)

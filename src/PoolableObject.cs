@@ -146,6 +146,13 @@ public class PoolableObject : MonoBehaviour
 
     public PoolableObject.Types PrefabType;
 
+    /// <summary>
+    /// The pool slot this instance was made for, set by the pool, since slots can share a
+    /// PrefabType; -1 for an instance that no pool made.
+    /// </summary>
+    [HideInInspector]
+    public int PoolSlotIndex = -1;
+
     [HideInInspector]
     public UnityEvent OnObjectPooledEvent = new UnityEvent();
 

@@ -24,9 +24,8 @@ public class ProjectileGroup : MonoBehaviour
 			int nbArrowNotFlying = 0;
 			int nbArrowMiss = 0;
 			foreach (ArrowWeaponController arrow in arrows) {
-				// A destroyed arrow is tested last, so reading isFlying on it fails before the
-				// null check runs.
-				if (!arrow.isFlying || !arrow.gameObject.activeInHierarchy || arrow == null) {
+				// A destroyed arrow is tested first, before its fields are read.
+				if (arrow == null || !arrow.isFlying || !arrow.gameObject.activeInHierarchy) {
 					++nbArrowNotFlying;
 					if (arrow != null && !arrow.enemyHitted) {
 						++nbArrowMiss;
@@ -50,7 +49,10 @@ public class ProjectileGroup : MonoBehaviour
 	public void DeleteAllArrow ()
 	{
 		foreach (ArrowWeaponController arrow in arrows) {
-			PoolManager.Instance.ProjectilePool.PoolObject (arrow.gameObject);
+			// A destroyed arrow has nothing left to pool.
+			if (arrow != null) {
+				PoolManager.Instance.ProjectilePool.PoolObject (arrow.gameObject);
+			}
 		}
 
 		// The group object itself is destroyed, not pooled.

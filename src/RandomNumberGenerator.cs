@@ -28,7 +28,7 @@ public class RandomNumberGenerator
 	// Get the next random float between min and max
 	public static float GetRandomFloat(float min = 0f, float max = float.MaxValue)
 	{
-		float randomValue = 0;
+		float randomValue = min;
 
 		/* Set the _rnd once per session to avoid getting consist random numbers between sessions. */
 		if (_rnd == null)
@@ -39,21 +39,13 @@ public class RandomNumberGenerator
 		// Adjust the value by the range
 		if (max != min)
 		{
-			// Mantissa in [-1, 1) scaled by 2^-126..2^127, so most draws are huge and the modulo
-			// folds them into the range.
-			double mantissa = (_rnd.NextDouble() * 2.0) - 1.0;
-			double exponent = Math.Pow(2.0, _rnd.Next(-126, 128));
-
-			float offset = (float)(mantissa * exponent) % (max - min);
-			// The remainder keeps the sign of the dividend; a negative offset is shifted up by one
-			// range width so it lands between 0 and max - min.
-			if (offset * (max - min) < 0f)
-				offset += max - min;
+			// Uniform over the range: an offset between 0 and max - min.
+			float offset = (float)(_rnd.NextDouble() * (max - min));
 
 			randomValue = offset + min;
 		}
 
-		// Equal bounds return 0, not min.
+		// Equal bounds return min.
 		return randomValue;
 	}
 }

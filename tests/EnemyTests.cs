@@ -68,6 +68,28 @@ public class EnemyTests
     }
 
     [Fact]
+    public void AGuardHitTwiceInARowStandsAgainAfterItsDamage()
+    {
+        TestGame.FreshInstall();
+        GameObject guard = PoolManager.Instance.SpawnableElementPool.GetObjectForType(Types.Enemy_MediumGuard, false);
+        guard.transform.position = new Vector3(8f, GameScene.GroundY, 0f);
+        guard.GetComponent<HitPoints>().nbHitPoints = 3;
+        guard.SetActive(false);
+        guard.SetActive(true);
+        EnemyStateController controller = guard.GetComponent<EnemyStateController>();
+        GameHost.Wait(0.1f);
+
+        // Two arrows of one volley in its body.
+        EnemyBodyTakeDamage body = guard.GetComponentInChildren<EnemyBodyTakeDamage>();
+        body.OnEnemyDamagedByCharacter();
+        body.OnEnemyDamagedByCharacter();
+        Assert.Equal(EnemyStateController.EnemyStates.damaged, State(controller));
+        GameHost.Wait(1f);
+        Assert.Equal(EnemyStateController.EnemyStates.stopped, State(controller));
+        Assert.Equal(1, guard.GetComponent<HitPoints>().RemainingHitPoints);
+    }
+
+    [Fact]
     public void ASpitterSpitsAtTheHeroInReachAndItsSpitsBurstWhenItDies()
     {
         TestGame.FreshInstall();

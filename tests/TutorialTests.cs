@@ -61,10 +61,21 @@ public class TutorialTests
         Assert.Equal(GenericCharacterStateController.CharacterStates.jumping, Hero.currentState);
     }
 
-    [Fact]
-    public void AHitInTheTutorialMakesTheHeroRecoverInsteadOfDying()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AHitInTheTutorialMakesTheHeroRecoverInsteadOfDying(bool debugMode)
     {
-        TestGame.FreshInstall(tutorialSeen: false);
+        // The debug menu's invincible cheat is off: in the debug scene too the hit lands.
+        GameScene.DebugMode = debugMode;
+        try
+        {
+            TestGame.FreshInstall(tutorialSeen: false);
+        }
+        finally
+        {
+            GameScene.DebugMode = false;
+        }
         TestGame.StartRun();
         int dying = 0;
         Hero.OnCharacterIsDying.AddListener(() => dying++);

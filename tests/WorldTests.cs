@@ -95,4 +95,50 @@ public class WorldTests
             Assert.Equal("ProjectilePool", arrow.parent.name);
         }
     }
+
+    [Fact]
+    public void ThePoolKeepsTheClonesOfTwoPrefabsOfOneTypeInTheirOwnSlots()
+    {
+        TestGame.FreshInstall();
+        GameObject assets = new GameObject("Assets");
+        assets.SetActive(false);
+        PoolableObject[] prefabs = new PoolableObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            prefabs[i] = new GameObject("House" + i).AddComponent<PoolableObject>();
+            prefabs[i].PrefabType = PoolableObject.Types.Deco_Element_House;
+            prefabs[i].transform.SetParent(assets.transform);
+        }
+        SpawnableElementsPool pool = new GameObject("Pool").AddComponent<SpawnableElementsPool>();
+        pool.objectPrefabs = prefabs;
+        pool.amountToBuffer = new[] { 1, 1 };
+        Host.RunFrame();
+
+        // Handed out (some made anew) and back: each slot holds the clones of its own prefab.
+        List<GameObject> used = new List<GameObject>();
+        for (int i = 0; i < 6; i++)
+        {
+            used.Add(pool.GetObjectForType(PoolableObject.Types.Deco_Element_House, false));
+        }
+        used.ForEach(pool.PoolObject);
+        List<PoolableObject>[] slots = (List<PoolableObject>[])Kit.Field(pool, "pooledObjects");
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.NotEmpty(slots[i]);
+            Assert.All(slots[i], clone => Assert.Equal("House" + i + "(Clone)", clone.name));
+        }
+    }
+
+    [Fact]
+    public void TheGamesRandomFloatsSpreadEvenlyOverTheirRange()
+    {
+        int[] tenths = new int[10];
+        for (int i = 0; i < 10000; i++)
+        {
+            float value = RandomNumberGenerator.GetRandomFloat(0f, 10f);
+            Assert.InRange(value, 0f, 10f);
+            tenths[Mathf.Min((int)value, 9)]++;
+        }
+        Assert.All(tenths, count => Assert.InRange(count, 850, 1150));
+    }
 }

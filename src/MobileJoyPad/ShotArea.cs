@@ -41,6 +41,8 @@ namespace MobileJoyPad
 		}
 		
 		private Vector2 _startPos;
+		// The finger that started the gesture; only it moves the axis.
+		private int _pointerId;
 		public Vector2 StartPos
 		{
 			get
@@ -66,11 +68,16 @@ namespace MobileJoyPad
 				return;
 			}
 			_startPos = ped.position;
+			_pointerId = ped.pointerId;
 			onPress.Invoke();
 		}
 		
 		public void OnDrag(PointerEventData ped)
 		{
+			if (ped.pointerId != _pointerId)
+			{
+				return;
+			}
 			_lastPos = ped.position;
 			// Start minus current, so the vector points opposite to the swipe, as a pull-back
 			// does.

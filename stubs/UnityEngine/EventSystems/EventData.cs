@@ -13,6 +13,8 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
+        /// <summary>Which finger or mouse button this is.</summary>
+        public int pointerId { get; set; }
         /// <summary>Screen position of the pointer, in pixels.</summary>
         public Vector2 position { get; set; }
         /// <summary>Movement since the last event of this pointer.</summary>
