@@ -295,6 +295,16 @@ public class GameManager : SingleMonoBehaviour<GameManager>
 
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        // The input manager can outlive this scene's manager, so the listener goes with it.
+        if (InputManager.singleton != null)
+        {
+            InputManager.OnActionKeyPressed.RemoveListener(OnActionPressed);
+        }
+    }
+
     void Update()
     {
         // Management of music pitch in bullet time.

@@ -574,9 +574,10 @@ public class GamePlayVariables : MonoBehaviour
 		}
 		else if (Instance != this)
 		{
-			// Destroy takes effect at the end of the frame, so the steps below still run on this
-			// duplicate and write saved data using its own inspector values.
+			// Destroy takes effect at the end of the frame, so the duplicate leaves now: the steps
+			// below would write saved data using its own inspector values.
 			Destroy (gameObject);
+			return;
 		}
 		// force the debugMode to false in build
 		// because I keep forgeting to turn it off before building

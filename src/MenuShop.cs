@@ -493,8 +493,8 @@ public class MenuShop : MonoBehaviour
     }
 
     /// <summary>
-    /// Escape closes the confirm popup, else the info popup (OK), else the shop itself; the else-if
-    /// ensures one press never closes both the info popup and the shop.
+    /// Escape closes the confirm popup, else the info popup (OK), else the shop itself; the else-ifs
+    /// ensure one press closes one layer only.
     /// </summary>
     void Update()
     {
@@ -506,7 +506,7 @@ public class MenuShop : MonoBehaviour
             }
         }
 
-        if (_okButton.interactable && _okButton.gameObject.activeInHierarchy)
+        else if (_okButton.interactable && _okButton.gameObject.activeInHierarchy)
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {

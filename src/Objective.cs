@@ -184,7 +184,9 @@ public class Objective : MonoBehaviour {
     public void LaunchAppearAnimation()
     {        
         SetUIText();
-        _animator.SetTrigger("Appear");
+        // A slot with no objective was never given its animator; SetUIText has hidden it.
+        if (data != null)
+            _animator.SetTrigger("Appear");
     }
 
     public void ShowInResult()
@@ -209,7 +211,9 @@ public class Objective : MonoBehaviour {
 
     public void SetInPause()
     {
-        _animator.SetBool("inPause", true);
+        // A slot with no objective was never given its animator.
+        if (data != null)
+            _animator.SetBool("inPause", true);
     }
 
     public void CheckIfStrike()

@@ -148,8 +148,8 @@ public class ObjectivesManager : MonoBehaviour
     {
         _objAnimationFinishedCount++;
 
-        // The manager hides itself only after exactly three hide events, matching three slots.
-        if (_objAnimationFinishedCount == 3)
+        // The manager hides itself once every slot holding an objective has sent its hide event.
+        if (_objAnimationFinishedCount == _currentObjectives.FindAll(obj => obj.data != null).Count)
             gameObject.SetActive(false);
     }
 

@@ -45,8 +45,8 @@ public class PauseHandler : MonoBehaviour
         btn = GetComponent<Button>();
         btnAnimator = GetComponent<Animator>();
 
-        // InitiatePauseMenu adds listeners each time the object is enabled, so repeated enables
-        // add duplicate listeners and each change fires once per registration.
+        // InitiatePauseMenu runs each time the object is enabled; it removes its listeners before
+        // adding them, so each change fires once.
         InitiatePauseMenu();
         inPause = false;
 
@@ -64,12 +64,17 @@ public class PauseHandler : MonoBehaviour
     {
         if (GamePlayVariables.Instance.debugMode) {
             menuPause.enableDebugButton(true);
+            menuPause.OnDebugClickEvent.RemoveListener(OpenDebugMenu);
             menuPause.OnDebugClickEvent.AddListener(OpenDebugMenu);
+            debugMenu.back.onClick.RemoveListener(closeDebugMenu);
             debugMenu.back.onClick.AddListener(closeDebugMenu);
+            debugMenu.invincible.onValueChanged.RemoveListener(OnChangeForInvincible);
             debugMenu.invincible.onValueChanged.AddListener(OnChangeForInvincible);
+            debugMenu.comboChange.onValueChanged.RemoveListener(OnChangeForCombo);
             debugMenu.comboChange.onValueChanged.AddListener(OnChangeForCombo);
             debugMenu.difficulty.minValue = 0f;
             debugMenu.difficulty.maxValue = (float)GamePlayVariables.Instance.performanceTimeSteps.Length - 1;
+            debugMenu.difficulty.onValueChanged.RemoveListener(OnChangeForDifficulty);
             debugMenu.difficulty.onValueChanged.AddListener(OnChangeForDifficulty);
         }
         else {
@@ -170,9 +175,12 @@ public class PauseHandler : MonoBehaviour
 
     private void OnChangeForCombo(string value) 
     {
-        // int.Parse throws on empty or non-numeric input, e.g. when the field is cleared while
-        // typing.
-        OnComboChange.Invoke(int.Parse(value));
+        // Empty or non-numeric input, e.g. a field cleared while typing, delivers no change.
+        int combo;
+        if (int.TryParse(value, out combo))
+        {
+            OnComboChange.Invoke(combo);
+        }
     }
     #endregion
 }

@@ -135,7 +135,10 @@ public class PauseMenu : MonoBehaviour
 	}
 
 	public void CheckIfOneObjectiveDone(int index) {
-		// Uses the counters from the last UpdateInfo; the index must be valid for _objectives.
+		// Uses the counters from the last UpdateInfo; the index must be valid for _objectives, and a
+		// slot with no objective has nothing to check.
+		if (_objectives [index].data == null)
+			return;
 		_objectives [index].data.CheckIfDone (kills, headshots, specials, distance, combo,jumpshots,quickShots,reverseshots,closeShots,longShots,groupKillCount);
 		_objectives [index].CheckIfStrike ();
 	}

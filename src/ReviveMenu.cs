@@ -124,10 +124,9 @@ public class ReviveMenu : MonoBehaviour
             {
                 TimeOver();
             }
-
             // Escape is only handled while the timer runs, so it cannot cancel twice after the
-            // menu closes.
-            if(Input.GetKeyDown(KeyCode.Escape)) {
+            // menu closes, nor on the frame the timer ends.
+            else if(Input.GetKeyDown(KeyCode.Escape)) {
                 OnClickNoThanks();
             }
         }

@@ -55,8 +55,8 @@ public class ScoringFeedbackDisplay : MonoBehaviour
     /// </summary>
     void EndDisplay()
     {
-        // Listeners are added on every display and never removed here, so a reused object calls
-        // each one once per earlier use.
+        // Listeners are not removed here; the caller that adds one on each display removes its
+        // earlier registration first.
         FeedbackDisplayEndedEvent.Invoke(gameObject);
     }
 

@@ -116,8 +116,8 @@ public class ScoringModel : MonoBehaviour {
     }
 
     /// <summary>
-    /// Stored lifetime best. OnGameOver compares against previousBestScore, captured in Awake, and
-    /// not against this value.
+    /// Stored lifetime best, which OnGameOver compares against; previousBestScore is the best
+    /// captured in Awake.
     /// </summary>
     public int bestScore {
         get { return PlayerPrefs.GetInt(ScoringModel.PLAYER_PREF_BEST_SCORE_KEY);}
@@ -308,7 +308,7 @@ public class ScoringModel : MonoBehaviour {
     void Awake() 
     {
         // Read once at startup, so a best score written later in the same session does not change
-        // the threshold OnGameOver beats.
+        // the best the end screen compares against.
         if(PlayerPrefs.HasKey(ScoringModel.PLAYER_PREF_BEST_SCORE_KEY))
         {
             previousBestScore = bestScore;
@@ -485,9 +485,9 @@ public class ScoringModel : MonoBehaviour {
         this.scoreTotalCounter += this.currentScore;
         this.gameIsRunning = false;
         
-        // Compared against the best captured at load, so a second run in the same session can
-        // overwrite a higher best set by the first run.
-        if(currentScore > this.previousBestScore)
+        // Compared against the stored best, so a second run in the same session never
+        // overwrites a higher best set by the first run.
+        if(currentScore > this.bestScore)
         {
             bestScore = currentScore;
         }
@@ -529,7 +529,7 @@ public class ScoringModel : MonoBehaviour {
         dictionary.Add("Run combo          ", comboRunCounter);
         dictionary.Add("Total combo        ", comboBestRunCounter);
 
-        dictionary.Add("Run distance       ", distanceBestRunCounter);
+        dictionary.Add("Run distance       ", distanceRunCounter);
         dictionary.Add("Total distance     ", distanceTotalCounter);
 
         dictionary.Add("groupkill          ", groupKillTotalCounter);

@@ -195,7 +195,8 @@ public class ScoringViewManager : MonoBehaviour
         ScoringFeedbackDisplay feedback = feedbackObject.GetComponent<ScoringFeedbackDisplay>();
         feedback.DisplayFeedback(bonusLabel, BONUS_FEEDBACK_OUTLINE_COLOR, ScoringFeedbackDisplay.FeedbackAnimType.bonusPoints);
         // The listener is added after DisplayFeedback, which is safe because the end event only
-        // fires after displayDelay.
+        // fires after displayDelay; a reused object's earlier registration is removed first.
+        feedback.FeedbackDisplayEndedEvent.RemoveListener(PoolFeedbackObject);
         feedback.FeedbackDisplayEndedEvent.AddListener(PoolFeedbackObject);
         feedback.transform.localScale = Vector3.one;
 

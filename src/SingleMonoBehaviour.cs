@@ -50,7 +50,7 @@ public abstract class SingleMonoBehaviour<T> : MonoBehaviour where T : SingleMon
 		}
 	}
 
-	protected void OnDestroy()
+	protected virtual void OnDestroy()
 	{
 		// Only the current instance clears the slot, so a destroyed duplicate cannot null it.
 		if ( m_singleton == this)

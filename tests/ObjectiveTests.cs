@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -44,5 +45,30 @@ public class ObjectiveTests
         Assert.Contains("ObjectivesCanvas/Objective0/Text: 1 Headshots", next);
         Assert.Contains("ObjectivesCanvas/Objective1/Text: 1 JumpShots", next);
         Assert.Contains("ObjectivesCanvas/Objective2/Text: 3 Combos", next);
+    }
+
+    [Fact]
+    public void WithTwoObjectivesLeftTheRunAndThePauseShowTheTwoAndLeaveTheThirdSlotEmpty()
+    {
+        TestGame.FreshInstall();
+        for (int i = 0; i < 14; i++)
+        {
+            PlayerPrefs.SetInt("Objective" + i, 1);
+        }
+        Host.Reset();
+        GameScene.Load();
+        GameHost.Wait(3f);
+        List<string> log = TestGame.Logged(() =>
+        {
+            TestGame.StartRun();
+            GameHost.Wait(3f);
+            // The pause menu shows the same two.
+            GameHost.Click("PauseCanvas/PauseButton");
+            GameHost.Wait(1f);
+        });
+        string run = GameHost.Screen();
+        Assert.Contains("PauseCanvas/PauseMenu/Objective0/Text: 8 Combos", run);
+        Assert.DoesNotContain("Objective2", run);
+        Assert.DoesNotContain(log, line => line.Contains("Exception"));
     }
 }

@@ -87,7 +87,7 @@ namespace AdsManagement
 		}
 		
 		/// <summary>
-		/// The duplicate is destroyed but the rest of Awake still runs on it.
+		/// The duplicate is destroyed and leaves at once, so it makes no second event receiver.
 		/// </summary>
 		void Awake()
 		{
@@ -98,6 +98,7 @@ namespace AdsManagement
 			else
 			{
 				Destroy(gameObject);
+				return;
 			}
 
 			// IronSourceEvents must exist in the scene for SDK callbacks to reach the static
@@ -263,8 +264,7 @@ namespace AdsManagement
 		}
 
 		/// <summary>
-		/// When no video is available the caller gets Failed, yet showRewardedVideo is still called
-		/// and may report Failed again through the SDK event.
+		/// When no video is available a listening caller gets Failed, and no show is attempted.
 		/// </summary>
 		public void ShowRewardedVideo( string placementId, Action<AdEvent> onEvent )
 		{
@@ -273,6 +273,7 @@ namespace AdsManagement
 			if (!isRewardedVideoAvailable() && onEvent != null)
 			{
 				onEvent(AdEvent.Failed);				
+				return;
 			}
 
 			IronSource.Agent.showRewardedVideo(placementId);
