@@ -45,11 +45,10 @@ public class AbstractObjectPool : MonoBehaviour
 
             for(int n = 0 ; n < bufferAmount ; n++)
             {
-                GameObject newObj = Instantiate(goPrefab.gameObject) as GameObject;                
-                // The PrefabType and the slot are copied onto each clone, so PoolObject can route it
-                // back to the right slot.
+                // newObject records the clone's slot and the PrefabType is copied onto it, so
+                // PoolObject can route it back to the right slot.
+                GameObject newObj = newObject(i);
                 newObj.GetComponent<PoolableObject>().PrefabType = goPrefab.PrefabType;
-                newObj.GetComponent<PoolableObject>().PoolSlotIndex = i;
 
                 PoolObject(newObj);
             }

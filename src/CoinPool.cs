@@ -32,11 +32,10 @@ public class CoinPool : AbstractObjectPool
             }
             for (int j = 0; j < bufferAmount; j++)
             {
-                GameObject newObj = GameObject.Instantiate(objectPrefab.gameObject) as GameObject;
-                // The pooled type is copied from the prefab so the clone goes back to its matching
-                // list.
+                // newObject records the clone's slot and the pooled type is copied from the prefab,
+                // so the clone goes back to its matching list.
+                GameObject newObj = newObject(i);
                 newObj.GetComponent<PoolableObject>().PrefabType = objectPrefab.PrefabType;
-                newObj.GetComponent<PoolableObject>().PoolSlotIndex = i;
                 PoolObject(newObj);
             }
             i++;
