@@ -186,7 +186,7 @@ public class ArcherBowScript : MonoBehaviour
             // when the volley counts as lost.
             arrowWeaponController.projectileGroupScript = projectileGroup;
             arrowWeaponController.projectileGroupScript.arrows.Add(arrowWeaponController);
-            arrowWeaponController.OnProjectileLostEvent.AddListener(arrowWeaponController.CheckProjectileGroupBeforeCheckProjectileGroup);
+            arrowWeaponController.OnProjectileLostEvent.AddListener(arrowWeaponController.CheckProjectileGroupIfAny);
         }
 
 

@@ -479,7 +479,7 @@ public class ArrowWeaponController : ProjectileWeaponController
 
 	}
 
-	public void CheckProjectileGroupBeforeCheckProjectileGroup ()
+	public void CheckProjectileGroupIfAny ()
 	{
 		if (projectileGroupScript != null && projectileGroupScript.gameObject != null) {
 			projectileGroupScript.CheckProjectileGroup ();

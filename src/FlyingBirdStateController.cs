@@ -38,10 +38,10 @@ public class FlyingBirdStateController : EnemyStateController, IElementPositioni
     {
         // Offsets the spawn by the distance flown while the world scrolls there; a spawn x of 20
         // at WorldSpeed 5 takes 4 seconds, so with speed 1 x becomes 24.
-        float timeToSpwanPoint = spawnPoint.position.x / GamePlayVariables.Instance.WorldSpeed;
+        float timeToSpawnPoint = spawnPoint.position.x / GamePlayVariables.Instance.WorldSpeed;
         Vector3 newElementPosition = spawnPoint.position;
         EnemyFlying enemyFlyScript = GetComponent<EnemyFlying>();
-        newElementPosition.x += enemyFlyScript.speed * timeToSpwanPoint;
+        newElementPosition.x += enemyFlyScript.speed * timeToSpawnPoint;
         transform.position = newElementPosition;
     }
 

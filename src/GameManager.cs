@@ -244,7 +244,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
         pauseHandler.OnComboChange.AddListener(OnComboChangeInDbgMenu);
 
         GameManagerCheatMode cheatMode = gameObject.GetComponent<GameManagerCheatMode>();
-        cheatMode.OnToggleWorldMoving.AddListener(worldStateController.ToggleWordlMoving);
+        cheatMode.OnToggleWorldMoving.AddListener(worldStateController.ToggleWorldMoving);
 
         worldStateController.OnWorldInitializedEvent.AddListener(OnWorldInitialized);
         worldStateController.OnWorldIsStoppedEvent.AddListener(OnWorldStopped);
@@ -263,7 +263,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
         pauseHandler.OnResume.RemoveListener(ResumeGame);
 
         GameManagerCheatMode cheatMode = gameObject.GetComponent<GameManagerCheatMode>();
-        cheatMode.OnToggleWorldMoving.RemoveListener(worldStateController.ToggleWordlMoving);
+        cheatMode.OnToggleWorldMoving.RemoveListener(worldStateController.ToggleWorldMoving);
 
         worldStateController.OnWorldIsStoppedEvent.RemoveListener(OnWorldStopped);
         worldStateController.OnWorldIsMovingEvent.RemoveListener(OnWorldMoving);
@@ -415,7 +415,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
     void ChangeCamera()
     {
         mainCamera.gameObject.SetActive(true);
-        MenuManager.Instance.DesactivateMenuCamera();
+        MenuManager.Instance.DeactivateMenuCamera();
     }
 
     void StartCurrentScene()
@@ -849,7 +849,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
         MenuManager.Instance.LaunchDeathFlash();
 
         worldStateController.StopMoving();
-        tutorialManager.OntakeDamageOnTutorial();
+        tutorialManager.OnTakeDamageOnTutorial();
     }
 
     void MoveCameraToSky()

@@ -427,7 +427,7 @@ public class GamePlayVariables : MonoBehaviour
 	/// <summary>
 	/// A value stating if the top screen or the bottom screen should be used to shoot (tap vs. touch and aim)
 	/// </summary>
-	public bool InverTapArea
+	public bool InvertTapArea
 	{
 		// Awake does not seed this key, so a fresh install reads false.
 		get {

@@ -103,7 +103,7 @@ namespace SimpleInputManager
         void Start()
         {
             // The saved options apply from the start; MenuOptions changes them live afterwards.
-            InvertTapArea = GamePlayVariables.Instance.InverTapArea;
+            InvertTapArea = GamePlayVariables.Instance.InvertTapArea;
             InvertShootDirection = GamePlayVariables.Instance.InvertShootDirection;
         }
 

@@ -37,7 +37,7 @@ public class MenuDebug : MonoBehaviour
 
     public void OnClickTestReseau()
     {
-        iCloudTools.TestICloudkey();
+        iCloudTools.TestICloudKey();
     }
 
     public void OnClickLoadData()

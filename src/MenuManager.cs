@@ -121,7 +121,7 @@ public class MenuManager : MonoBehaviour
         return _scoringModel.TotalCoin;
     }
 
-    public void DesactivateMenuCamera()
+    public void DeactivateMenuCamera()
     {
         _menuCamera.gameObject.SetActive(false);
     }

@@ -137,7 +137,7 @@ public class MenuOptions : MonoBehaviour
         _sfxToggle.isOn = GamePlayVariables.Instance.SfxEnable;
         _iCloudToggle.isOn = GamePlayVariables.Instance.ICloudSyncEnable;
         _hapticToggle.isOn = GamePlayVariables.Instance.HapticEnable;
-        _invertTapAreaToggle.isOn = GamePlayVariables.Instance.InverTapArea;
+        _invertTapAreaToggle.isOn = GamePlayVariables.Instance.InvertTapArea;
         _invertShootDirectionToggle.isOn = GamePlayVariables.Instance.InvertShootDirection;
         _displayShootHelperToggle.isOn = GamePlayVariables.Instance.ShootHelperEnable;
     }
@@ -176,7 +176,7 @@ public class MenuOptions : MonoBehaviour
         // Sets both the live input manager and the stored preference so the change applies in the
         // current session as well as later ones.
         InputManager.InvertTapArea = _invertTapAreaToggle.isOn;
-        GamePlayVariables.Instance.InverTapArea = _invertTapAreaToggle.isOn;
+        GamePlayVariables.Instance.InvertTapArea = _invertTapAreaToggle.isOn;
     }
 
     public void OnToggleInverShootDirection()

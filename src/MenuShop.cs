@@ -48,7 +48,7 @@ public class MenuShop : MonoBehaviour
     /// Only article types in this list get a card; an entry in _articles with any other type is
     /// skipped without error.
     /// </summary>
-    private List<ShopArticleType> _autorizedTypes = new List<ShopArticleType>();
+    private List<ShopArticleType> _authorizedTypes = new List<ShopArticleType>();
     /// <summary>
     /// Coins granted by an ad or pack that are not yet shown in the HUD; OnClickOk applies them,
     /// and OnPubError resets them to 0.
@@ -135,22 +135,22 @@ public class MenuShop : MonoBehaviour
 
 		// autorisation des articles
 
-		_autorizedTypes.Add (ShopArticleType.TntUpgrade);
-		_autorizedTypes.Add (ShopArticleType.TripleUpgrade);
-		_autorizedTypes.Add (ShopArticleType.GuideUprade);
-		_autorizedTypes.Add (ShopArticleType.RewardedVideo);
-        _autorizedTypes.Add(ShopArticleType.CoinDoubler);
-        _autorizedTypes.Add(ShopArticleType.AdsRemover);
-        _autorizedTypes.Add(ShopArticleType.Boots);
-        _autorizedTypes.Add(ShopArticleType.Hook);
-        _autorizedTypes.Add(ShopArticleType.BronzePack);
-        _autorizedTypes.Add(ShopArticleType.SilverPack);
-        _autorizedTypes.Add(ShopArticleType.GoldPack);
+		_authorizedTypes.Add (ShopArticleType.TntUpgrade);
+		_authorizedTypes.Add (ShopArticleType.TripleUpgrade);
+		_authorizedTypes.Add (ShopArticleType.GuideUprade);
+		_authorizedTypes.Add (ShopArticleType.RewardedVideo);
+        _authorizedTypes.Add(ShopArticleType.CoinDoubler);
+        _authorizedTypes.Add(ShopArticleType.AdsRemover);
+        _authorizedTypes.Add(ShopArticleType.Boots);
+        _authorizedTypes.Add(ShopArticleType.Hook);
+        _authorizedTypes.Add(ShopArticleType.BronzePack);
+        _authorizedTypes.Add(ShopArticleType.SilverPack);
+        _authorizedTypes.Add(ShopArticleType.GoldPack);
 
 		foreach (ShopArticle article in _articles)
 		{
 			// Cards are created in the order of _articles, so that order is the on-screen order.
-			if (_autorizedTypes.IndexOf (article.type) != -1) {
+			if (_authorizedTypes.IndexOf (article.type) != -1) {
 				GameObject shopCard = Instantiate(_cardShopPrefab) as GameObject;
 				// SetParent keeps world position and scale by default, so localScale is reset to
 				// one to undo any canvas scaling.

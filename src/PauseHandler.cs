@@ -50,7 +50,7 @@ public class PauseHandler : MonoBehaviour
         InitiatePauseMenu();
         inPause = false;
 
-		LimiteOfTheButtonSet();
+		LimitOfTheButtonSet();
 
 		if(GamePlayVariables.Instance.debugMode) {
 			debugMenu.invincible.isOn = GamePlayVariables.Instance.invincible;
@@ -82,7 +82,7 @@ public class PauseHandler : MonoBehaviour
         }
     }
 		
-	public void LimiteOfTheButtonSet()
+	public void LimitOfTheButtonSet()
 	{
 		// Limits are 92% of width and 89% of height in pixels; on 1080x1920 that is (993.6,
 		// 1708.8).

@@ -30,7 +30,7 @@ public class PerformanceLevel : MonoBehaviour {
         }
     }
 
-    public void AddOrSubstractPoints(int amount)
+    public void AddOrSubtractPoints(int amount)
     {
         // The level is compared before and after so the event fires only when the level actually
         // changes.

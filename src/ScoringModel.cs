@@ -351,7 +351,7 @@ public class ScoringModel : MonoBehaviour {
                 // The distance counter moves in step with the time points, so it counts ticks, not
                 // world units.
                 this.distanceRunCounter++;
-                this.performanceLevelScript.AddOrSubstractPoints(1);
+                this.performanceLevelScript.AddOrSubtractPoints(1);
             }
         }
     }
@@ -392,7 +392,7 @@ public class ScoringModel : MonoBehaviour {
             int distanceIndex = CalculateLongshotIndex(Vector3.Distance(scoringData.projectileInitialPos, scoringData.projectileFinalPos));
             scoreMultiplier *= GamePlayVariables.Instance.longshotMultipliers[distanceIndex];
             actionBase += ScoringModel.SCORING_ACTION_LONGSHOT_PREFIX[distanceIndex];
-            incrementeDistantShot(distanceIndex);
+            incrementDistanceShot(distanceIndex);
 
             // Only close shots (index 0) count as special here. Long shots do not.
             if(distanceIndex != 1 //if distanceIndex == 1, that mean a normal shot, don't need to do anything
@@ -582,9 +582,9 @@ public class ScoringModel : MonoBehaviour {
         OnScoreBonusPointsEvent.Invoke(finalBonusScore);
     }
 
-    private void incrementeDistantShot(int distance)
+    private void incrementDistanceShot(int distanceIndex)
     {
-        switch (distance)
+        switch (distanceIndex)
         {
             case 0:
             {

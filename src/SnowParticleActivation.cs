@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class SnowParticleActivation : MonoBehaviour
 {
-    private ParticleSystem _particuleSys;
+    private ParticleSystem _particleSystem;
 
     private bool active = true;
 
@@ -18,7 +18,7 @@ public class SnowParticleActivation : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        _particuleSys = GetComponent<ParticleSystem>();
+        _particleSystem = GetComponent<ParticleSystem>();
     }
 
     // Update is called once per frame
@@ -29,7 +29,7 @@ public class SnowParticleActivation : MonoBehaviour
         {
             if (GamePlayVariables.Instance.CurrentBulletTimeCoef == 0)
             {
-                _particuleSys.Stop();
+                _particleSystem.Stop();
                 active = false;
             }
         }
@@ -37,7 +37,7 @@ public class SnowParticleActivation : MonoBehaviour
         {
             if (GamePlayVariables.Instance.CurrentBulletTimeCoef != 0)
             {
-                _particuleSys.Play();
+                _particleSystem.Play();
                 active = true;
             }
         }

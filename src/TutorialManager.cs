@@ -233,7 +233,7 @@ public class TutorialManager : MonoBehaviour
     /// The hero was hit: GameManager has stopped the world; input is cut and the hero is told to
     /// recover after a short delay.
     /// </summary>
-    public void OntakeDamageOnTutorial()
+    public void OnTakeDamageOnTutorial()
     {
         _isRecovering = true;
         HideButtonHighlight();

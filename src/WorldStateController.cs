@@ -45,7 +45,7 @@ public class WorldStateController : MonoBehaviour
         SetWorldMoving(false);
     }
 
-    public void ToggleWordlMoving()
+    public void ToggleWorldMoving()
     {
         SetWorldMoving(!GamePlayVariables.Instance.WorldIsMoving);
     }

@@ -145,7 +145,7 @@ public static class iCloudTools
         return P31Prefs.synchronize();
     }
 
-    public static void TestICloudkey()
+    public static void TestICloudKey()
     {
         TestExistenceOfKey("BEST_SCORE");
         TestExistenceOfKey("BEST_COMBO");

@@ -138,7 +138,7 @@ namespace AdsManagement
 		/// Each enabled unit adds its event handlers; a second call subscribes them again, so each
 		/// callback would fire twice.
 		/// </summary>
-		public bool Initialize( bool interstitial, bool rewarded, bool oferwall, bool banner )
+		public bool Initialize( bool interstitial, bool rewarded, bool offerwall, bool banner )
 		{
 			// The Android key is used on every platform.
 			appKey = settings.androidAppKey;
@@ -148,7 +148,7 @@ namespace AdsManagement
 			if (interstitial)
 			{
 				adUnits.Add(IronSourceAdUnits.INTERSTITIAL);
-				HookInterstialEvents();
+				HookInterstitialEvents();
 			}
 
 			if (rewarded)
@@ -157,7 +157,7 @@ namespace AdsManagement
 				HookRewardedVideoEvents();
 			}
 
-			if (oferwall)
+			if (offerwall)
 			{
 				adUnits.Add(IronSourceAdUnits.OFFERWALL);
 				HookOfferWallEvents();
@@ -371,7 +371,7 @@ namespace AdsManagement
 
 		#region Event Hooks
 
-		private void HookInterstialEvents()
+		private void HookInterstitialEvents()
 		{
 			IronSourceEvents.onInterstitialAdReadyEvent += OnInterstitialAdReadyEvent;
 			IronSourceEvents.onInterstitialAdLoadFailedEvent += OnInterstitialAdLoadFailedEvent;			
