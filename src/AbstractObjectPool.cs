@@ -26,7 +26,7 @@ public class AbstractObjectPool : MonoBehaviour
 
         int i = 0;
 
-        foreach(PoolableObject goPrefab in objectPrefabs)
+        foreach(PoolableObject prefab in objectPrefabs)
         {
             pooledObjects[i] = new List<PoolableObject>();
             
@@ -48,7 +48,7 @@ public class AbstractObjectPool : MonoBehaviour
                 // newObject records the clone's slot and the PrefabType is copied onto it, so
                 // PoolObject can route it back to the right slot.
                 GameObject newObj = newObject(i);
-                newObj.GetComponent<PoolableObject>().PrefabType = goPrefab.PrefabType;
+                newObj.GetComponent<PoolableObject>().PrefabType = prefab.PrefabType;
 
                 PoolObject(newObj);
             }

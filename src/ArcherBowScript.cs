@@ -158,11 +158,11 @@ public class ArcherBowScript : MonoBehaviour
     void FireArrow(float firingAngle, Vector2 arrowVector, float projectileGravityMultiplier, float arrowLaunchXOffset, float arrowLaunchYOffset, bool isJumpshot, bool isTnt, bool isMultiple, bool isQuickShot, ProjectileGroup projectileGroup = null)
     {
         // arrow position and parent set
-        Vector3 newArrowHeightPosition = transform.position;
+        Vector3 arrowLaunchPosition = transform.position;
         // The x and y are set straight to the offsets rather than added to transform.position;
         // only z comes from the bow's position.
-        newArrowHeightPosition.x = arrowLaunchXOffset;
-        newArrowHeightPosition.y = arrowLaunchYOffset;
+        arrowLaunchPosition.x = arrowLaunchXOffset;
+        arrowLaunchPosition.y = arrowLaunchYOffset;
         
         // arrow intantiation
         GameObject arrow = PoolManager.Instance.ProjectilePool.GetObjectForType(arrowType, false);
@@ -171,7 +171,7 @@ public class ArcherBowScript : MonoBehaviour
         arrowWeaponController.isTntArrow = isTnt;
         arrowWeaponController.isMultiple = isMultiple;
 
-        arrow.transform.position = newArrowHeightPosition;
+        arrow.transform.position = arrowLaunchPosition;
         arrow.transform.SetParent(arrowContainer.transform);
 
         // event prepare for arrow lost, and multishot
@@ -193,7 +193,7 @@ public class ArcherBowScript : MonoBehaviour
 
         // The backward flag needs an angle strictly between 100 and 260. Every arrow's angle is the
         // unsigned angle of its flight vector, from 0 to 180.
-        arrowWeaponController.SetCurrentActionScoringData(newArrowHeightPosition, isJumpshot, firingAngle > 100f && firingAngle < 260f, isQuickShot);
+        arrowWeaponController.SetCurrentActionScoringData(arrowLaunchPosition, isJumpshot, firingAngle > 100f && firingAngle < 260f, isQuickShot);
 
         // arrow physics parameters
         ArcherArrowCustomPhysic customPhysic = arrow.GetComponent<ArcherArrowCustomPhysic>();

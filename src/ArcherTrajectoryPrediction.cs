@@ -226,8 +226,8 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
     /// </summary>
     private void DrawPrediction(GameObject trajectoryPointsContainer, Vector2 arrowVectorForEach, float projectileGravityMultiplier, float arrowLaunchXOffset, float arrowLaunchYOffset)
     {
-        int frameGap = 2;
-        foreach (Transform tmpController in trajectoryPointsContainer.transform)
+        int frameGap = framesBetweenPoints;
+        foreach (Transform trajectoryPoint in trajectoryPointsContainer.transform)
         {
             predictionPointPosition = transform.position;
             // The launch offset overrides the x and y of the object's own position; only z is kept
@@ -237,7 +237,7 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
             predictionPointPosition.x += GamePlayVariables.Instance.predictionPointsGapFactor * arrowVectorForEach.x * frameGap * Time.fixedDeltaTime;
             predictionPointPosition.y += 1f * arrowVectorForEach.y * frameGap * Time.fixedDeltaTime;
 
-            tmpController.gameObject.transform.position = predictionPointPosition;
+            trajectoryPoint.position = predictionPointPosition;
 
             float yDifferenceBetweenFrames = GamePlayVariables.Instance.WorldGravity * projectileGravityMultiplier * Time.fixedDeltaTime;
             // Gravity is subtracted once per point, not once per frameGap step.
@@ -251,7 +251,7 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
                 }
                 else if (frameGap == 4)
                 {
-                    GamePlayVariables.Instance.debugShootTools.vectorFromCharacter.toLookAt = tmpController.gameObject;
+                    GamePlayVariables.Instance.debugShootTools.vectorFromCharacter.toLookAt = trajectoryPoint.gameObject;
                 }
             }
 
@@ -293,29 +293,29 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
         int i = 0;
         for (; i < trajectoryPointsContainer.childCount; i++)
         {
-            GameObject tmpController = trajectoryPointsContainer.GetChild(i).gameObject;
-            tmpController.GetComponent<SpriteRenderer>().enabled = doShow;
+            GameObject trajectoryPoint = trajectoryPointsContainer.GetChild(i).gameObject;
+            trajectoryPoint.GetComponent<SpriteRenderer>().enabled = doShow;
 
             // alpha calculation
             newColorAlpha = Mathf.Max(GamePlayVariables.Instance.baseTrajectoryPointAlpha - i * newAlphaGap, 0) ;
-            Color tmpColor = tmpController.GetComponent<SpriteRenderer>().color;
+            Color tmpColor = trajectoryPoint.GetComponent<SpriteRenderer>().color;
             tmpColor.a = newColorAlpha;
-            tmpController.GetComponent<SpriteRenderer>().color = tmpColor;
+            trajectoryPoint.GetComponent<SpriteRenderer>().color = tmpColor;
         }
 
         // Instantiate new child if missing
         for (int j = i; j < GamePlayVariables.Instance.GuidedShotPowerUpNbPredicitonPoints; j++)
         {
-            GameObject tmpController = Instantiate(trajectoryPointPrefab, transform.position, Quaternion.identity);
-            tmpController.transform.SetParent(trajectoryPointsContainer.transform);
-            tmpController.transform.localScale *= _dotScaleFactor;
-            tmpController.GetComponent<SpriteRenderer>().enabled = doShow;
+            GameObject trajectoryPoint = Instantiate(trajectoryPointPrefab, transform.position, Quaternion.identity);
+            trajectoryPoint.transform.SetParent(trajectoryPointsContainer.transform);
+            trajectoryPoint.transform.localScale *= _dotScaleFactor;
+            trajectoryPoint.GetComponent<SpriteRenderer>().enabled = doShow;
 
             // alpha calculation
             newColorAlpha = Mathf.Max(GamePlayVariables.Instance.baseTrajectoryPointAlpha - j * newAlphaGap, 0);
-            Color tmpColor = tmpController.GetComponent<SpriteRenderer>().color;
+            Color tmpColor = trajectoryPoint.GetComponent<SpriteRenderer>().color;
             tmpColor.a = newColorAlpha;
-            tmpController.GetComponent<SpriteRenderer>().color = tmpColor;
+            trajectoryPoint.GetComponent<SpriteRenderer>().color = tmpColor;
         }
     }
 }

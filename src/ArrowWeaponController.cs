@@ -409,7 +409,7 @@ public class ArrowWeaponController : ProjectileWeaponController
 	{
 		// Only colliders on the EnemyBodyForDamage layer are considered.
 		Collider2D[] hits = Physics2D.OverlapCircleAll (transform.position, radius, 1 << LayerMask.NameToLayer ("EnemyBodyForDamage"));
-		int nbEnemyFillBySingleArrow = 0;
+		int nbEnemyHitBySingleArrow = 0;
 		if (hits.Length > 0) {
 			foreach (Collider2D col in hits) {
 				EnemyWeakPointScore weakPointScript = col.GetComponent<EnemyWeakPointScore> ();
@@ -422,12 +422,12 @@ public class ArrowWeaponController : ProjectileWeaponController
 						// Exclude headshot with tnt for achievement
 						OnArrowAttackEnemy (col.gameObject);
 
-						++nbEnemyFillBySingleArrow;
+						++nbEnemyHitBySingleArrow;
 					}
 				}
 			}
 			// Counts above 4 are clamped to the achievement's maximum; 0 still reports.
-			AchievementManager.Instance.ReportAchievementProgress (AchievementManager.achievementID.kill_arrow_lvl1, Mathf.Min (nbEnemyFillBySingleArrow, 4), 4, false);
+			AchievementManager.Instance.ReportAchievementProgress (AchievementManager.achievementID.kill_arrow_lvl1, Mathf.Min (nbEnemyHitBySingleArrow, 4), 4, false);
 		} else if (!enemyHitted) {
 			OnProjectileLostEvent.Invoke ();
 		}

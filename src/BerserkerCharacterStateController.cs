@@ -29,8 +29,8 @@ public class BerserkerCharacterStateController : GenericCharacterStateController
     {
         // Extra rules are layered on top of the base rules; they can only reject transitions,
         // never allow new ones.
-        bool q = base.CheckForValidStatePair(newState);
-        if (q)
+        bool isValid = base.CheckForValidStatePair(newState);
+        if (isValid)
         {
             switch(newState)
             {
@@ -38,7 +38,7 @@ public class BerserkerCharacterStateController : GenericCharacterStateController
                     // While attacking, the berserker cannot be damaged.
                     if(currentState == CharacterStates.berserker_attacking)
                     {
-                        q = false;
+                        isValid = false;
                     }
                     break;
 
@@ -47,29 +47,27 @@ public class BerserkerCharacterStateController : GenericCharacterStateController
                     // the way down.
                     if(currentState != CharacterStates.falling)
                     {
-                        q = false;
+                        isValid = false;
                     }
                     break;
 
                 case CharacterStates.dying:
                     if (currentState == CharacterStates.berserker_attacking)
                     {
-                        q = false;
+                        isValid = false;
                     }
                     break;
 
             }
         }
         
-        return q;
+        return isValid;
     }
 
     // Overide the base func.
     protected override bool CheckIfAbortOnStateCondition(CharacterStates newState)
     {
-        bool q = base.CheckIfAbortOnStateCondition(newState);
-
-        return q;
+        return base.CheckIfAbortOnStateCondition(newState);
     }
 
     override protected void ProcessNewStateChange(CharacterStates newState)

@@ -70,9 +70,9 @@ public class ChangeLanguageManager : MonoBehaviour {
     /// Changes the active language first, then refreshes every text already on screen, because
     /// TranslationByKey only reads its string on Start or on ReloadString.
     /// </summary>
-    public void ChangeLanguage(SystemLanguage l)
+    public void ChangeLanguage(SystemLanguage language)
     {
-        LanguageManager.Instance.ChangeLanguage(ChangeToTwoLetters(l));
+        LanguageManager.Instance.ChangeLanguage(ChangeToTwoLetters(language));
         ReloadTextInGame();
     }
 
@@ -80,10 +80,10 @@ public class ChangeLanguageManager : MonoBehaviour {
     /// Maps a Unity system language to the code passed to LanguageManager.ChangeLanguage. Any
     /// language not listed, including SystemLanguage.Unknown, falls back to "en".
     /// </summary>
-    private string ChangeToTwoLetters(SystemLanguage l)
+    private string ChangeToTwoLetters(SystemLanguage language)
     {
         string value = string.Empty;
-        switch (l)
+        switch (language)
         {
             // Dutch
             case SystemLanguage.Dutch:

@@ -8,9 +8,9 @@ public class CharacterReturnDamageToEnemy : MonoBehaviour {
 	/// The enemy takes the damage back; enemies with no EnemyBodyTakeDamage child are skipped.
 	/// </summary>
 	public void OnEnemyDamageCharacter(GameObject enemy) {
-		EnemyBodyTakeDamage eODC = enemy.GetComponentInChildren<EnemyBodyTakeDamage>();
+		EnemyBodyTakeDamage enemyTakeDamage = enemy.GetComponentInChildren<EnemyBodyTakeDamage>();
 		// évite un nullpointer si le joueur tue un submarine (symbole étrange?) (pas d'enemy body asoc)
-		if(eODC != null)
-			eODC.OnEnemyDamagedByCharacter(null);
+		if(enemyTakeDamage != null)
+			enemyTakeDamage.OnEnemyDamagedByCharacter(null);
 	}
 }

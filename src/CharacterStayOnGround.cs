@@ -103,22 +103,22 @@ public class CharacterStayOnGround : MonoBehaviour {
 	/// 1.5 give 1.5.
 	/// </summary>
 	public void CorrectYPosition() {
-		float minY = float.MinValue;
+		float highestGroundY = float.MinValue;
 		foreach (Transform groundCheck in groundCheckList) {
-			Collider2D[] brickCollider = Physics2D.OverlapCircleAll(groundCheck.position, groundCheckRadius, groundLayer);
-			if (brickCollider.Length > 0) {
-				foreach (Collider2D c in brickCollider) {
+			Collider2D[] brickColliders = Physics2D.OverlapCircleAll(groundCheck.position, groundCheckRadius, groundLayer);
+			if (brickColliders.Length > 0) {
+				foreach (Collider2D c in brickColliders) {
 					// LastGroundYPos ends as the last collider seen, not the highest.
 					LastGroundYPos = c.bounds.max.y;
-					minY = Math.Max(minY, LastGroundYPos);
+					highestGroundY = Math.Max(highestGroundY, LastGroundYPos);
 				}
 			}
 		}
 
-		// With no ground detected minY stays at float.MinValue and the position is left alone.
-		if (minY > float.MinValue) {
+		// With no ground detected highestGroundY stays at float.MinValue and the position is left alone.
+		if (highestGroundY > float.MinValue) {
 			Vector3 tmpPos = this.gameObject.transform.position;
-			tmpPos.y = minY;
+			tmpPos.y = highestGroundY;
 			this.gameObject.transform.position = tmpPos;
 		}
 	}

@@ -114,9 +114,9 @@ public class EnemyStateController : MonoBehaviour
             enemyWeaponCollisionScript.enabled = true;
         }
 
-        foreach(EnemyBodyTakeDamage bodyColliders in enemyBodyTakeDamageList)
+        foreach(EnemyBodyTakeDamage bodyCollider in enemyBodyTakeDamageList)
         {
-            bodyColliders.enabled = true;
+            bodyCollider.enabled = true;
         }
 
         if (tauntRandomScript != null)
@@ -199,10 +199,10 @@ public class EnemyStateController : MonoBehaviour
 
         // Every weak point collider in the children reports into the same handlers.
         enemyBodyTakeDamageList = new List<EnemyBodyTakeDamage>(GetComponentsInChildren<EnemyBodyTakeDamage>());
-        foreach(EnemyBodyTakeDamage bodyColliders in enemyBodyTakeDamageList)
+        foreach(EnemyBodyTakeDamage bodyCollider in enemyBodyTakeDamageList)
         {
-            bodyColliders.OnDamageTakenColliderTriggered.AddListener(OnDamageTaken);
-            bodyColliders.OnBottomDeathColliderTriggered.AddListener(OnEnemyDeathByFalling);
+            bodyCollider.OnDamageTakenColliderTriggered.AddListener(OnDamageTaken);
+            bodyCollider.OnBottomDeathColliderTriggered.AddListener(OnEnemyDeathByFalling);
         }
 
         enemyHitPointsScript = GetComponent<HitPoints>();
@@ -331,9 +331,9 @@ public class EnemyStateController : MonoBehaviour
                     enemyBodyCollisionScript.enabled = true;
                 }
 
-                foreach (EnemyBodyTakeDamage bodyColliders in enemyBodyTakeDamageList)
+                foreach (EnemyBodyTakeDamage bodyCollider in enemyBodyTakeDamageList)
                 {
-                    bodyColliders.enabled = true;
+                    bodyCollider.enabled = true;
                 }
 
                 break;
@@ -378,9 +378,9 @@ public class EnemyStateController : MonoBehaviour
                     enemyBodyCollisionScript.enabled = false;
                 }
 
-                foreach (EnemyBodyTakeDamage bodyColliders in enemyBodyTakeDamageList)
+                foreach (EnemyBodyTakeDamage bodyCollider in enemyBodyTakeDamageList)
                 {
-                    bodyColliders.enabled = false;
+                    bodyCollider.enabled = false;
                 }
 
                 enemyOnDamage.PlayDeathAnimation();

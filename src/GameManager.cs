@@ -318,17 +318,17 @@ public class GameManager : SingleMonoBehaviour<GameManager>
                 // at a rate of 5 × deltaTime per frame. For example, from 1 toward 0.5 at a 0.016
                 // s frame, t is 0.08 and the coefficient becomes 0.96. Music pitch and world audio
                 // pitch follow the same value.
-                float l = Mathf.Lerp(GamePlayVariables.Instance.CurrentBulletTimeCoef, GamePlayVariables.Instance.BulletTimePowerUpTimeScaleFactor, 5 * Time.deltaTime);
-                GamePlayVariables.Instance.CurrentBulletTimeCoef = l;
-                loopLayerManager.changeMusicPitch(l);
-                worldStateController.GetComponentInParent<AudioSource>().pitch = l;
+                float bulletTimeCoef = Mathf.Lerp(GamePlayVariables.Instance.CurrentBulletTimeCoef, GamePlayVariables.Instance.BulletTimePowerUpTimeScaleFactor, 5 * Time.deltaTime);
+                GamePlayVariables.Instance.CurrentBulletTimeCoef = bulletTimeCoef;
+                loopLayerManager.changeMusicPitch(bulletTimeCoef);
+                worldStateController.GetComponentInParent<AudioSource>().pitch = bulletTimeCoef;
             }else{
                 // With no bullet time active, the coefficient eases back toward 1 at the same
                 // rate, so the pitch returns smoothly instead of snapping.
-                float d = Mathf.Lerp(GamePlayVariables.Instance.CurrentBulletTimeCoef, 1f, 5 * Time.deltaTime);
-                GamePlayVariables.Instance.CurrentBulletTimeCoef = d;
-                loopLayerManager.changeMusicPitch(d);
-                worldStateController.GetComponentInParent<AudioSource>().pitch = d;
+                float bulletTimeCoef = Mathf.Lerp(GamePlayVariables.Instance.CurrentBulletTimeCoef, 1f, 5 * Time.deltaTime);
+                GamePlayVariables.Instance.CurrentBulletTimeCoef = bulletTimeCoef;
+                loopLayerManager.changeMusicPitch(bulletTimeCoef);
+                worldStateController.GetComponentInParent<AudioSource>().pitch = bulletTimeCoef;
             }
 
 
@@ -653,10 +653,10 @@ public class GameManager : SingleMonoBehaviour<GameManager>
 
     void MakeFlyingBirdFlyingAgain()
     {
-        FlyingBirdStateController[] fskl = FindObjectsOfType<FlyingBirdStateController>();
-        for (int i = 0; i < fskl.Length; i++)
+        FlyingBirdStateController[] flyingBirds = FindObjectsOfType<FlyingBirdStateController>();
+        for (int i = 0; i < flyingBirds.Length; i++)
         {
-            fskl[i].TryStateChange(EnemyStateController.EnemyStates.flying);
+            flyingBirds[i].TryStateChange(EnemyStateController.EnemyStates.flying);
         }
     }
 

@@ -227,7 +227,7 @@ public class MenuOptions : MonoBehaviour
 	#endregion
 
 	#region Local Methods
-    private void SetVolume(string name, bool active)
+    private void SetVolume(string mixerParameter, bool active)
     {
         // -80 dB is the mixer's floor and acts as mute; 0 dB is unattenuated, e.g. active=false
         // gives -80, true gives 0.
@@ -236,7 +236,7 @@ public class MenuOptions : MonoBehaviour
         {
             vol = 0f;
         }
-        _audioMixer.SetFloat(name, vol);
+        _audioMixer.SetFloat(mixerParameter, vol);
     }
 
     public void SelectFirstButton() {

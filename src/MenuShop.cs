@@ -419,9 +419,9 @@ public class MenuShop : MonoBehaviour
     /// Example: +600 gives a step of 600/120 = 5 over about 119 frames; -600 gives 600/60 = 10 per
     /// frame downward. Small changes use a step of at least 1.
     /// </summary>
-    IEnumerator updateCoin(int price)
+    IEnumerator updateCoin(int coinDelta)
     {
-        _currentTotalCoin = _currentTotalCoin + price;
+        _currentTotalCoin = _currentTotalCoin + coinDelta;
         int coinRemaining = _currentTotalCoin - _currentTotalCoinInHud;
         int changeSpeed = coinRemaining / 60;
         if (coinRemaining > 0)

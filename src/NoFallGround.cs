@@ -54,7 +54,7 @@ public class NoFallGround : MonoBehaviour {
     IEnumerator GroundActiveCoroutine()
     {
         _animator.SetBool("active", true) ;
-        bool snowDetected = false;
+        bool realGroundDetected = false;
 
         timer = 5;
         while(timer > 0)
@@ -63,7 +63,7 @@ public class NoFallGround : MonoBehaviour {
             yield return null;
         }
 
-        while(!snowDetected)
+        while(!realGroundDetected)
         {
             collidersDetected.Clear();
             foreach (Transform groundCheck in groundCheckList)
@@ -89,7 +89,7 @@ public class NoFallGround : MonoBehaviour {
 
                 // The floor turns off as soon as any detected collider is real ground rather than
                 // the floor itself.
-                snowDetected = !allSnow;
+                realGroundDetected = !allSnow;
             }
             yield return null;
         }

@@ -52,7 +52,7 @@ public class ParallaxSpawner : MonoBehaviour {
         spawnStartPosition.x = minX;
 
         Vector3 spawnPos = spawnStartPosition;
-        Quaternion tempQ = new Quaternion(0, 0, 0, 0);
+        Quaternion childRotation = new Quaternion(0, 0, 0, 0);
 
         // bufferValue can grow inside this loop, so the loop keeps spawning until a sprite starts
         // past the right view edge (maxX).
@@ -95,8 +95,8 @@ public class ParallaxSpawner : MonoBehaviour {
             if (spawnedObj.transform.childCount != 0)
             {
                 float rot = UnityEngine.Random.Range(minRot, maxRot);
-                tempQ.eulerAngles = new Vector3(0, 0, rot);
-                spawnedObj.transform.GetChild(0).transform.rotation = tempQ;
+                childRotation.eulerAngles = new Vector3(0, 0, rot);
+                spawnedObj.transform.GetChild(0).transform.rotation = childRotation;
 
                 if (randomFlipX)
                     spawnedObj.transform.GetChild(0).GetComponent<SpriteRenderer>().flipX = UnityEngine.Random.value > 0.5f;
@@ -186,11 +186,11 @@ public class ParallaxSpawner : MonoBehaviour {
     {
         for(int i=0;i< transform.childCount; ++i)
         {
-            ParallaxLayer temp = transform.GetChild(i).GetComponent<ParallaxLayer>();
+            ParallaxLayer layer = transform.GetChild(i).GetComponent<ParallaxLayer>();
 
-            if(temp != null)
+            if(layer != null)
             {
-                temp.IsAbleToMove = false;
+                layer.IsAbleToMove = false;
             }
         }
     }
@@ -199,11 +199,11 @@ public class ParallaxSpawner : MonoBehaviour {
     {
         for (int i = 0; i < transform.childCount; ++i)
         {
-            ParallaxLayer temp = transform.GetChild(i).GetComponent<ParallaxLayer>();
+            ParallaxLayer layer = transform.GetChild(i).GetComponent<ParallaxLayer>();
 
-            if (temp != null)
+            if (layer != null)
             {
-                temp.IsAbleToMove = true;
+                layer.IsAbleToMove = true;
             }
         }
     }

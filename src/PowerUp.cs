@@ -29,10 +29,10 @@ public class PowerUp : MonoBehaviour
     void OnPowerUpIconCollided()
     {
         // Instantiate pickup fx
-        GameObject go = PoolManager.Instance.FxPool.GetObjectForType(PoolableObject.Types.FX_GetPowerUp, false);
+        GameObject pickupFx = PoolManager.Instance.FxPool.GetObjectForType(PoolableObject.Types.FX_GetPowerUp, false);
         // The effect is taken from the pool with onlyPooled false, so it is never null here; a new
         // instance is made when the pool is empty.
-        go.transform.position = transform.position;
+        pickupFx.transform.position = transform.position;
 
         OnPowerUpCollectedEvent.Invoke(this.gameObject);
     }

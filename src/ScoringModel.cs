@@ -319,9 +319,9 @@ public class ScoringModel : MonoBehaviour {
     {
         performanceLevelScript = this.GetComponent<PerformanceLevel>();
 
-        ScoringModel.ScoreUpdate sUp = new ScoringModel.ScoreUpdate();
-        sUp.currentTotalScore = currentScore;
-        OnScoringUpdateEvent.Invoke(sUp);
+        ScoringModel.ScoreUpdate scoreUpdate = new ScoringModel.ScoreUpdate();
+        scoreUpdate.currentTotalScore = currentScore;
+        OnScoringUpdateEvent.Invoke(scoreUpdate);
 
         this.currentScoreOnTimeTic = GamePlayVariables.Instance.scoreOnTimeTic;
         this.gameIsRunning = false;
@@ -344,9 +344,9 @@ public class ScoringModel : MonoBehaviour {
                 this.currentScore++;
                 this.currentScoreOnTimeTic = GamePlayVariables.Instance.scoreOnTimeTic;
                 
-                ScoringModel.ScoreUpdate sUp = new ScoringModel.ScoreUpdate();
-                sUp.currentTotalScore = this.currentScore;
-                OnScoringUpdateEvent.Invoke(sUp);
+                ScoringModel.ScoreUpdate scoreUpdate = new ScoringModel.ScoreUpdate();
+                scoreUpdate.currentTotalScore = this.currentScore;
+                OnScoringUpdateEvent.Invoke(scoreUpdate);
 
                 // The distance counter moves in step with the time points, so it counts ticks, not
                 // world units.
@@ -440,13 +440,13 @@ public class ScoringModel : MonoBehaviour {
                                    Convert.ToInt32(jumpRunCounter > 0) + Convert.ToInt32(headRunCounter > 0) + Convert.ToInt32(reverseRunCounter > 0) + Convert.ToInt32(closeRunCounter > 0) + Convert.ToInt32(longRunCounter > 0);
             AchievementManager.Instance.ReportAchievementProgress(AchievementManager.achievementID.every_kind_shot, typeOfShotMade, 5);
 
-            ScoringModel.ScoreUpdate sUp = new ScoringModel.ScoreUpdate();
-            sUp.actionScore = basePointsMultiplied;
-            sUp.isHeadshot = scoringData.isHeadshot;
-            sUp.actionLabel = actionBase;
-            sUp.position = scoringData.enemyPos;
-            sUp.currentTotalScore = this.currentScore;
-            OnScoringUpdateEvent.Invoke(sUp);
+            ScoringModel.ScoreUpdate scoreUpdate = new ScoringModel.ScoreUpdate();
+            scoreUpdate.actionScore = basePointsMultiplied;
+            scoreUpdate.isHeadshot = scoringData.isHeadshot;
+            scoreUpdate.actionLabel = actionBase;
+            scoreUpdate.position = scoringData.enemyPos;
+            scoreUpdate.currentTotalScore = this.currentScore;
+            OnScoringUpdateEvent.Invoke(scoreUpdate);
 
             AchievementManager.Instance.ReportAchievementProgress(AchievementManager.achievementID.score_reach_lvl3, this.currentScore, 20000);
             AchievementManager.Instance.ReportAchievementProgress(AchievementManager.achievementID.score_reach_lvl2, this.currentScore, 5000);

@@ -111,9 +111,9 @@ public class ScoringViewManager : MonoBehaviour
         // Walks backwards: each coin's arrival handler pools it, out of the container.
         for (int i = _coinContainer.transform.childCount - 1; i >= 0; i--)
         {
-            Transform coine = _coinContainer.transform.GetChild(i);
+            Transform coin = _coinContainer.transform.GetChild(i);
             // Calling the arrival handler is the way every flying coin is ended at once.
-            coine.GetComponent<CoinItem>().OnArrivedOnHudAnimationEvent();
+            coin.GetComponent<CoinItem>().OnArrivedOnHudAnimationEvent();
         }
     }
 

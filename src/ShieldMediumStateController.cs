@@ -55,9 +55,9 @@ public class ShieldMediumStateController : EnemyStateController
         {
             case EnemyStates.stopped :
                 enemyWeaponCollision.enabled = true;
-                foreach(EnemyBodyTakeDamage i in enemyBodyTakeDamageList)
+                foreach(EnemyBodyTakeDamage bodyCollider in enemyBodyTakeDamageList)
                 {
-                    i.enabled = true;
+                    bodyCollider.enabled = true;
                 }
                 if(_spineAnimationState != null)
                 {
@@ -82,9 +82,9 @@ public class ShieldMediumStateController : EnemyStateController
             case EnemyStates.dead :
                 StopAllCoroutines();
                 enemyWeaponCollision.enabled = false;
-                foreach(EnemyBodyTakeDamage i in enemyBodyTakeDamageList)
+                foreach(EnemyBodyTakeDamage bodyCollider in enemyBodyTakeDamageList)
                 {
-                    i.enabled = false;
+                    bodyCollider.enabled = false;
                 }
                 // Uses the inherited enemyOnDamage field, not the local one fetched above.
                 this.enemyOnDamage.PlayDeathAnimation(); 

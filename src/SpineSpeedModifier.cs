@@ -3,14 +3,14 @@ using UnityEngine;
 //Script utilisé par la plupart des sprites du jeu
 public class SpineSpeedModifier : MonoBehaviour {
 
-    Spine.Unity.SkeletonAnimation skeleton;
+    Spine.Unity.SkeletonAnimation skeletonAnimation;
 
     [SerializeField]
     bool notSlowedOnBulletTime;
 
     // Use this for initialization
     void Start () {
-        skeleton = GetComponent<Spine.Unity.SkeletonAnimation>();
+        skeletonAnimation = GetComponent<Spine.Unity.SkeletonAnimation>();
 	}
 	
 	// Update is called once per frame
@@ -22,11 +22,11 @@ public class SpineSpeedModifier : MonoBehaviour {
             // skeleton.
             if (GamePlayVariables.Instance.CurrentBulletTimeCoef > 0)
             {
-                skeleton.state.TimeScale = GamePlayVariables.Instance.CurrentBulletTimeCoef;
+                skeletonAnimation.state.TimeScale = GamePlayVariables.Instance.CurrentBulletTimeCoef;
             }
             else
             {
-                skeleton.state.TimeScale = 1;
+                skeletonAnimation.state.TimeScale = 1;
             }
         }
         else
@@ -34,7 +34,7 @@ public class SpineSpeedModifier : MonoBehaviour {
             //Pas sync sur le monde
             if (!GamePlayVariables.Instance.WorldIsMoving)
             {
-                skeleton.state.TimeScale = 1;
+                skeletonAnimation.state.TimeScale = 1;
             }
         }
     }

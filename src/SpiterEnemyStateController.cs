@@ -66,13 +66,13 @@ public class SpiterEnemyStateController : EnemyStateController {
 
     protected override bool CheckIfAbortOnStateCondition(EnemyStates newState)
     {
-        bool AbortStateChange = base.CheckIfAbortOnStateCondition(newState);
+        bool abortStateChange = base.CheckIfAbortOnStateCondition(newState);
         switch (newState)
         {
             case EnemyStates.spitting:       
                 break;
         }
-        return AbortStateChange;
+        return abortStateChange;
     }
 
     protected override void ProcessNewStateChange(EnemyStates newState)

@@ -90,13 +90,13 @@ public class StaticFlyingCrowStateController : EnemyStateController {
 
     protected override bool CheckIfAbortOnStateCondition(EnemyStates newState)
     {
-        bool AbortStateChange = base.CheckIfAbortOnStateCondition(newState);
+        bool abortStateChange = base.CheckIfAbortOnStateCondition(newState);
         switch (newState)
         {
             case EnemyStates.charging:          
                 break;
         }
-        return AbortStateChange;
+        return abortStateChange;
     }
 
     protected override void ProcessNewStateChange(EnemyStates newState)

@@ -27,8 +27,6 @@ public class WorldBrickPrefabFactory : MonoBehaviour
 
     public List<GameObject> InstantiateNewBricks(GameObject lastWorldBrick, int difficultyMax, List<PoolableObject.Types> spawnedBricks)
     {
-        List<GameObject> bricksToPosition = null;
-
         // The default brick is used when no brick passes the filters.
         PoolableObject.Types currentType = defaultBrick.PrefabType;
 
@@ -63,12 +61,10 @@ public class WorldBrickPrefabFactory : MonoBehaviour
         }
 
         // Instantiate new Bricks and all that are required
-        List<PoolableObject.Types> InitialSpawnedBricks = new List<PoolableObject.Types>();
+        List<PoolableObject.Types> newSpawnedBricks = new List<PoolableObject.Types>();
         // A fresh list tracks the types added within this one call, so each missing requirement is
         // added once even when several bricks share it.
-        bricksToPosition = InstantiateNewBrickAndRequiredBricks(currentType, spawnedBricks, InitialSpawnedBricks);
-
-        return bricksToPosition;
+        return InstantiateNewBrickAndRequiredBricks(currentType, spawnedBricks, newSpawnedBricks);
     }
 
     public void InitBrickContent(GameObject newBrick)
@@ -201,7 +197,7 @@ public class WorldBrickPrefabFactory : MonoBehaviour
         if (childSpawnableElements != null)
         {
             Transform spawnPointsTransform = childSpawnableElements.Find("Points");
-            Transform elementsTransform = childSpawnableElements.Find("Vikings");
+            Transform vikingsTransform = childSpawnableElements.Find("Vikings");
 
             WorldBrickSpawnVikingParameters[] spawnPoints = spawnPointsTransform.GetComponentsInChildren<WorldBrickSpawnVikingParameters>();
 
@@ -214,7 +210,7 @@ public class WorldBrickPrefabFactory : MonoBehaviour
                     newViking.transform.position = spawnPoint.transform.position;
                     // Parented after positioning with the default worldPositionStays, so the world
                     // position is kept.
-                    newViking.transform.SetParent(elementsTransform);
+                    newViking.transform.SetParent(vikingsTransform);
 
                     GenericCharacterStateController characterStateController = newViking.GetComponent<GenericCharacterStateController>();
                     characterStateController.TryStateChange(GenericCharacterStateController.CharacterStates.waiting);

@@ -71,15 +71,15 @@ public class WorldBrickSpawner : MonoBehaviour
 
                 // Calculate World Brick first point position
                 Vector2[] currentWorldBrickExtremities = currentWorldBrick.GetComponent<BrickSizeCalculator>().CalculateBrickExtremities();
-                Vector2 worldSpaceExtremity = currentWorldBrickExtremities[0];
-                Vector3 targetExtremityFirstPoint = currentWorldBrick.transform.TransformPoint(new Vector3(worldSpaceExtremity.x, worldSpaceExtremity.y));
+                Vector2 firstLocalExtremity = currentWorldBrickExtremities[0];
+                Vector3 targetExtremityFirstPoint = currentWorldBrick.transform.TransformPoint(new Vector3(firstLocalExtremity.x, firstLocalExtremity.y));
 
                 // Convert to camera space
                 Vector3 targetExtremityFirstPointViewport = mainCamera.WorldToViewportPoint(targetExtremityFirstPoint);
 
                 // Calculate World Brick last point position
-                Vector2 lastWorldSpaceExtremity = currentWorldBrickExtremities[currentWorldBrickExtremities.Length - 1];
-                Vector3 targetExtremityLastPoint = currentWorldBrick.transform.TransformPoint(new Vector3(lastWorldSpaceExtremity.x, lastWorldSpaceExtremity.y));
+                Vector2 lastLocalExtremity = currentWorldBrickExtremities[currentWorldBrickExtremities.Length - 1];
+                Vector3 targetExtremityLastPoint = currentWorldBrick.transform.TransformPoint(new Vector3(lastLocalExtremity.x, lastLocalExtremity.y));
 
                 // Convert to camera space
                 Vector3 targetExtremityLastPointViewport = mainCamera.WorldToViewportPoint(targetExtremityLastPoint);
@@ -137,17 +137,17 @@ public class WorldBrickSpawner : MonoBehaviour
         //Calculate bricks' extremities
         Vector2[] lastWorldBrickExtremities = lastWorldBrick.GetComponent<BrickSizeCalculator>().CalculateBrickExtremities();
 
-        Vector2 lastWorldSpaceExtremity = lastWorldBrickExtremities[lastWorldBrickExtremities.Length - 1];
-        Vector3 lastWorldBrickFirstExtremity = lastWorldBrick.transform.TransformPoint(new Vector3(lastWorldSpaceExtremity.x, lastWorldSpaceExtremity.y));
+        Vector2 lastLocalExtremity = lastWorldBrickExtremities[lastWorldBrickExtremities.Length - 1];
+        Vector3 lastWorldBrickLastExtremity = lastWorldBrick.transform.TransformPoint(new Vector3(lastLocalExtremity.x, lastLocalExtremity.y));
 
 
         Vector2[] newWorldBrickExtremities = newBrick.GetComponent<BrickSizeCalculator>().CalculateBrickExtremities();
 
-        Vector2 newWorldSpaceExtremity = newWorldBrickExtremities[0];
-        Vector3 newWorldBrickFirstExtremity = newBrick.transform.TransformPoint(new Vector3(newWorldSpaceExtremity.x, newWorldSpaceExtremity.y));
+        Vector2 newFirstLocalExtremity = newWorldBrickExtremities[0];
+        Vector3 newWorldBrickFirstExtremity = newBrick.transform.TransformPoint(new Vector3(newFirstLocalExtremity.x, newFirstLocalExtremity.y));
 
         // Example: new start (2,1), last end (10,3) gives a shift of (+8,+2).
-        newBrick.transform.position -= new Vector3(newWorldBrickFirstExtremity.x - lastWorldBrickFirstExtremity.x, newWorldBrickFirstExtremity.y - lastWorldBrickFirstExtremity.y);
+        newBrick.transform.position -= new Vector3(newWorldBrickFirstExtremity.x - lastWorldBrickLastExtremity.x, newWorldBrickFirstExtremity.y - lastWorldBrickLastExtremity.y);
 
         // Parenting puts the brick under this spawner after the world position is set;
         // WorldBrickMove scrolls the children that have a WorldBrickDefinition.

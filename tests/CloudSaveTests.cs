@@ -4,7 +4,7 @@ using Xunit;
 
 public class CloudSaveTests
 {
-    const string Debug = "PauseCanvas/DebugMenu/";
+    const string DebugMenu = "PauseCanvas/DebugMenu/";
 
     static void OpenDebugMenu()
     {
@@ -32,12 +32,12 @@ public class CloudSaveTests
             Assert.Equal(3, PlayerPrefs.GetInt("BEST_COMBO"));
 
             // The sync brings down what is larger in the cloud.
-            GameHost.Click(Debug + "LoadDataButton");
+            GameHost.Click(DebugMenu + "LoadDataButton");
             Assert.Equal(9, PlayerPrefs.GetInt("BEST_COMBO"));
             Assert.Equal(7, PlayerPrefs.GetInt("TOTAL_KILL"));
 
             // The reset clears the local values; the cloud keeps its own.
-            GameHost.Click(Debug + "ResetPrefsButton");
+            GameHost.Click(DebugMenu + "ResetPrefsButton");
             Assert.Equal(0, PlayerPrefs.GetInt("TOTAL_KILL"));
             Assert.Equal(0, PlayerPrefs.GetInt("BEST_COMBO"));
             Assert.Equal(7, P31Prefs.getInt("TOTAL_KILL"));

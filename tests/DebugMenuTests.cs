@@ -4,7 +4,7 @@ using Xunit;
 
 public class DebugMenuTests
 {
-    const string Debug = "PauseCanvas/DebugMenu/";
+    const string DebugMenu = "PauseCanvas/DebugMenu/";
 
     static void OpenDebugMenu()
     {
@@ -14,7 +14,7 @@ public class DebugMenuTests
 
     static void Resume()
     {
-        GameHost.Click(Debug + "BackButton");
+        GameHost.Click(DebugMenu + "BackButton");
         GameHost.Click("PauseCanvas/PauseMenu/ResumeButton");
     }
 
@@ -27,17 +27,17 @@ public class DebugMenuTests
             TestGame.FreshInstall();
             TestGame.StartRun();
             OpenDebugMenu();
-            Assert.Contains(Debug + "Stats: Stats :", GameHost.Screen());
-            GameHost.Click(Debug + "InvincibleToggle");
-            Assert.Equal(string.Empty, GameHost.Execute("set " + Debug + "DifficultySlider 4"));
-            Assert.Equal(string.Empty, GameHost.Execute("set " + Debug + "ComboField 12"));
+            Assert.Contains(DebugMenu + "Stats: Stats :", GameHost.Screen());
+            GameHost.Click(DebugMenu + "InvincibleToggle");
+            Assert.Equal(string.Empty, GameHost.Execute("set " + DebugMenu + "DifficultySlider 4"));
+            Assert.Equal(string.Empty, GameHost.Execute("set " + DebugMenu + "ComboField 12"));
             Resume();
 
             GameHost.Wait(1f);
             OpenDebugMenu();
             string menu = GameHost.Screen();
-            Assert.Contains(Debug + "DifficultySlider: [slider 4]", menu);
-            Assert.Contains(Debug + "ComboField: [field 12]", menu);
+            Assert.Contains(DebugMenu + "DifficultySlider: [slider 4]", menu);
+            Assert.Contains(DebugMenu + "ComboField: [field 12]", menu);
             Assert.Contains("Run combo           : 12", menu);
             Resume();
 
@@ -46,7 +46,7 @@ public class DebugMenuTests
             Assert.Contains("hero: Nott walking | world: moving | run", GameHost.State());
 
             OpenDebugMenu();
-            GameHost.Click(Debug + "TntButton");
+            GameHost.Click(DebugMenu + "TntButton");
             Assert.Contains("power-ups: Tnt 6.0s", GameHost.State());
             Resume();
             GameHost.Wait(1f);

@@ -80,9 +80,9 @@ namespace UnityEngine
             }
             foreach (Transform child in st.m_children)
             {
-                GameObject cc = CloneObject(child.gameObject, map);
-                cc.transform.m_parent = t;
-                t.m_children.Add(cc.transform);
+                GameObject childCopy = CloneObject(child.gameObject, map);
+                childCopy.transform.m_parent = t;
+                t.m_children.Add(childCopy.transform);
             }
             return go;
         }

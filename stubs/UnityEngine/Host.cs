@@ -67,14 +67,14 @@ namespace UnityEngine
                     if (!go.activeInHierarchy || mb.m_destroyed) continue;
                 }
                 bool live = go.activeInHierarchy && mb.m_enabled;
-                if (live && !mb.m_isEnabled)
+                if (live && !mb.m_onEnableSent)
                 {
-                    mb.m_isEnabled = true;
+                    mb.m_onEnableSent = true;
                     Call(mb, "OnEnable", false);
                 }
-                else if (!live && mb.m_isEnabled)
+                else if (!live && mb.m_onEnableSent)
                 {
-                    mb.m_isEnabled = false;
+                    mb.m_onEnableSent = false;
                     Call(mb, "OnDisable", false);
                 }
                 if (!go.activeInHierarchy) mb.StopAllCoroutines();
@@ -97,7 +97,7 @@ namespace UnityEngine
                 Time.BeginFixedStep();
                 RunStarts();
                 foreach (MonoBehaviour mb in Live()) Call(mb, "FixedUpdate", false);
-                foreach (IEngineUpdate e in EngineComponents()) Engine(e.EngineFixedUpdate);
+                foreach (IEngineUpdate e in EngineComponents()) CallEngine(e.EngineFixedUpdate);
                 RunCoroutines(Coroutine.Wait.FixedUpdate);
                 Time.EndFixedStep();
             }
@@ -106,7 +106,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Live()) if (mb.m_started) Call(mb, "Update", false);
             RunInvokes();
             RunCoroutines(Coroutine.Wait.NextFrame);
-            foreach (IEngineUpdate e in EngineComponents()) Engine(e.EngineUpdate);
+            foreach (IEngineUpdate e in EngineComponents()) CallEngine(e.EngineUpdate);
             foreach (MonoBehaviour mb in Live()) if (mb.m_started) Call(mb, "LateUpdate", false);
             RunCoroutines(Coroutine.Wait.EndOfFrame);
 
@@ -139,7 +139,7 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e); }
         }
 
-        static void Engine(Action update)
+        static void CallEngine(Action update)
         {
             try { update(); }
             catch (Exception e) { Debug.LogException(e); }
@@ -148,7 +148,7 @@ namespace UnityEngine
         static IEnumerable<MonoBehaviour> Live()
         {
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (mb.m_isEnabled && !mb.m_destroyed) yield return mb;
+                if (mb.m_onEnableSent && !mb.m_destroyed) yield return mb;
         }
 
         static IEnumerable<IEngineUpdate> EngineComponents()
@@ -261,9 +261,9 @@ namespace UnityEngine
 
         static void DisableForDestroy(MonoBehaviour mb)
         {
-            if (mb.m_isEnabled && !mb.m_destroyed)
+            if (mb.m_onEnableSent && !mb.m_destroyed)
             {
-                mb.m_isEnabled = false;
+                mb.m_onEnableSent = false;
                 Call(mb, "OnDisable", false);
             }
             mb.StopAllCoroutines();

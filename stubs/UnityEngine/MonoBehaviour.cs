@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal bool m_awoken, m_isEnabled, m_started;
+        internal bool m_awoken, m_onEnableSent, m_started;
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
         // --- calling script methods by name --------------------------------------------------
