@@ -268,8 +268,7 @@ public static class Kit
     /// </summary>
     public static Rigidbody2D Body(GameObject go)
     {
-        Rigidbody2D body = go.AddComponent<Rigidbody2D>();
-        return body;
+        return go.AddComponent<Rigidbody2D>();
     }
 
     public static SpriteRenderer Sprite(GameObject go, float w = 1f, float h = 1f)

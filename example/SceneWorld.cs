@@ -216,7 +216,7 @@ public static partial class GameScene
 
     static GameObject TutorialElement(GameObject holder, Types type, float x)
     {
-        GameObject element = (GameObject)Object.Instantiate(Prefab(type).gameObject, holder.transform);
+        GameObject element = Object.Instantiate(Prefab(type).gameObject, holder.transform);
         element.name = "Tutorial" + type;
         element.transform.localPosition = new Vector3(x, GroundY, 0f);
         element.SetActive(false);

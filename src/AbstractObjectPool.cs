@@ -98,7 +98,7 @@ public class AbstractObjectPool : MonoBehaviour
     
     protected GameObject newObject(int selectedIndex)
     {
-        GameObject newObj= GameObject.Instantiate(objectPrefabs[selectedIndex].gameObject) as GameObject;
+        GameObject newObj= GameObject.Instantiate(objectPrefabs[selectedIndex].gameObject);
         newObj.GetComponent<PoolableObject>().PoolSlotIndex = selectedIndex;
         return newObj;
     }

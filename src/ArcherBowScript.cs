@@ -69,7 +69,7 @@ public class ArcherBowScript : MonoBehaviour
 
                 // Drawing starts only once the drag has gone at least deadZoneDistance from its
                 // start point, so a short tap never draws the bow.
-                dragDistance = Vector3.Distance((Vector3)InputManager.StartPos, (Vector3)InputManager.LerpedPos);
+                dragDistance = Vector3.Distance(InputManager.StartPos, InputManager.LerpedPos);
                 dragOverDeadZone = dragDistance >= GamePlayVariables.Instance.deadZoneDistance;
 
                 if (dragOverDeadZone)

@@ -46,7 +46,7 @@ public class ArcherCharacterStateController : GenericCharacterStateController
     {
         // Fetched before base.Awake so the overridden setters and CalculateCurrentState can reach
         // the bow controller if the base class triggers them during its own Awake.
-        ArcherBowStateController = (ArcherBowStateController)GetComponent<ArcherBowStateController>();
+        ArcherBowStateController = GetComponent<ArcherBowStateController>();
         // When the bow asks to reset, the bow state is derived again from the current character
         // state.
         ArcherBowStateController.NeedResetToDefaultState.AddListener(CalculateCurrentState);

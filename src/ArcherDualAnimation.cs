@@ -57,11 +57,11 @@ public class ArcherDualAnimation : MonoBehaviour
     public void AnimationArcherDraw()
     {
 
-        startDragPoint = (Vector2)InputManager.StartPos;
+        startDragPoint = InputManager.StartPos;
         // Bone following is turned off while aiming, so the aim rotation set below is not
         // overwritten by the animated bone; release turns it back on.
         bodyUpper.transform.parent.GetComponent<Spine.Unity.BoneFollower>().followBoneRotation = false;
-        bodyUpper.transform.parent.transform.localEulerAngles = Vector3.zero;
+        bodyUpper.transform.parent.localEulerAngles = Vector3.zero;
 
         spineUpperAnimation.state.SetAnimation(0, "aim", false);
         OnAnimationLaunchedEvent.Invoke("aim", false);
@@ -92,8 +92,7 @@ public class ArcherDualAnimation : MonoBehaviour
     public void ArcherUpperBodyOrientation(Vector3 arrowVector)
     {
         upperBodyOrientationVector = arrowVector;
-        float tmp = Vector3.Angle(Vector3.right, upperBodyOrientationVector);
-        upperBodyAngle = tmp;
+        upperBodyAngle = Vector3.Angle(Vector3.right, upperBodyOrientationVector);
         upperBodyOrientation = bodyUpper.transform.localEulerAngles;
 
         crossProductResult = Vector3.Cross(Vector3.right, upperBodyOrientationVector);

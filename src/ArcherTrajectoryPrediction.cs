@@ -33,7 +33,7 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
     {
         get
         {
-            return (Vector2)arrowVector;
+            return arrowVector;
         }
     }
 
@@ -134,7 +134,7 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
 
     public void SetTrajectoryStartDragPoint()
     {
-        startDragPoint = (Vector2)InputManager.StartPos;
+        startDragPoint = InputManager.StartPos;
     }
 
 
@@ -235,7 +235,7 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
             predictionPointPosition.x = arrowLaunchXOffset;
             predictionPointPosition.y = arrowLaunchYOffset;
             predictionPointPosition.x += GamePlayVariables.Instance.predictionPointsGapFactor * arrowVectorForEach.x * frameGap * Time.fixedDeltaTime;
-            predictionPointPosition.y += 1f * arrowVectorForEach.y * frameGap * Time.fixedDeltaTime;
+            predictionPointPosition.y += arrowVectorForEach.y * frameGap * Time.fixedDeltaTime;
 
             trajectoryPoint.position = predictionPointPosition;
 

@@ -42,7 +42,7 @@ public class CharacterVerticalMove : MonoBehaviour {
 
 	// *********************************** UNITY CALLBACKS
 	void Awake() {
-		spineLowerAnimation = transform.Find("Charset").transform.Find("BodyLower").GetComponent<SkeletonAnimation>();
+		spineLowerAnimation = transform.Find("Charset").Find("BodyLower").GetComponent<SkeletonAnimation>();
 		spineUpperAnimation = transform.Find("Charset/LowerHip/BodyUpper").GetComponent<SkeletonAnimation>();
 		archerBowStateScript = GetComponent<ArcherBowStateController>();
 		GetFallingTimeInCurve();

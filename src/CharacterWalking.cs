@@ -16,8 +16,8 @@ public class CharacterWalking : MonoBehaviour {
 	public StringBoolUnityEvent OnAnimationLaunchedEvent = new StringBoolUnityEvent();
 
 	void Awake() {
-		spineLowerAnimation = transform.Find("Charset").transform.Find("BodyLower").GetComponent<SkeletonAnimation>();
-		spineUpperAnimation = transform.Find("Charset").transform.Find("LowerHip/BodyUpper").GetComponent<SkeletonAnimation>();
+		spineLowerAnimation = transform.Find("Charset").Find("BodyLower").GetComponent<SkeletonAnimation>();
+		spineUpperAnimation = transform.Find("Charset").Find("LowerHip/BodyUpper").GetComponent<SkeletonAnimation>();
 	}
 
 	public void Walk() {

@@ -80,7 +80,7 @@ public class EnemyOnDamage : MonoBehaviour
         // Clears listeners left by whichever enemy last used this pooled effect, so only this one
         // returns it.
         particleSystemObject.GetComponent<DeathEffectListener>().OnParticleEnd.RemoveAllListeners();
-        (particleSystemObject.GetComponent<DeathEffectListener>().OnParticleEnd).AddListener(OnParticleSystemEnd);
+        particleSystemObject.GetComponent<DeathEffectListener>().OnParticleEnd.AddListener(OnParticleSystemEnd);
     }
 
     private void OnSpineComplete(TrackEntry entry)
@@ -100,7 +100,7 @@ public class EnemyOnDamage : MonoBehaviour
         // Guards against a second end notification after the effect is already returned.
         if (particleSystemObject)
         {
-            PoolManager.Instance.FxPool.PoolObject(particleSystemObject.gameObject);
+            PoolManager.Instance.FxPool.PoolObject(particleSystemObject);
             particleSystemObject = null;
         }
     }

@@ -298,9 +298,7 @@ public class EnemyStateController : MonoBehaviour
     /// <param name="newState">New state.</param>
     protected virtual bool CheckIfAbortOnStateCondition(EnemyStates newState)
     {
-        bool abortOperation = false;
-
-        return abortOperation;
+        return false;
     }
 
     /// <summary>

@@ -93,9 +93,7 @@ public class FlyingBirdStateController : EnemyStateController, IElementPositioni
     /// <param name="newState">New state.</param>
     protected override bool CheckIfAbortOnStateCondition(EnemyStates newState)
     {
-        bool abortOperation = base.CheckIfAbortOnStateCondition(newState);
-
-        return abortOperation;
+        return base.CheckIfAbortOnStateCondition(newState);
     }
 
     protected override void ProcessNewStateChange(EnemyStates newState)

@@ -109,7 +109,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
             if (_mainCamera == null) {
                 // Found lazily by the object name "MainCamera" and cached. Renaming the camera
                 // object breaks this lookup.
-                _mainCamera = GameObject.Find("MainCamera").gameObject;
+                _mainCamera = GameObject.Find("MainCamera");
             }
             return _mainCamera;
         }
@@ -214,7 +214,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
         {
             // The tutorial pref is read only when playTutoOnlyOnce is set. Any nonzero stored
             // value counts as seen.
-            GamePlayVariables.Instance.TutorialAlreadySeen = (PlayerPrefs.GetInt(TUTORIAL_ALREADY_SEEN_PREF, 0) == 0 ? false : true);
+            GamePlayVariables.Instance.TutorialAlreadySeen = PlayerPrefs.GetInt(TUTORIAL_ALREADY_SEEN_PREF, 0) != 0;
         }
 
         objectiveManager.OnObjDoneInGameEvent.AddListener(OnObjectiveDoneInGame);
@@ -409,12 +409,12 @@ public class GameManager : SingleMonoBehaviour<GameManager>
 
     void DisableMainCamera()
     {
-        mainCamera.gameObject.SetActive(false);
+        mainCamera.SetActive(false);
     }
 
     void ChangeCamera()
     {
-        mainCamera.gameObject.SetActive(true);
+        mainCamera.SetActive(true);
         MenuManager.Instance.DeactivateMenuCamera();
     }
 
@@ -543,8 +543,8 @@ public class GameManager : SingleMonoBehaviour<GameManager>
     {
         m_viking.Recover();
         worldStateController.OnRecover();
-        pauseCanvasGO.gameObject.SetActive(true);
-        powerUpCanvasGO.gameObject.SetActive(true);
+        pauseCanvasGO.SetActive(true);
+        powerUpCanvasGO.SetActive(true);
     }
 
     void OnClickBackFromPause()
@@ -730,7 +730,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
                 // This is set to 0 while the revive menu is open. Cancelling the revive sets it
                 // back to 1.
                 GamePlayVariables.Instance.CurrentBulletTimeCoef = 0f;
-                reviveCanvasGO.gameObject.SetActive(true);             
+                reviveCanvasGO.SetActive(true);             
                 _reviveMenu.StartReviveMenu(deathType);
             }
             else
@@ -909,8 +909,8 @@ public class GameManager : SingleMonoBehaviour<GameManager>
         Analytics.CustomEvent("gameOver", statsDict);
         endScreen.StartEndScreenAnimation();
 
-        AnalyticsManager.NewDesignEvent("GameOver:Score", (float)scoringModel.currentScore);
-        AnalyticsManager.NewDesignEvent("GameOver:Distance", (float)scoringModel.distanceRunCounter);
+        AnalyticsManager.NewDesignEvent("GameOver:Score", scoringModel.currentScore);
+        AnalyticsManager.NewDesignEvent("GameOver:Distance", scoringModel.distanceRunCounter);
         AnalyticsManager.NewResourceEvent(GAResourceFlowType.Source, "Coins", scoringModel.currentCoin, "Reward", "endOfGame");
         // The run's coins are added to the total only after SetCoin, so the end screen receives
         // the total as it stood before this run.

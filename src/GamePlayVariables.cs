@@ -344,8 +344,7 @@ public class GamePlayVariables : MonoBehaviour
 			return PlayerPrefs.GetInt (PLAYER_ALREADY_PLAYED) == 1;
 		}
 		set {
-			int playedValue = value ? 1 : 0;
-			PlayerPrefs.SetInt (PLAYER_ALREADY_PLAYED, playedValue);
+			PlayerPrefs.SetInt (PLAYER_ALREADY_PLAYED, value ? 1 : 0);
 		}
 	}
 
@@ -359,8 +358,7 @@ public class GamePlayVariables : MonoBehaviour
 			return PlayerPrefs.GetInt (MUSIC_ENABLE) == 1;
 		}
 		set {
-			int valueToSave = value ? 1 : 0;
-			PlayerPrefs.SetInt (MUSIC_ENABLE, valueToSave);
+			PlayerPrefs.SetInt (MUSIC_ENABLE, value ? 1 : 0);
 		}
 	}
 
@@ -373,8 +371,7 @@ public class GamePlayVariables : MonoBehaviour
 			return PlayerPrefs.GetInt (SHOOT_HELPER_ENABLED) == 1;
 		}
 		set {
-			int valueToSave = value ? 1 : 0;
-			PlayerPrefs.SetInt (SHOOT_HELPER_ENABLED, valueToSave);
+			PlayerPrefs.SetInt (SHOOT_HELPER_ENABLED, value ? 1 : 0);
 		}
 	}
 
@@ -388,8 +385,7 @@ public class GamePlayVariables : MonoBehaviour
 			return PlayerPrefs.GetInt (SFX_ENABLE) == 1;
 		}
 		set {
-			int valueToSave = value ? 1 : 0;
-			PlayerPrefs.SetInt (SFX_ENABLE, valueToSave);
+			PlayerPrefs.SetInt (SFX_ENABLE, value ? 1 : 0);
 		}
 	}
 
@@ -404,8 +400,7 @@ public class GamePlayVariables : MonoBehaviour
 			return PlayerPrefs.GetInt (ICLOUD_SYNC_ENABLE) == 1;
 		}
 		set {
-			int valueToSave = value ? 1 : 0;
-			PlayerPrefs.SetInt (ICLOUD_SYNC_ENABLE, valueToSave);
+			PlayerPrefs.SetInt (ICLOUD_SYNC_ENABLE, value ? 1 : 0);
 		}
 	}
 		
@@ -419,8 +414,7 @@ public class GamePlayVariables : MonoBehaviour
 			return PlayerPrefs.GetInt (HAPTIC_ENABLE) == 1;
 		}
 		set {
-			int valueToSave = value ? 1 : 0;
-			PlayerPrefs.SetInt (HAPTIC_ENABLE, valueToSave);
+			PlayerPrefs.SetInt (HAPTIC_ENABLE, value ? 1 : 0);
 		}
 	}
 
@@ -434,8 +428,7 @@ public class GamePlayVariables : MonoBehaviour
 			return PlayerPrefs.GetInt (INVERT_TAP_AREA) == 1;
 		}
 		set {
-			int valueToSave = value ? 1 : 0;
-			PlayerPrefs.SetInt (INVERT_TAP_AREA, valueToSave);
+			PlayerPrefs.SetInt (INVERT_TAP_AREA, value ? 1 : 0);
 		}
 	}
 
@@ -449,8 +442,7 @@ public class GamePlayVariables : MonoBehaviour
 			return PlayerPrefs.GetInt (INVERT_SHOOT_DIRECTION) == 1;
 		}
 		set {
-			int valueToSave = value ? 1 : 0;
-			PlayerPrefs.SetInt (INVERT_SHOOT_DIRECTION, valueToSave);
+			PlayerPrefs.SetInt (INVERT_SHOOT_DIRECTION, value ? 1 : 0);
 		}
 	}
 

@@ -14,9 +14,9 @@ public class HudColorManager : MonoBehaviour
 
     private void Start()
     {
-        for (int i = 0; i < _trajContainer.transform.childCount; i++)
+        for (int i = 0; i < _trajContainer.childCount; i++)
         {
-            foreach (Transform tr in _trajContainer.GetChild(i).transform)
+            foreach (Transform tr in _trajContainer.GetChild(i))
             {
                 _predictionDots.Add(tr.GetComponent<SpriteRenderer>());
                 tr.GetComponent<SpriteRenderer>().color = GamePlayVariables.Instance.defaultColor;

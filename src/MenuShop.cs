@@ -151,7 +151,7 @@ public class MenuShop : MonoBehaviour
 		{
 			// Cards are created in the order of _articles, so that order is the on-screen order.
 			if (_authorizedTypes.IndexOf (article.type) != -1) {
-				GameObject shopCard = Instantiate(_cardShopPrefab) as GameObject;
+				GameObject shopCard = Instantiate(_cardShopPrefab);
 				// SetParent keeps world position and scale by default, so localScale is reset to
 				// one to undo any canvas scaling.
 				shopCard.transform.SetParent(_cardShopContainer);

@@ -7,6 +7,6 @@ public class OffsetSetByPosition : MonoBehaviour
 {
     private void Update()
     {
-        GamePlayVariables.Instance.arrowLaunchOffset = (Vector2)transform.position;
+        GamePlayVariables.Instance.arrowLaunchOffset = transform.position;
     }
 }

@@ -96,7 +96,7 @@ public class ParallaxSpawner : MonoBehaviour {
             {
                 float rot = UnityEngine.Random.Range(minRot, maxRot);
                 childRotation.eulerAngles = new Vector3(0, 0, rot);
-                spawnedObj.transform.GetChild(0).transform.rotation = childRotation;
+                spawnedObj.transform.GetChild(0).rotation = childRotation;
 
                 if (randomFlipX)
                     spawnedObj.transform.GetChild(0).GetComponent<SpriteRenderer>().flipX = UnityEngine.Random.value > 0.5f;
@@ -130,7 +130,7 @@ public class ParallaxSpawner : MonoBehaviour {
             if (checkXMinPoint.x < maxX)
                 bufferValue++;
 
-            lastInPosition = spawnedObj.gameObject;
+            lastInPosition = spawnedObj;
         }
 
         StartCoroutine(ParallaxLayerRoutine());

@@ -115,7 +115,7 @@ public class PauseHandler : MonoBehaviour
 
     public void UpdateValue(int difficulty, int comboChange, IDictionary<string, object> statsData)
     {
-        debugMenu.difficulty.value = (float)difficulty;
+        debugMenu.difficulty.value = difficulty;
         debugMenu.comboChange.text = comboChange.ToString();
         debugMenu.showStatsScreen(statsData);
     }

@@ -575,11 +575,10 @@ public class ScoringModel : MonoBehaviour {
     /// </summary>
     public void OnBrickEmptiedBonusPoints(int bonusPoints)
     {
-        int finalBonusScore = bonusPoints;
-        currentScore += finalBonusScore;
+        currentScore += bonusPoints;
         this.groupKillTotalCounter++;
         this.groupKillRunCounter++;
-        OnScoreBonusPointsEvent.Invoke(finalBonusScore);
+        OnScoreBonusPointsEvent.Invoke(bonusPoints);
     }
 
     private void incrementDistanceShot(int distanceIndex)

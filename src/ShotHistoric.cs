@@ -22,7 +22,7 @@ public class ShotHistoric : MonoBehaviour
         {
             // A fixed set of historicLength entries is created once and recycled; new lines never
             // allocate.
-            GameObject newDetail = Instantiate(shotDetailPrefab) as GameObject;
+            GameObject newDetail = Instantiate(shotDetailPrefab);
             newDetail.transform.SetParent(containerTransform);
             newDetail.transform.localScale = Vector3.one;
         }

@@ -121,19 +121,11 @@ public static class iCloudTools
         int localValue = PlayerPrefs.GetInt(key);
         if(cloudValue < localValue)
             P31Prefs.setInt(key, localValue);
-        else
-        {
-            
-        }
     }
 
     private static bool Synchronize()
     {
-        bool isSuccess = false;
-        bool syncResult = P31Prefs.synchronize();
-        if (syncResult)
-            isSuccess = true;
-        return isSuccess;
+        return P31Prefs.synchronize();
     }
 
     /// <summary>
@@ -176,7 +168,6 @@ public static class iCloudTools
             if (success)
             {
                 res = success;
-                string temp = "Username: " + Social.localUser.userName + "\nUser ID: " + Social.localUser.id + "\nIsUnderage: " + Social.localUser.underage;
             }
         });
         return res;

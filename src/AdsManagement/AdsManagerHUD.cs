@@ -62,20 +62,20 @@ namespace AdsManagement
 			}
 			else if (!AdsManager.isInitialized)
 			{
-				if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Initialize", (GUIStyle)"button"))
+				if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Initialize", "button"))
 				{
 					AdsManager.Initialize();
 				}
 			}
 			else
 			{
-				if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Show Interstitial", (GUIStyle)"button"))
+				if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Show Interstitial", "button"))
 				{
 					ShowInterstitial();
 				}
 				ypos += elemStep;
 
-				if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Show Rewarded Video", (GUIStyle)"button"))
+				if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Show Rewarded Video", "button"))
 				{
 					ShowRewardedVideo();
 				}
@@ -83,14 +83,14 @@ namespace AdsManagement
 
 				if (!AdsManager.haveVisibleBanner)
 				{
-					if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Show Banner", (GUIStyle)"button"))
+					if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Show Banner", "button"))
 					{
 						ShowBanner();
 					}
 				}
 				else
 				{
-					if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Hide banner", (GUIStyle)"button"))
+					if (GUI.Button(new Rect(xpos, ypos, elementWidth, elemHeight), "Hide banner", "button"))
 					{
 						HideBanner();
 					}

@@ -184,7 +184,7 @@ namespace AdsManagement
 			yield return new WaitForSeconds(delay);
 
 			// Hidden from the hierarchy so the fake ad does not clutter the scene during testing.
-			currentInterstitial = GameObject.Instantiate(interstitialPrefab) as GameObject;
+			currentInterstitial = GameObject.Instantiate(interstitialPrefab);
 			currentInterstitial.hideFlags = HideFlags.HideInHierarchy;
 			currentInterstitial.GetComponent<EditorAgentInterstitial>().onClose += OnInterstitialClosed;
 			interstitialEventAction(AdEvent.Opened);
@@ -192,7 +192,7 @@ namespace AdsManagement
 
 		void OnInterstitialClosed()
 		{
-			GameObject.Destroy(currentInterstitial.gameObject);
+			GameObject.Destroy(currentInterstitial);
 			currentInterstitial = null;
 			interstitialEventAction(AdEvent.Closed);
 			m_timeSinceLastInterstitial = 0f;
@@ -213,7 +213,7 @@ namespace AdsManagement
 		{
 			yield return new WaitForSeconds(delay);
 
-			currentRewardedVideo = GameObject.Instantiate(rewardedVideoPrefab) as GameObject;
+			currentRewardedVideo = GameObject.Instantiate(rewardedVideoPrefab);
 			currentRewardedVideo.hideFlags = HideFlags.HideInHierarchy;
 
 			EditorAgentRewardedVideo ad = currentRewardedVideo.GetComponent<EditorAgentRewardedVideo>();
@@ -227,7 +227,7 @@ namespace AdsManagement
 		/// </summary>
 		void OnRewardedVideoSkipped()
 		{
-			GameObject.Destroy(currentRewardedVideo.gameObject);
+			GameObject.Destroy(currentRewardedVideo);
 			currentRewardedVideo = null;
 			rewardedVideoEventAction(AdEvent.Closed);
 		}
@@ -237,7 +237,7 @@ namespace AdsManagement
 		/// </summary>
 		void OnRewardedVideoClosed()
 		{
-			GameObject.Destroy(currentRewardedVideo.gameObject);
+			GameObject.Destroy(currentRewardedVideo);
 			currentRewardedVideo = null;
 			rewardedVideoEventAction(AdEvent.Closed);
 			rewardedVideoEventAction(AdEvent.Rewarded);
@@ -258,7 +258,7 @@ namespace AdsManagement
 				return;
 			}
 			bannerEventAction = onEvent;
-			currentBanner = GameObject.Instantiate(bannerBottomPrefab) as GameObject;
+			currentBanner = GameObject.Instantiate(bannerBottomPrefab);
 			currentBanner.hideFlags = HideFlags.HideInHierarchy;
 			bannerEventAction( AdEvent.Opened );
 		}
@@ -270,7 +270,7 @@ namespace AdsManagement
 				return;
 			}
 			bannerEventAction = onEvent;
-			currentBanner = GameObject.Instantiate(bannerTopPrefab) as GameObject;
+			currentBanner = GameObject.Instantiate(bannerTopPrefab);
 			currentBanner.hideFlags = HideFlags.HideInHierarchy;
 			bannerEventAction(AdEvent.Opened);
 		}
@@ -285,7 +285,7 @@ namespace AdsManagement
 				return;
 			}
 
-			GameObject.Destroy(currentBanner.gameObject);
+			GameObject.Destroy(currentBanner);
 			currentBanner = null;
 			bannerEventAction(AdEvent.Closed);
 		}

@@ -62,7 +62,7 @@ namespace Spine.Unity
 
         void Awake()
         {
-            AnimationState made = state;
+            _ = state;
         }
 
         void Update()

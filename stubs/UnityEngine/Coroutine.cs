@@ -58,8 +58,7 @@ namespace UnityEngine
             while (!m_done)
             {
                 IEnumerator top = m_stack[m_stack.Count - 1];
-                bool more;
-                more = top.MoveNext();
+                bool more = top.MoveNext();
                 if (m_done) return;
                 if (!more)
                 {
