@@ -12,7 +12,7 @@ public class HeroTests
     static List<string> Watch(float seconds)
     {
         List<string> seen = new List<string>();
-        for (int frame = 0; frame < Mathf.RoundToInt(seconds * 60f); frame++)
+        for (int frame = 0; frame < Mathf.RoundToInt(seconds * Host.FrameRate); frame++)
         {
             Host.RunFrame();
             string state = Hero.currentState + (GamePlayVariables.Instance.WorldIsMoving ? string.Empty : ", world stopped");

@@ -82,7 +82,7 @@ public class TutorialTests
 
         // No jump: the tutorial's spikes hit the hero.
         List<string> seen = new List<string>();
-        for (int frame = 0; frame < 7 * 60; frame++)
+        for (int frame = 0; frame < 7 * Host.FrameRate; frame++)
         {
             Host.RunFrame();
             string state = Hero.currentState + (GamePlayVariables.Instance.WorldIsMoving ? string.Empty : ", world stopped");
