@@ -27,11 +27,11 @@ public class CharacterEnterDarkZone : MonoBehaviour {
 		if (Other.gameObject.layer == darkZoneLayer) {
 			// Entry and exit use separate triggers tagged ZoneIn and ZoneOut; the flag stops a
 			// second entry or exit from firing the same event twice.
-			if (!isInDarkZone && Other.tag == ("ZoneIn")) {
+			if (!isInDarkZone && Other.tag == "ZoneIn") {
 				OnPlayerEnterDarkZoneEvent.Invoke();
 				isInDarkZone = true;
 			}
-			else if (isInDarkZone && Other.tag == ("ZoneOut")) {
+			else if (isInDarkZone && Other.tag == "ZoneOut") {
 				OnPlayerQuitDarkZoneEvent.Invoke();
 				isInDarkZone = false;
 			}

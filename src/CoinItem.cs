@@ -45,7 +45,7 @@ public class CoinItem : MonoBehaviour
     {
         // hudTargetTransform must be set before the coin is enabled, or this throws.
         _distanceToHud = Vector3.Distance(hudTargetTransform.position, transform.position);
-        _currentTime += Time.deltaTime * GamePlayVariables.Instance.CurrentBulletTimeCoef; ;
+        _currentTime += Time.deltaTime * GamePlayVariables.Instance.CurrentBulletTimeCoef;
         _speed = _speedCurve.Evaluate(_currentTime);
         // With bullet time 0 the threshold and movement are both 0, so the coin stops.
         if (_distanceToHud > 0.5f * GamePlayVariables.Instance.CurrentBulletTimeCoef)

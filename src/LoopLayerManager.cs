@@ -76,7 +76,7 @@ public class LoopLayerManager : MonoBehaviour {
     {
         // Fades stop within littleGap of the target and then snap, so a frame overshoot never
         // leaves volume slightly off 1 or 0.
-        while (src.volume < (1 - littleGap <= 0.0f ? 0.0f : 1 - littleGap))
+        while (src.volume < Mathf.Max(0f, 1 - littleGap))
         {
             // fadeSpeed is the seconds for a full 0 to 1 sweep; with fadeSpeed 2, a 0.02 s frame
             // adds 0.01.

@@ -73,14 +73,7 @@ public class ScrollOnSelectMenu : MonoBehaviour
                 nav.selectOnLeft = transform.GetChild(i + 1).GetComponent<Toggle>();
             }
 
-            if (transform.GetChild(i).GetComponent<Button>() != null)
-            {
-                nav.selectOnUp = backButton;
-            }
-            else
-            {
-                nav.selectOnUp = backButton;
-            }
+            nav.selectOnUp = backButton;
 
             if (transform.GetChild(i).GetComponent<Button>() != null)
             {

@@ -67,6 +67,6 @@ public class debugVector : MonoBehaviour
         vectorRepresentant.position = (_dep.transform.position - (_dep.transform.position - _end.transform.position) / 2);
         vectorRepresentant.LookAt(_end.transform, referenceVector);
         // Bar length is 1.3 times the distance; markers 10 apart give a height of 13.
-        vectorRepresentant.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(20, 1.3f * (_dep.transform.position - (_end.transform.position)).magnitude); ;
+        vectorRepresentant.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(20, 1.3f * (_dep.transform.position - (_end.transform.position)).magnitude);
     }
 }

@@ -206,7 +206,7 @@ namespace UnityEngine
                 PendingInvoke next = s_invokes.Where(i => i.due <= Time.time).OrderBy(i => i.due).FirstOrDefault();
                 if (next == null) return;
                 s_invokes.Remove(next);
-                if (next.target.m_destroyed) { s_invokes.Remove(next); continue; }
+                if (next.target.m_destroyed) continue;
                 bool found;
                 try { found = next.target.CallByName(next.method, null, true); }
                 catch (Exception e) { Debug.LogException(e); continue; }
