@@ -227,7 +227,7 @@ public static partial class GameScene
     // --- heroes -----------------------------------------------------------------------------------
 
     /// <summary>
-    /// The heroes in CharacterSelect order: name, arrow and bow colour of the selection stone.
+    /// The heroes in CharacterSelect order: name and arrow.
     /// </summary>
     static readonly (string name, Types arrow)[] HeroTable =
     {

@@ -25,7 +25,7 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
     [HideInInspector]
     public Vector3 startDragPoint;
     [HideInInspector]
-    public Vector3 currentDragPoint; // le point de vis√©e
+    public Vector3 currentDragPoint; // le point de visée
     public Vector3 arrowVector;
 
     // Attributes
@@ -51,7 +51,7 @@ public class ArcherTrajectoryPrediction : MonoBehaviour
     private int framesBetweenPoints = 2;
     private bool predictionDeployed;
 
-    // In
+    // lerpValue gained per second while the preview deploys
     private float deployedMultiplier = 8f;
 
     // Reusables

@@ -60,7 +60,7 @@ public class ArrowWeaponController : ProjectileWeaponController
 		archerArrowScript.OnHazardCollisionTriggerEntered.AddListener (OnContactWithHazard);
 
 		// Read after the renderer is configured so every reuse from the pool can restore the
-		// inspector trail length that DestroyArrow and SpeedUpTrail shrink.
+		// inspector trail length that SpeedUpTrail shrinks.
 		initialTimeOfTrail = arrowTrailRenderer.time;
 	}
 

@@ -243,7 +243,7 @@ public class CharacterSelectable : MonoBehaviour
     /// </summary>
     private void SetNewGamePlayVariableValue(){
 
-        //Not - The Berzerk
+        //Nott
         if (index==0){
             GamePlayVariables.Instance.minDelayBetweenShots                  = GamePlayVariables.Instance.nottMinDelayBetweenShots;
             GamePlayVariables.Instance.forceMultiplier                       = GamePlayVariables.Instance.nottForceMultiplier;
@@ -251,7 +251,7 @@ public class CharacterSelectable : MonoBehaviour
             GamePlayVariables.Instance.projectileGravityMultiplier           = GamePlayVariables.Instance.nottProjectileGravityMultiplier;
             GamePlayVariables.Instance.JumpVerticalForceOverTimeCurve        = GamePlayVariables.Instance.nottJumpVerticalForceOverTimeCurve;
          }
-         //CrossbowMan - The Berzerk
+         //CrossbowMan
          else if (index == 1){
             GamePlayVariables.Instance.minDelayBetweenShots                  = GamePlayVariables.Instance.crossbowMinDelayBetweenShots;
             GamePlayVariables.Instance.forceMultiplier                       = GamePlayVariables.Instance.crossbowForceMultiplier;
@@ -267,7 +267,7 @@ public class CharacterSelectable : MonoBehaviour
             GamePlayVariables.Instance.projectileGravityMultiplier           = GamePlayVariables.Instance.berserkProjectileGravityMultiplier;
             GamePlayVariables.Instance.JumpVerticalForceOverTimeCurve        = GamePlayVariables.Instance.berserkJumpVerticalForceOverTimeCurve;
          }
-         //OldMan - The Berzerk
+         //OldMan
          else if (index == 3){
             GamePlayVariables.Instance.minDelayBetweenShots                  = GamePlayVariables.Instance.oldManMinDelayBetweenShots;
             GamePlayVariables.Instance.forceMultiplier                       = GamePlayVariables.Instance.oldManForceMultiplier;

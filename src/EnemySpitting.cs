@@ -111,7 +111,7 @@ public class EnemySpitting : MonoBehaviour
             }
             // The container is destroyed with any children still in it; the next spit creates a
             // new one.
-            Destroy(projectileContainer);     // Delete self
+            Destroy(projectileContainer);
         }                
     }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//Attaché au prefab du sprite de mort des ennemis qu'il détruit à la fin de son animation
+//Attaché au prefab du sprite de mort des ennemis qu'il rend au pool à la fin de son animation
 public class ExplosionFx : MonoBehaviour {
 
     /// <summary>

@@ -9,12 +9,12 @@ using UnityEngine.UI;
 public class GameManagerCheatMode : MonoBehaviour {
 
 	[Header ("Select the key for each CheatFunction")]
-	public KeyCode StopWorldMove;		// key to press to stop the world from moving (see the WorldMover.cs script for more details)
+	public KeyCode StopWorldMove;		// key to press to stop the world from moving (see WorldStateController.ToggleWorldMoving)
 	public KeyCode DeltaTimeToZero;		// key to press to stop the game timer and all objects in the scene
 	public KeyCode PauseEditor;			// key to press to Pause the editor
 
 	[HideInInspector]
-	public UnityEvent OnToggleWorldMoving = new UnityEvent();	// event used to notify the potential worldMovers in the scene
+	public UnityEvent OnToggleWorldMoving = new UnityEvent();	// event used to notify the WorldStateController in the scene
 
 
 	// Use this for initialization

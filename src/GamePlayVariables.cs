@@ -157,7 +157,7 @@ public class GamePlayVariables : MonoBehaviour
 	public Vector2 moveToSkyDelta=new Vector2(0,20f);							// the offset the camera aims at on end screen
 	[Tooltip("the lerp value when the camera doesn't have any target to follow")]
 	public float defaultLerpSmoothForOtherMove=1f;								// the lerp value when the camera doesn't have any target to follow
-	public float minHeightToMoveCameraUp=4.7f;								// the lerp value when the camera doesn't have any target to follow
+	public float minHeightToMoveCameraUp=4.7f;								// landings below this height keep the camera at its default height
 
 	/// <summary>
 	/// Example: at current difficulty 5 with a delta of 1, the factory looks for bricks of
@@ -332,7 +332,7 @@ public class GamePlayVariables : MonoBehaviour
 	[Header("Various Variables")]
 	public Vector2 RefScreenSize=new Vector2(1280f,720f);                      // The screen resolution used as a reference to scale and place some UI elements
 	/// <summary>
-	/// A value stating that the game has already been played once in the current session (require to not start a game with the home menu)
+	/// A value stating that the game has already been played once (require to not start a game with the home menu)
 	/// </summary>
 	/// <value><c>true</c> if player already played this game; otherwise, <c>false</c>.</value>
 	public bool PlayerAlreadyPlayedThisGame

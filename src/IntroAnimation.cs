@@ -29,7 +29,7 @@ public class IntroAnimation : MonoBehaviour {
     }
 
     /// <summary>
-    /// Called from the Animator, presumably as an animation event, to hand control back to the
+    /// Called by an animation event at the end of the long intro, to hand control back to the
     /// menu.
     /// </summary>
     public void LongIntroFinished()

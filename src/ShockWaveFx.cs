@@ -27,7 +27,7 @@ public class ShockWaveFx : MonoBehaviour
     {
         transform.Translate(GamePlayVariables.Instance.WorldMoveDirection * GamePlayVariables.Instance.WorldSpeed * Time.deltaTime * GamePlayVariables.Instance.CurrentBulletTimeCoef);
 
-        // Lifetime counts unscaled frame time, so it lasts one second even during slow motion
+        // Lifetime leaves out the bullet-time coefficient, so it lasts one second even during slow motion
         // while movement is slowed.
         lifeTime -= Time.deltaTime;
         if (lifeTime <= 0)

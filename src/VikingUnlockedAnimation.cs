@@ -23,7 +23,7 @@ public class VikingUnlockedAnimation : MonoBehaviour
         _animator.SetTrigger("Show");
     }
     /// <summary>
-    /// Presumably called from an animation event; the index must be within _vikings or this throws.
+    /// Called by an animation event of the Show clip; the index must be within _vikings or this throws.
     /// </summary>
     public void EnableRightViking()
     {

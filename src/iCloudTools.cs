@@ -57,7 +57,7 @@ public static class iCloudTools
     }
 
     /// <summary>
-    /// Check if the value in playerPrefs is added to the old value in cloud
+    /// Keeps the larger of the local and cloud values, as SetBest does
     /// </summary>
     /// <param name="key"></param>
     private static void AdditiveSet(string key)

@@ -166,7 +166,7 @@ namespace UnityEngine
 
         internal override Bounds WorldBounds() { return BoxOf(WorldPoints()); }
 
-        /// <summary>Distance from the circle's centre to the nearest segment of the chain.</summary>
+        /// <summary>Whether a segment of the chain comes within the radius of the circle's centre.</summary>
         internal override bool OverlapsCircle(Vector2 center, float radius)
         {
             List<Vector3> w = WorldPoints();
