@@ -251,7 +251,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
         worldStateController.OnWorldIsMovingEvent.AddListener(OnWorldMoving);
         worldStateController.OnAnyEnemyDeadEvent.AddListener(OnEnemyDead);
         worldStateController.OnLevelEndReachedEvent.AddListener(OnLevelEndReached);
-        worldStateController.OnScoringForEnemyDamagedEvent.AddListener(OnScoringActionOccured);
+        worldStateController.OnScoringForEnemyDamagedEvent.AddListener(OnScoringActionOccurred);
         worldStateController.OnBrickEmptiedEvent.AddListener(OnBrickEmptied);
         worldStateController.OnPowerUpCollectedEvent.AddListener(OnPowerUpCollected);
 
@@ -954,7 +954,7 @@ public class GameManager : SingleMonoBehaviour<GameManager>
         cameraFollowPlayer.CameraTargetToFollow = null;
     }
 
-    void OnScoringActionOccured(ScoringModel.ActionScoringData actionScoringData)
+    void OnScoringActionOccurred(ScoringModel.ActionScoringData actionScoringData)
     {
         scoringModel.ProcessScoringAction(actionScoringData);
     }
